@@ -1,0 +1,8 @@
+/// <summary>
+/// Camera input source.
+/// </summary>
+public enum CameraType
+{
+	CONTROLLER,
+	MOUSE,
+}

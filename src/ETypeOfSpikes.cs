@@ -1,0 +1,9 @@
+/// <summary>
+/// How spikes are driven.
+/// </summary>
+public enum ETypeOfSpikes
+{
+    ACTIVATION,
+    TIME,
+    NONE,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Water shader variants.
+/// </summary>
+public enum eWaterShaderType
+{
+    None,
+    WaterDiffuse,
+    WaterHeightmap,
+    WaterSimple,
+}

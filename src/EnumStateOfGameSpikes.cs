@@ -1,0 +1,8 @@
+/// <summary>
+/// Spikes game progress states.
+/// </summary>
+public enum EnumStateOfGameSpikes 
+{
+  PLAYING,
+  FINISHED
+}

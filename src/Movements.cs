@@ -1,0 +1,9 @@
+/// <summary>
+/// Movement patterns.
+/// </summary>
+public enum Movements
+{
+	NONE,
+	LOOP,
+	SWITCH,
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Shogun combat states.
+/// </summary>
+public enum ShogunState
+{
+	IDLE,
+	ATTACKING,
+	FOLLOWING,
+	DEFENDING,
+	RAGING,
+	DEFEAT,
+	SHOUTING,
+	RECOVERING
+}

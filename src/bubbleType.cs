@@ -1,0 +1,8 @@
+/// <summary>
+/// Speech bubble content kinds.
+/// </summary>
+public enum bubbleType
+{
+    TEXT,
+    SOUND
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Camera movement modes.
+/// </summary>
+public enum camBehaviour
+{
+  staticCamera,
+  goToPoint,
+  rotateAroundPoint
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Camera follow targets.
+/// </summary>
+public enum cameraTarget
+{
+	BROCCOLI,
+	ONION
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Player count mode.
+/// </summary>
+public enum gameMode
+{
+	onePlayerMode,
+	twoPlayerMode,
+}

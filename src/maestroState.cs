@@ -1,0 +1,9 @@
+/// <summary>
+/// Boss stage compares stateChili against WALKING's integer value.
+/// </summary>
+public enum maestroState
+{
+  IDLE,
+  WALKING,
+  ATTACKING
+}

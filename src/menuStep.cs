@@ -1,0 +1,4 @@
+/// <summary>
+/// Menu screens.
+/// </summary>
+enum menuStep {start, main, options}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Patrol states.
+/// </summary>
+public enum patrolState
+{
+	idle,
+	attacking,
+	dead,
+	waitPath
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Plane movement modes.
+/// </summary>
+public enum planeBehaviour
+{
+  staticPlane,
+  goToPoint
+}

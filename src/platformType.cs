@@ -1,0 +1,9 @@
+/// <summary>
+/// Platform kinds.
+/// </summary>
+public enum platformType
+{
+	basic,
+	breakable,
+	movable,
+}

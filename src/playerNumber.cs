@@ -1,0 +1,8 @@
+/// <summary>
+/// Player slots.
+/// </summary>
+public enum playerNumber
+{
+	PLAYER_ONE,
+	PLAYER_TWO,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Camera distance levels.
+/// </summary>
+public enum zoom
+{
+	CLOSER,
+	CLOSE,
+	MEDIUM,
+  FAR
+}
