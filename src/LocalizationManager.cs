@@ -109,6 +109,7 @@ public static class LocalizationManager {
     {
         // A missing key returns "NULL" and logs an error instead of throwing.
         string value = "NULL";
+        if (!initialized) init();
         try
         {
             value = localizatedText[key];

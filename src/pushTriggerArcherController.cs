@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Push zone the archer opens when a hero comes too close. Each hero inside is hit once per
+/// opening and pushed along dir, the archer's facing when the zone was opened.
+/// </summary>
+public class pushTriggerArcherController : MonoBehaviour {
+
+	public GameObject parent;
+	public Vector3 dir;
+	public int force = 1;
+	public float pushForce = 0.4f;
+
+	private List<GameObject> hitted = new List<GameObject>();
+
+	void Start() {
+		if (parent == null && transform.parent != null) {
+			IABase archer = transform.parent.GetComponent<IABase>();
+			parent = archer != null ? archer.gameObject : transform.parent.gameObject;
+		}
+	}
+
+	void OnEnable() {
+		hitted.Clear();
+	}
+
+	void OnTriggerEnter(Collider other) {
+		if (other.tag == "player" && !hitted.Contains(other.gameObject)) {
+			hitted.Add(other.gameObject);
+			Vector3 push = dir;
+			push.y = 0;
+			other.gameObject.SendMessage("damage", new damageStruct(parent, force, push.normalized * pushForce), SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}

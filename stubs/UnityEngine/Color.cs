@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine (UnityEngine): Color, an RGBA value of floats (0..1).
+using System;
+using System.Globalization;
+
+namespace UnityEngine;
+
+public struct Color : IEquatable<Color>
+{
+    public float r, g, b, a;
+
+    public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+    public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+    public static Color red => new Color(1f, 0f, 0f);
+    public static Color green => new Color(0f, 1f, 0f);
+    public static Color blue => new Color(0f, 0f, 1f);
+    public static Color white => new Color(1f, 1f, 1f);
+    public static Color black => new Color(0f, 0f, 0f);
+    public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
+    public static Color magenta => new Color(1f, 0f, 1f);
+    public static Color gray => new Color(0.5f, 0.5f, 0.5f);
+
+    public static Color operator *(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a * f);
+    public static bool operator ==(Color x, Color y) =>
+        Math.Abs(x.r - y.r) < 1e-5f && Math.Abs(x.g - y.g) < 1e-5f && Math.Abs(x.b - y.b) < 1e-5f && Math.Abs(x.a - y.a) < 1e-5f;
+    public static bool operator !=(Color x, Color y) => !(x == y);
+
+    public bool Equals(Color o) => r.Equals(o.r) && g.Equals(o.g) && b.Equals(o.b) && a.Equals(o.a);
+    public override bool Equals(object obj) => obj is Color o && Equals(o);
+    public override int GetHashCode() => HashCode.Combine(r, g, b, a);
+    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+}

@@ -1,0 +1,27 @@
+// Stand-in for the Unity engine (UnityEngine): Debug, whose messages go to the host's log.
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        static void Write(string kind, object message)
+        {
+            string line = kind + (message == null ? "Null" : message.ToString());
+            Host.Log.Add(line);
+            if (Host.EchoLog) System.Console.Error.WriteLine(line);
+        }
+        public static void Log(object message) { Write("", message); }
+        public static void Log(object message, Object context) { Write("", message); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogError(object message, Object context) { Write("Error: ", message); }
+        public static void LogException(System.Exception e) { Write("Exception: ", e); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void Break() { }
+    }
+}
