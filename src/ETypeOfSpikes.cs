@@ -6,4 +6,5 @@ public enum ETypeOfSpikes
     ACTIVATION,
     TIME,
     NONE,
+    SIMPLE,
 }

@@ -532,7 +532,7 @@ public class IAColiflor : IABase
         // Requires a killer carrying basePlayerController; a killer that isn't player one counts
         // as player two.
         basePlayerController player = killer.GetComponent<basePlayerController>() as basePlayerController;
-        playerNumber player_type = player == gameManager.instance.playerOne ? playerNumber.ONE : playerNumber.TWO;
+        playerNumber player_type = player == gameManager.instance.playerOne ? playerNumber.PLAYER_ONE : playerNumber.PLAYER_TWO;
         enemiesCount.add(this.type, player_type, player.mode);
 
 

@@ -221,7 +221,7 @@ public class IAPuerro : IABase {
 
 		// killer must be a player. A null killer throws here.
 		basePlayerController player = killer.GetComponent<basePlayerController> ();
-		playerNumber playNum = player == gameManager.instance.playerOne ? playerNumber.ONE : playerNumber.TWO;
+		playerNumber playNum = player == gameManager.instance.playerOne ? playerNumber.PLAYER_ONE : playerNumber.PLAYER_TWO;
 		enemiesCount.add( type, playNum, player.mode);
 		GUIBossLifeScript.die ();
 		this.anim.SetTrigger ("defeat");

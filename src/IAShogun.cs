@@ -83,7 +83,7 @@ public class IAShogun : IABase {
 	}
 
 	public override void Update() {
-		if (shogState == ShogunState.DEFEAT && Time.timeScale == 0f && !lvlManagerController.isInPause && !GameObject.FindObjectOfType<Mapper>().isOpened()) {
+		if (shogState == ShogunState.DEFEAT && Time.timeScale == 0f && !lvlManagerController.isInPause && !Mapper.opened) {
 			Debug.LogError ("Set timeScale 0.1f");
 			Time.timeScale = 0.1f;
 		}
@@ -180,7 +180,7 @@ public class IAShogun : IABase {
 
 					basePlayerController pj = killer != null ? killer.GetComponent<basePlayerController>() : null;
 					if (pj != null) {
-						playerNumber pn = pj == gameManager.instance.playerOne ? playerNumber.one : playerNumber.two;
+						playerNumber pn = pj == gameManager.instance.playerOne ? playerNumber.PLAYER_ONE : playerNumber.PLAYER_TWO;
 						enemiesCount.add(this.type, pn, pj.mode);
 					}
 					combatManager.endCombat();

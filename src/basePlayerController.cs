@@ -1727,7 +1727,7 @@ public class basePlayerController : interfaceLife
             case EGame.SIMON:
                 {
                     SimonGameScript component = pullObject.transform.parent.GetComponent<SimonGameScript>();
-                    if (component.stateOfGame == SimonGameScript.EGAMESTATE.ESUCESS)
+                    if (component.stateOfGame == EnumStateOfGame.FINISHED)
                     {
                         pullObject.setActive(false);
                     }

@@ -474,7 +474,7 @@ public class broccoliController : basePlayerController {
 				}
 			}
 			
-			if(mode == controllingMode.LOCAL){
+			if(mode == controllingMode.controlled){
 				
 				if(enemigoTarget != null && enemigoTarget.activeSelf == false){
 					enemigoTarget = null;
@@ -576,7 +576,7 @@ public class broccoliController : basePlayerController {
 								transform.position = positionForLockPick;
 								lockpick.startQTE();
 								lockPicking = true;
-								usingCamera.GetComponent<gameplayCamera>().PosLockpickingCam();
+								usingCamera.GetComponent<gameplayCamera>().PosLockpickingCam(cameraLockPicking);
 								return;
 							}
 						}
@@ -786,7 +786,7 @@ public class broccoliController : basePlayerController {
 			}
 			
 		}else{
-			if(mode == controllingMode.LOCAL){
+			if(mode == controllingMode.controlled){
 				anim.SetBool("isGrounded", controller.isGrounded);
 			}
 			

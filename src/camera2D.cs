@@ -1,5 +1,4 @@
 using UnityEngine;
-using MenuNamespace;
 
 /// <summary>
 /// Camera rig for the 2D sections: follows one target in single-player mode, or the midpoint of

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MenuNamespace;
 
 /// <summary>
 /// Variant camera that stays on the players' midpoint and records the last position each player

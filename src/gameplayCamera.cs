@@ -13,7 +13,7 @@ public class gameplayCamera : MonoBehaviour {
 	//scripts
 	[HideInInspector] public basePlayerController targetScript;                   //Script of actual Player Targeting
 
-    public CameraType cameraType = CameraType.M_AND_KB;
+    public CameraType cameraType = CameraType.MOUSE;
     //For select Only one player
 
     private Vector3 posPlayerAnt;
@@ -227,7 +227,7 @@ public class gameplayCamera : MonoBehaviour {
 		float aux = 0;
         float v1, v2;
 
-        if (cameraType == CameraType.M_AND_KB)
+        if (cameraType == CameraType.MOUSE)
         {
             v1 = jInput.GetAxis(isP2 ? Mapper.InputArray2p[jKeys.CAM_UP] : Mapper.InputArray[jKeys.CAM_UP]);
             v2 = jInput.GetAxis(isP2 ? Mapper.InputArray2p[jKeys.CAM_DOWN] : Mapper.InputArray[jKeys.CAM_DOWN]);
@@ -262,7 +262,7 @@ public class gameplayCamera : MonoBehaviour {
 
         float v1, v2;
 
-        if (cameraType == CameraType.M_AND_KB)
+        if (cameraType == CameraType.MOUSE)
         {
             v1 = jInput.GetAxis(isP2 ? Mapper.InputArray2p[jKeys.CAM_DOWN] : Mapper.InputArray[jKeys.CAM_DOWN]);
             v2 = jInput.GetAxis(isP2 ? Mapper.InputArray2p[jKeys.CAM_UP] : Mapper.InputArray[jKeys.CAM_UP]);
@@ -312,7 +312,7 @@ public class gameplayCamera : MonoBehaviour {
   		float v1 = 0;
   		float v2 = 0;
 
-        if (cameraType == CameraType.M_AND_KB)
+        if (cameraType == CameraType.MOUSE)
         {
             v1 = jInput.GetAxis(isP2 ? Mapper.InputArray2p[jKeys.CAM_RIGHT] : Mapper.InputArray[jKeys.CAM_RIGHT]);
             v2 = jInput.GetAxis(isP2 ? Mapper.InputArray2p[jKeys.CAM_LEFT] : Mapper.InputArray[jKeys.CAM_LEFT]);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions.Comparers;
 
 public class onionController : basePlayerController
 {
@@ -451,7 +450,7 @@ public class onionController : basePlayerController
                     }
                 }
 
-                if (mode == controllingMode.KEYBOARD)
+                if (mode == controllingMode.controlled)
                 {
                     if (enemigoTarget != null)
                     {
@@ -887,7 +886,7 @@ public class onionController : basePlayerController
                 }
             }
             //ANIM BOOL SETTING
-            if (mode == controllingMode.KEYBOARD)
+            if (mode == controllingMode.controlled)
             {
                 anim.SetBool("isGrounded", controller.isGrounded);
             }
@@ -1022,7 +1021,7 @@ public class onionController : basePlayerController
 		// Grounding comes from the CharacterController for a keyboard hero and from the NavMesh
 		// agent for a computer hero. Jump triggers left unconsumed on landing are dropped so they
 		// cannot fire later.
-		if(mode == controllingMode.KEYBOARD && controller.isGrounded || mode == controllingMode.IA && agent.isOnNavMesh)
+		if(mode == controllingMode.controlled && controller.isGrounded || mode == controllingMode.IA && agent.isOnNavMesh)
 		{
 			anim.SetBool("isGrounded",true);
 			anim.ResetTrigger("cancelaFalling");
@@ -1304,7 +1303,7 @@ public class onionController : basePlayerController
 			// Blows that land while the damage state is already set are ignored entirely.
 			if (!isInDamage)
 			{
-                if (!isBlocking && mode == controllingMode.KEYBOARD)
+                if (!isBlocking && mode == controllingMode.controlled)
                 {
                     lvlManagerController.noDamage = false;
                 }
@@ -1364,7 +1363,7 @@ public class onionController : basePlayerController
     {
         if (!isInDamage)
         {
-            if (!isBlocking && mode == controllingMode.KEYBOARD)
+            if (!isBlocking && mode == controllingMode.controlled)
             {
                 lvlManagerController.noDamage = false;
             }

@@ -4,5 +4,6 @@
 public enum planeBehaviour
 {
   staticPlane,
-  goToPoint
+  goToPoint,
+  rotate
 }

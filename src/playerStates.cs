@@ -10,5 +10,6 @@ public enum playerStates
 	JUMPING, // Salta
 	WAIT,  // Espera
 	DYING, // Se esta muriendo caida
-	DIE // Se ha muerto
+	DIE, // Se ha muerto
+	JUMPINGTOATTACK // Salta para atacar
 }

@@ -15,9 +15,17 @@ public class pushTriggerArcherController : MonoBehaviour {
 	private List<GameObject> hitted = new List<GameObject>();
 
 	void Start() {
-		if (parent == null && transform.parent != null) {
-			IABase archer = transform.parent.GetComponent<IABase>();
-			parent = archer != null ? archer.gameObject : transform.parent.gameObject;
+		findParent();
+	}
+
+	private void findParent() {
+		// The archer is the nearest enemy up the hierarchy.
+		Transform t = transform.parent;
+		while (parent == null && t != null) {
+			if (t.GetComponent<IABase>() != null) {
+				parent = t.gameObject;
+			}
+			t = t.parent;
 		}
 	}
 
@@ -27,6 +35,7 @@ public class pushTriggerArcherController : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other) {
 		if (other.tag == "player" && !hitted.Contains(other.gameObject)) {
+			findParent();
 			hitted.Add(other.gameObject);
 			Vector3 push = dir;
 			push.y = 0;

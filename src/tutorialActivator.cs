@@ -8,7 +8,7 @@ public class tutorialActivator : MonoBehaviour {
 
     void OnTriggerEnter(Collider other){
         // Fires only in two-player mode outside PRO play. Disabling itself makes it fire once.
-        if(other.tag == "player" && other.GetComponent<basePlayerController>().mode == gameMode.TWO_PLAYERS && !Loader.currentSettings.playingPRO){
+        if(other.tag == "player" && !gameManager.instance.isOnePlayerMode && !Loader.currentSettings.playingPRO){
             tutorial.setActive(true, stepNumber, 0);
             transform.gameObject.SetActive(false);
         }

@@ -50,14 +50,20 @@ namespace UnityEngine
             activeSelfField = value;
             bool now = activeInHierarchy;
             if (was == now) return;
-            foreach (GameObject go in Host.Subtree(this))
+            foreach (GameObject go in Changed(this))
             {
-                if (!go.activeSelfField) continue;
                 if (now) Host.Activate(go);
                 else foreach (Component c in go.components.ToArray())
                     if (c is Behaviour b && b.enabledField && b.awoken) Host.Send(c, "OnDisable");
             }
-            if (!now) foreach (GameObject go in Host.Subtree(this)) foreach (Component c in go.components) c.OnDeactivated();
+            if (!now) foreach (GameObject go in Changed(this)) foreach (Component c in go.components) c.OnDeactivated();
+        }
+        // The object and those below it whose activeInHierarchy follows its own.
+        static IEnumerable<GameObject> Changed(GameObject root)
+        {
+            yield return root;
+            foreach (Transform child in root.transform.children.ToArray())
+                if (child.gameObject.activeSelfField) foreach (GameObject go in Changed(child.gameObject)) yield return go;
         }
         public void SetActiveRecursively(bool value)
         {

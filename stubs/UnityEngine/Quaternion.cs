@@ -22,6 +22,14 @@ public struct Quaternion : IEquatable<Quaternion>
         return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
     }
 
+    public void ToAngleAxis(out float angle, out Vector3 axis)
+    {
+        double len = Math.Sqrt(x * x + y * y + z * z + w * w), cw = Math.Max(-1.0, Math.Min(1.0, w / len));
+        angle = (float)(2.0 * Math.Acos(cw) * 180.0 / Math.PI);
+        double s = Math.Sqrt(1.0 - cw * cw);
+        axis = s < 1e-6 ? Vector3.right : new Vector3((float)(x / len / s), (float)(y / len / s), (float)(z / len / s));
+    }
+
     /// <summary>Rolls z about Z, then pitches x about X, then turns y about Y: Y * X * Z.</summary>
     public static Quaternion Euler(float x, float y, float z) =>
         AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);

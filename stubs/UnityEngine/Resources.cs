@@ -18,7 +18,7 @@ namespace UnityEngine
         static readonly string[][] folders =
         {
             new[] { "Audio/", "AudioClip" }, new[] { "Fonts/", "Font" }, new[] { "interface/Materials/", "Material" },
-            new[] { "interface/", "Texture2D" }, new[] { "Materials/textures/", "Texture2D" }, new[] { "Materials/", "Material" },
+            new[] { "interface/", "Texture2D" }, new[] { "GARLICs", "RuntimeAnimatorController" }, new[] { "Materials/textures/", "Texture2D" }, new[] { "Materials/", "Material" },
         };
         static readonly Dictionary<string, Object> placeholders = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
