@@ -15,6 +15,9 @@ public static class Program
         Host.EchoLog = Array.IndexOf(args, "--log") >= 0;
         Scenes.Start();
         Report();
+        // The first scene loads the menu at the end of its first frame; input starts once it is there.
+        while (Application.loadedLevelName == "") Step();
+        Step();
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
         {

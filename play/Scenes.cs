@@ -22,17 +22,22 @@ public static partial class Scenes
     public static void Build(string scene)
     {
         if (scene == "menu") Menu();
+        else if (IsLevel(scene)) Level(scene);
     }
 
-    /// <summary>The screen on show and its highlighted entry, or null when none is.</summary>
-    public static string DescribeMenu()
+    /// <summary>"LEVEL" and two digits, e.g. "LEVEL02".</summary>
+    public static bool IsLevel(string scene)
     {
-        return null;
+        return scene != null && scene.Length == 7 && scene.StartsWith("LEVEL") && char.IsDigit(scene[5]) && char.IsDigit(scene[6]);
     }
 
     /// <summary>The active hero's position, state and life, or null outside a level.</summary>
     public static string DescribeHero()
     {
-        return null;
+        if (gameManager.instance == null) return null;
+        GameObject active = gameManager.getActivePlayer();
+        basePlayerController hero = active != null ? active.GetComponent<basePlayerController>() : null;
+        if (hero == null) return null;
+        return "hero: " + hero.name + " pos " + hero.transform.position + " state " + hero.state + " life " + hero.actualLife;
     }
 }

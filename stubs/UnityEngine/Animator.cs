@@ -62,6 +62,8 @@ namespace UnityEngine
         [NonCloned] readonly Dictionary<string, float> values = new Dictionary<string, float>();
         [NonCloned] string state = "";
         [NonCloned] float stateTime;
+        // The host's root motion of the clips (Host.SetRootMotion): a velocity in the object's own axes.
+        internal System.Func<Animator, Vector3> rootMotion;
 
         void Set(string name, AnimatorControllerParameterType type, float value)
         {
@@ -96,6 +98,17 @@ namespace UnityEngine
         /// <summary>There are no transitions here, so no next clip.</summary>
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
 
-        internal override void EngineUpdate() { if (enabledField) stateTime += Time.deltaTime * speed; }
+        /// <summary>Advances the state's time and, with applyRootMotion, moves the object by the clips' root motion
+        /// (through its enabled CharacterController when it has one, as the engine does).</summary>
+        internal override void EngineUpdate()
+        {
+            if (!enabledField) return;
+            stateTime += Time.deltaTime * speed;
+            if (!applyRootMotion || rootMotion == null || Time.deltaTime <= 0f) return;
+            Vector3 delta = transform.rotation * rootMotion(this) * (Time.deltaTime * speed);
+            CharacterController cc = GetComponent<CharacterController>();
+            if (cc != null && cc.enabled) cc.Move(delta);
+            else transform.position += delta;
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Camera and GeometryUtility, perspective projections and frustum planes computed for real from the transform, field of view, aspect and clip planes; nothing is rendered.
+// Stand-in for the Unity engine (UnityEngine): Camera and GeometryUtility, perspective and orthographic projections and frustum planes computed for real from the transform, field of view, aspect and clip planes; nothing is rendered.
 using System;
 
 namespace UnityEngine
@@ -11,6 +11,9 @@ namespace UnityEngine
         /// <summary>The part of the screen drawn to, in viewport units (0..1).</summary>
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
+        /// <summary>An orthographic view is orthographicSize half-high at every distance.</summary>
+        public bool orthographic;
+        public float orthographicSize = 5f;
 
         /// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
         public static Camera main
@@ -33,12 +36,12 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float h = TanHalfFov * p.z, w = h * aspect;
+            float h = orthographic ? orthographicSize : TanHalfFov * p.z, w = h * aspect;
             return new Vector3(0.5f + p.x / (2f * w), 0.5f + p.y / (2f * h), p.z);
         }
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
-            float h = TanHalfFov * position.z, w = h * aspect;
+            float h = orthographic ? orthographicSize : TanHalfFov * position.z, w = h * aspect;
             var p = new Vector3((position.x - 0.5f) * 2f * w, (position.y - 0.5f) * 2f * h, position.z);
             return transform.position + transform.rotation * p;
         }
@@ -53,7 +56,7 @@ namespace UnityEngine
         {
             Vector3 v = ScreenToViewport(position);
             Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-            return new Ray(near, near - transform.position);
+            return new Ray(near, orthographic ? transform.forward : near - transform.position);
         }
     }
 

@@ -236,6 +236,11 @@ namespace UnityEngine
             Input.Set(name, true); Frame(seconds); Input.Set(name, false); Frame(seconds);
         }
 
+        // ---- Animation ----
+        /// <summary>Stands in for the root motion of an animator's clips: a velocity in the object's own axes, worked out
+        /// from the animator (its parameters, state and speed), that moves the object while applyRootMotion is on.</summary>
+        public static void SetRootMotion(Animator animator, Func<Animator, Vector3> velocity) { animator.rootMotion = velocity; }
+
         // ---- Resources ----
         /// <summary>Registers an object under a resource path; a GameObject becomes a prefab asset outside the scene.</summary>
         public static void RegisterResource(string path, Object asset)
