@@ -48,7 +48,7 @@ public static class Program
 
     static void Report()
     {
-        Show(ref lastScene, "scene: " + Application.loadedLevelName);
+        if (Application.loadedLevelName != "") Show(ref lastScene, "scene: " + Application.loadedLevelName);
         Show(ref lastMenu, Scenes.DescribeMenu());
         Show(ref lastHero, Scenes.DescribeHero());
     }

@@ -147,7 +147,7 @@ public class MenuOpcionesController : MenuBaseController {
                         slider.maxValue = 2f;
                         break;
                     case (int)menuOpcionesEnum.BRILLO:
-                        slider.maxValue = 1.8f;
+                        slider.maxValue = 1.6f;
                         break;
                 }
 

@@ -50,15 +50,11 @@ public class ComponentTests
         });
         World.Frames(2);
         settings s = gameManager.instance.currentSettings;
-
-        // Start: directions keep PRESS START; A enters the main menu on CONTINUE.
+        // Start: A enters the main menu on CONTINUE, whatever was pressed before.
         PressP2(jKeys.DOWN);
         PressP2(jKeys.A);
         // Main: up from CONTINUE wraps to EXIT, down wraps back; two more downs reach OPTIONS.
-        PressP2(jKeys.UP);
-        PressP2(jKeys.DOWN);
-        PressP2(jKeys.DOWN);
-        PressP2(jKeys.DOWN);
+        foreach (int key in new[] { jKeys.UP, jKeys.DOWN, jKeys.DOWN, jKeys.DOWN }) PressP2(key);
         s.brightness = 7f; s.contrast = 3f; s.saturation = 2f; s.musicVolume = 0.2f; s.fxVolume = 0.3f;
         PressP2(jKeys.A);
         Assert.Equal(7f, s.brightness); // entering options changes nothing
@@ -73,9 +69,7 @@ public class ComponentTests
         Assert.Equal(1.5f, image.brightnessAmount, 4);
         Assert.Equal(0.4f, image.volume);
         // Right to BACK, right wraps to RESET, left wraps to BACK.
-        PressP2(jKeys.RIGHT);
-        PressP2(jKeys.RIGHT);
-        PressP2(jKeys.LEFT);
+        foreach (int key in new[] { jKeys.RIGHT, jKeys.RIGHT, jKeys.LEFT }) PressP2(key);
         PressP2(jKeys.A);
         Assert.Equal(1.3f, s.brightness); // BACK, not RESET
         Assert.Equal("", Application.loadedLevelName);
@@ -126,7 +120,6 @@ public class ComponentTests
             new GameObject("other").AddComponent<BoxCollider>().transform.position = new Vector3(-3f, -2f, 0f);
         });
         Host.Frame();
-
         // A click on another collider does not pick the piece up.
         Host.SetMouse(ToScreen(cam, new Vector3(-3f, -2f, 0f)));
         Host.SetMouseButton(0, true);
@@ -135,7 +128,6 @@ public class ComponentTests
         Assert.Equal(new Vector3(2f, 1f, 0f), drag.transform.position);
         Host.SetMouseButton(0, false);
         Host.Frame();
-
         // Clicked on, it follows the mouse while the button is held.
         Host.SetMouse(ToScreen(cam, new Vector3(2f, 1f, 0f)));
         Host.SetMouseButton(0, true);
@@ -145,7 +137,6 @@ public class ComponentTests
         World.Frames(2);
         Assert.Equal(-1f, drag.transform.position.x, 3);
         Assert.Equal(3f, drag.transform.position.y, 3);
-
         // Released, it stays where it was dropped.
         Host.SetMouseButton(0, false);
         Host.Frame();
@@ -174,7 +165,6 @@ public class ComponentTests
         });
         filters["root"] = combinator.GetComponent<MeshFilter>(); // the required one
         Host.Frame();
-
         combinator.getMeshes(combinator.gameObject);
         var expected = new[] { filters["a1"], filters["a2"], filters["a"], filters["b"], filters["root"] };
         Assert.Equal(expected, combinator.meshes);
@@ -200,7 +190,6 @@ public class ComponentTests
         jInputSingletonAttach first = Make<jInputSingletonAttach>("jInput");
         Host.Frame();
         Assert.Same(first, jInputSingletonAttach.Instance);
-
         foreach (string level in new[] { "LEVEL01", "LEVEL02" })
         {
             Application.LoadLevel(level);
@@ -235,7 +224,6 @@ public class ComponentTests
         });
         AudioSource autoSource = auto.GetComponent<AudioSource>(), fallSource = fall.GetComponent<AudioSource>();
         Assert.False(autoSource.isPlaying || fallSource.isPlaying);
-
         // From Start both loop their sound, well past the clip's length.
         Host.Frame();
         Host.Run(3f);
@@ -244,7 +232,6 @@ public class ComponentTests
         Assert.Same(hum, autoSource.clip);
         Assert.True(fallSource.isPlaying && fallSource.loop);
         Assert.Same(drop, fallSource.clip);
-
         // Stopped, they fall silent; a single sound then plays once, or until stopped.
         auto.stopFx();
         fall.stopFx();

@@ -12,9 +12,13 @@ public static class Mapper
     public static string[] InputArray;
     public static string[] InputArray2p;
 
-    /// <summary>True while the key-configuration screen is open; nothing draws it, so whoever
-    /// closes it sets this back to false.</summary>
-    public static bool opened;
+    /// <summary>True while the key-configuration screen is open; nothing draws it, and Escape closes it.</summary>
+    public static bool opened
+    {
+        get { if (editorOpen && UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape)) editorOpen = false; return editorOpen; }
+        set { editorOpen = value; }
+    }
+    static bool editorOpen;
 
     static Mapper() { setKeyboardDefault(); }
 
