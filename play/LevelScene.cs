@@ -26,6 +26,9 @@ public static partial class Scenes
         audio.AddComponent<AudioSource>();
         audio.AddComponent<audioManager>();
         new GameObject("ResetObjectManager").AddComponent<ResetObjectManager>();
+        PauseMenu();
+        // Steam, for the level's stats and achievements (kept across loads; a second one removes itself).
+        new GameObject("SteamManager").AddComponent<SteamManager>();
 
         onionController onion = Hero<onionController>("ONION", new Vector3(0f, 0f, 0f));
         onion.rightHandKatana = Weapon(onion, "katana_R", true);
@@ -47,6 +50,11 @@ public static partial class Scenes
         broccoli.soryukenTrigger = HitZone<soryukenTriggerController>(broccoli, "soryukenTrigger").gameObject;
         broccoli.wushuTrigger = HitZone<wushuTriggerController>(broccoli, "wushuTrigger").gameObject;
         broccoli.kickTrigger = HitZone<kickTriggerController>(broccoli, "kickTrigger").gameObject;
+        // The soryuken and wushu zones' owner (push and kick look theirs up) and the soryuken's fixed rotation; her
+        // weapons and blow zones wait, switched off, for the animation event of a blow.
+        broccoli.soryukenTrigger.GetComponent<soryukenTriggerController>().parent = broccoli.wushuTrigger.GetComponent<wushuTriggerController>().parent = broccoli.gameObject;
+        broccoli.soryukenTrigger.GetComponent<soryukenTriggerController>().initRotation = Quaternion.identity;
+        broccoli.reiniciaDamages();
 
         onion.kunai = broccoli.kunai = Kunai();
         gm.playerOne = onion;
@@ -55,6 +63,8 @@ public static partial class Scenes
         broccoli.otherPlayer = onion;
         onion.usingCamera = gm.camOne = GameplayCamera("CAMERA_ONION", cameraTarget.ONION, onion);
         broccoli.usingCamera = gm.camTwo = GameplayCamera("CAMERA_BROCCOLI", cameraTarget.BROCCOLI, broccoli);
+        ScrollCameras(gm, onion, broccoli);
+        Interface();
     }
 
     /// <summary>
@@ -168,6 +178,135 @@ public static partial class Scenes
         cam.transform.LookAt(hero.transform.Find("auxCamLookAt"));
         cam.AddComponent<gameplayCamera>().playerTarget = target;
         return camera;
+    }
+
+    /// <summary>
+    /// What the level shows in front of the player (held by mainCameraController): the chapter intro (a black plane
+    /// with the chapter's "text" and "name"), the tutorial pop-up (one picture a step) and the level-up pop-up (one
+    /// a hero level stage), and the speech bubble prefab that dialogues and heroes load.
+    /// </summary>
+    static void Interface()
+    {
+        Transform hud = new GameObject("interface").AddComponent<mainCameraController>().transform;
+        GameObject intro = Part(hud, "chapterIntro", new Vector3(0f, 0f, 1f));
+        intro.AddComponent<MeshRenderer>();
+        intro.AddComponent<AudioSource>();
+        foreach (string text in new[] { "text", "name" })
+        {
+            GameObject label = Part(intro.transform, text, new Vector3(0f, text == "text" ? 0.1f : -0.1f, -0.01f));
+            label.AddComponent<MeshRenderer>();
+            label.AddComponent<TextMesh>();
+        }
+        chapterInitializer chapter = intro.AddComponent<chapterInitializer>();
+        chapter.waitForText = 1f;
+        chapter.textDuration = 2f;
+        chapter.fadeDuration = 1f;
+
+        tutorialInterfaceController tutorial = Part(hud, "tutorialInterface", new Vector3(0f, -1f, 1f)).AddComponent<tutorialInterfaceController>();
+        tutorial.options = PopUpOptions(tutorial.transform, "interface/tutorial/step", 4);
+        tutorial.initPos = tutorial.transform.localPosition;
+        tutorial.showPos = new Vector3(0f, -0.4f, 1f);
+        tutorial.timeShow = 5f;
+        levelUpInterfaceController levelUp = Part(hud, "levelUpInterface", new Vector3(0f, 1f, 1f)).AddComponent<levelUpInterfaceController>();
+        levelUp.options = PopUpOptions(levelUp.transform, "interface/levelUp/stage", 10);
+        levelUp.initPos = levelUp.transform.localPosition;
+        levelUp.showPos = new Vector3(0f, 0.4f, 1f);
+        levelUp.timeShow = 3f;
+
+        GameObject bubble = new GameObject("dialogue");
+        SpeechBubble(bubble.transform);
+        floatingBubbleController floating = bubble.AddComponent<floatingBubbleController>();
+        floating.pointer = Part(bubble.transform, "pointer", Vector3.zero);
+        floating.t = Part(bubble.transform, "t", Vector3.zero).transform;
+        Host.RegisterResource("prefabs/bubbles/dialogue", bubble);
+    }
+
+    /// <summary>A pop-up's pictures, hidden, the first one numbered 1.</summary>
+    static System.Collections.Generic.List<GameObject> PopUpOptions(Transform popUp, string pictures, int count)
+    {
+        var options = new System.Collections.Generic.List<GameObject>();
+        for (int i = 1; i <= count; i++)
+        {
+            GameObject option = Part(popUp, "option" + i, Vector3.zero);
+            option.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture")) { mainTexture = Resources.Load<Texture>(pictures + i.ToString("00")) };
+            option.SetActive(false);
+            options.Add(option);
+        }
+        return options;
+    }
+
+    /// <summary>
+    /// A speech bubble as a cutscene's conversation or the bubble prefab holds it: the balloon ("bocadillo", a
+    /// trigger box with its picture as first child), the tail ("pincho"), the text and the button prompt "Quad".
+    /// </summary>
+    public static textBubbleController SpeechBubble(Transform parent)
+    {
+        GameObject go = Part(parent, "bubble", Vector3.zero);
+        textBubbleController bubble = go.AddComponent<textBubbleController>();
+        bubble.bocadillo = Part(go.transform, "bocadillo", Vector3.zero);
+        bubble.bocadillo.AddComponent<BoxCollider>().isTrigger = true;
+        Part(bubble.bocadillo.transform, "picture", Vector3.zero).AddComponent<MeshRenderer>();
+        bubble.pincho = Part(go.transform, "pincho", new Vector3(0f, -0.5f, 0f));
+        GameObject text = Part(go.transform, "text", Vector3.zero);
+        text.AddComponent<MeshRenderer>();
+        text.AddComponent<TextMesh>().characterSize = 0.02f;
+        bubble.text = text.AddComponent<Text3DController>();
+        GameObject button = Part(go.transform, "Quad", Vector3.zero);
+        button.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+        button.SetActive(false);
+        return bubble;
+    }
+
+    /// <summary>
+    /// The side-scrolling part of a level: the scroll camera rigs of one and two players (a camera2D with its Camera as
+    /// first child, 20 behind on X looking along +X, so the route runs along Z), the two-player frustum that holds the
+    /// heroes inside the view, the scroll entry (setInScroll, which puts both heroes on its point) and exit (setIn3D).
+    /// The cameras wait at the entry, switched off until the level switches to 2D.
+    /// </summary>
+    static void ScrollCameras(gameManager gm, onionController onion, broccoliController broccoli)
+    {
+        Vector3 start = new Vector3(0f, 0f, 30f);
+        camera2D[] rigs = new camera2D[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject rig = new GameObject(i == 0 ? "SCROLL_CAMERA_1P" : "SCROLL_CAMERA_2P");
+            rig.transform.position = start;
+            GameObject cam = Part(rig.transform, "scrollCamera", new Vector3(-20f, 5.5f, 0f));
+            cam.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            cam.tag = "MainCamera";
+            rigs[i] = rig.AddComponent<camera2D>();
+            rigs[i].cam = cam.AddComponent<Camera>();
+            rigs[i].target = onion.gameObject;
+            rigs[i].OnionReference = onion;
+            rigs[i].BroccoliReference = broccoli;
+            rigs[i].limitDownY = -20f;
+            rig.SetActive(false);
+        }
+        gm.scrollCam1P = rigs[0].gameObject;
+        gm.scrollCam2P = rigs[1].gameObject;
+
+        GameObject frustum = new GameObject("CAMERA_FRUSTRUM");
+        GameObject frustumCam = Part(frustum.transform, "frustumCamera", new Vector3(-20f, 1f, 0f));
+        frustumCam.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        camera2DFrustrum holder = frustum.AddComponent<camera2DFrustrum>();
+        holder.cam = frustumCam.AddComponent<Camera>();
+        holder.cam.enabled = false;
+        holder.OnionReference = onion;
+        holder.BroccoliReference = broccoli;
+        holder.limitDownY = -20f;
+        frustum.transform.position = start;
+        frustum.SetActive(false);
+        onion.camara2DFrustrum = broccoli.camara2DFrustrum = frustum;
+
+        setInScroll entry = new GameObject("SCROLL_ENTRY").AddComponent<setInScroll>();
+        entry.transform.position = start;
+        entry.point = Part(entry.transform, "point", Vector3.zero).transform;
+        entry.camera1p = rigs[0];
+        entry.camera2p = rigs[1];
+        entry.cameraFustrum = holder;
+        setIn3D exit = new GameObject("SCROLL_EXIT").AddComponent<setIn3D>();
+        exit.transform.position = new Vector3(0f, 0f, 60f);
+        exit.point = exit.transform;
     }
 
     /// <summary>An empty child at a local position.</summary>

@@ -174,6 +174,6 @@ public static partial class Scenes
                 line += " | controls editor open";
             return line;
         }
-        return null;
+        return DescribePause();
     }
 }

@@ -23,6 +23,8 @@ public static partial class Scenes
     {
         if (scene == "menu") Menu();
         else if (IsLevel(scene)) Level(scene);
+        else if (scene == "credits") Credits();
+        else if (scene == "introLevel01") IntroLevel01();
     }
 
     /// <summary>"LEVEL" and two digits, e.g. "LEVEL02".</summary>

@@ -38,6 +38,13 @@ public class BambooGateController : externalActivationInterface {
 		}
 	}
 
+	public override void setActive(bool active, int stepNumber) {
+		base.setActive(active, stepNumber);
+		if (activationSteps <= stepsCompleted.Count) {
+			setActive(active);
+		}
+	}
+
 	public override void setActive(bool active, int stepNumber, int player) {
 		base.setActive(active, stepNumber, player);
 		// The gate moves once every step is done.

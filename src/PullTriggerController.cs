@@ -242,6 +242,8 @@ public class PullTriggerController : externalActivationInterface
             case EGame.SPIKES:
 
                 DoSpikesMovement();
+                if (spikesComponent.IsGameFinished())
+                    spikesComponent.stateOfGame = EnumStateOfGameSpikes.FINISHED;
 
                 break;
 
@@ -353,9 +355,8 @@ public class PullTriggerController : externalActivationInterface
         else {
             // End of the range
             anim = false;
-            // A Simon lever that returns to rest while the game is still PLAYING counts as a
-            // failed round.
-            if (game == EGame.SIMON && simonComponent.stateOfGame == EnumStateOfGame.PLAYING)
+            // A Simon lever that returns to rest after a wrong pull (FAILED) resets the round.
+            if (game == EGame.SIMON && simonComponent.stateOfGame == EnumStateOfGame.FAILED)
             {
                 // User failed at Simon mode
                 simonComponent.fail();

@@ -58,6 +58,10 @@ public class combatManager : MonoBehaviour {
 	/// </summary>
 	public float tiempoReorganizar = 5f;
 	public float tiempoReorganizarAux;
+	/// <summary>
+	/// Weight (peso) of the enemies that may attack one hero at once; the rest wait their turn.
+	/// </summary>
+	public int pesoMaximoAtacando = 2;
 
 	void Awake () {
 		_instance = this;
@@ -119,6 +123,7 @@ public class combatManager : MonoBehaviour {
 		if (tiempoReorganizarAux >= tiempoReorganizar) {
 			tiempoReorganizarAux = 0f;
 			repartirEnemigos();
+			repartirTurnos();
 		}
 	}
 
@@ -167,6 +172,9 @@ public class combatManager : MonoBehaviour {
 	/// </summary>
 	public static void deleteEnemy (IABase enemy) {
 		listadoEnemigosActivos.Remove(enemy);
+		if (enemy != null && enemy.patrolPadre != null)
+			enemy.patrolPadre.CheckEnemiesPatrol();
+		repartirTurnos();
 		if (listadoEnemigosActivos.Count == 0 && instance != null && instance.isCombatActive)
 			endCombat();
 	}
@@ -259,8 +267,32 @@ public class combatManager : MonoBehaviour {
 				enemy.state = enemieState.ATTACKING;
 		}
 
+		repartirTurnos();
 		if (cm != null && cm.isCombatActive && listadoEnemigosActivos.Count == 0)
 			endCombat();
+	}
+
+	/// <summary>
+	/// Enemies take turns: on each hero the nearest attack while their weight fits in
+	/// pesoMaximoAtacando (the first always does); the others wait near him (waitForAttackPatrol).
+	/// </summary>
+	static void repartirTurnos () {
+		combatManager cm = instance;
+		if (cm == null)
+			return;
+		purge();
+		List<IABase> enemies = new List<IABase>(listadoEnemigosActivos);
+		enemies.Sort((a, b) => a.distanceToTarget().CompareTo(b.distanceToTarget()));
+		Dictionary<GameObject, int> pesoPorHeroe = new Dictionary<GameObject, int>();
+		foreach (IABase enemy in enemies) {
+			if (enemy.target == null)
+				continue;
+			int peso;
+			pesoPorHeroe.TryGetValue(enemy.target, out peso);
+			enemy.waitForAttackPatrol = peso > 0 && peso + enemy.peso > cm.pesoMaximoAtacando;
+			if (!enemy.waitForAttackPatrol)
+				pesoPorHeroe[enemy.target] = peso + enemy.peso;
+		}
 	}
 
 	/// <summary>

@@ -26,7 +26,8 @@ public class creditsController : MonoBehaviour {
 	void Update () {
 		duracion += Time.deltaTime;
 		
-		if (Time.time > timeAux) {
+		// Start sets timeAux to the current time, so the first text shows in the first Update.
+		if (Time.time >= timeAux) {
 			showing = !showing;
 
 			if(showing){

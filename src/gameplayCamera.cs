@@ -121,7 +121,7 @@ public class gameplayCamera : MonoBehaviour {
         {
             // In split screen, the ONION camera takes the right half, and the other camera the
             // left half.
-            GetComponent<Camera>().rect = new Rect(0 + (playerTarget == cameraTarget.ONION ? 0.5f : 0), 0, (0.5f) + (playerTarget == cameraTarget.ONION ? 0.5f : 0), 1);
+            GetComponent<Camera>().rect = new Rect(0 + (playerTarget == cameraTarget.ONION ? 0.5f : 0), 0, 0.5f, 1);
 
             // The damage plane is halved in width to match the half-width viewport.
             Vector3 scale = damagePlane.transform.localScale;

@@ -270,6 +270,7 @@ namespace UnityEngine
             building = false; pendingLevel = null; fixedAccumulator = 0; SceneBuilder = null; Levels.Clear(); Log.Clear();
             Time.Reset(); Input.ReleaseAll(); Input.joysticks = new string[0]; Input.mousePosition = Vector3.zero;
             Application.Reset(); PlayerPrefs.Reset(); Mapper.setKeyboardDefault(); Mapper.opened = false; Resources.Reset(); GUI.Reset(); Physics.Reset();
+            AudioListener.volume = 1f;
         }
     }
 }

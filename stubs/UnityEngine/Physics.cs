@@ -205,11 +205,12 @@ namespace UnityEngine
 
         // ---- Landing, for CharacterController.Move and falling rigidbodies ----
         /// <summary>When a body moving by delta comes down onto the top of a non-trigger collider (its bottom starting no lower
-        /// than tolerance below that top), lift is how much to raise the move so that it stands on the highest such top.</summary>
+        /// than tolerance below that top), lift is how much to raise the move so that it stands on the highest such top. A level
+        /// move of a body standing on a top keeps it there (the engine's step down), as does a move of nothing.</summary>
         internal static bool Land(Collider self, Vector3 delta, float tolerance, out float lift)
         {
             lift = 0f;
-            if (delta.y >= 0f) return false;
+            if (delta.y > 0f) return false;
             Bounds b = self.bounds;
             Vector3 side = new Vector3(delta.x, 0f, delta.z), lo = b.min + side, hi = b.max + side;
             float bottom0 = b.min.y, bottom1 = bottom0 + delta.y, best = float.NegativeInfinity;
@@ -219,7 +220,7 @@ namespace UnityEngine
                 Bounds o = c.bounds;
                 if (lo.x >= o.max.x || hi.x <= o.min.x || lo.z >= o.max.z || hi.z <= o.min.z) continue;
                 float top = o.max.y;
-                if (bottom0 >= top - tolerance && bottom1 <= top && top > best) best = top;
+                if (bottom0 >= top - tolerance && bottom1 <= top + (delta.y < 0f ? 0f : 1e-4f) && top > best) best = top;
             }
             if (float.IsNegativeInfinity(best)) return false;
             lift = best - bottom1;

@@ -1,0 +1,177 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The enemies as their prefabs hold them (the prefabs are engine art): tagged "enemie", a solid body and a hit
+/// trigger (in that order: IAChili switches the second), an agent, an animator, audio and the "eyes" child, with
+/// the weapons and parts each kind's Awake/Start and animation events look up. Built inside Host.Build, so the
+/// fields are set before Awake, as a scene load does.
+/// </summary>
+public static class Enemies
+{
+    /// <summary>Two-player mode: both heroes stand where play puts them and neither is driven by the computer.</summary>
+    public static void StartLevel()
+    {
+        World.StartAt("LEVEL02", s => PlayerPrefs.SetInt("numberPlayers", 2));
+        UnityEngine.Random.seed = 7;
+    }
+
+    public static basePlayerController Onion { get { return gameManager.instance.playerOne; } }
+    public static basePlayerController Broccoli { get { return gameManager.instance.playerTwo; } }
+
+    /// <summary>An enemy of kind T; parent is its patrol (or null), set runs on the fresh enemy before Awake.</summary>
+    public static T Build<T>(string name, Vector3 position, Transform parent = null, Action<T> set = null) where T : IABase
+    {
+        T enemy = null;
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject(name);
+            go.tag = "enemie";
+            go.layer = 10;
+            go.transform.parent = parent;
+            go.transform.position = position;
+            Body(go, false);
+            Body(go, true);
+            go.AddComponent<NavMeshAgent>();
+            go.AddComponent<Animator>();
+            go.AddComponent<AudioSource>();
+            VirtualAudioSource_NormalizedMultiSources audio = go.AddComponent<VirtualAudioSource_NormalizedMultiSources>();
+            enemy = go.AddComponent<T>();
+            enemy.realAudio = audio;
+            // Fields the prefab holds: the eyes, sight, life, pace.
+            enemy.eyes = Part(go.transform, "eyes", new Vector3(0f, 1.5f, 0f));
+            enemy.isLooking = true;
+            enemy.active = true;
+            enemy.targetDeath = Prefab("prefabs/enemies/death");
+            enemy.totalLife = enemy.actualLife = 6;
+            enemy.fov = 120f;
+            enemy.viewDistance = 18f;
+            enemy.timeWait = 0.5f;
+            enemy.timeAttack = 1f;
+            enemy.walkSpeed = 1.5f;
+            enemy.runSpeed = 3f;
+            if (enemy is IAPepinoBase soldier) soldier.katana = Katana(go.transform);
+            if (enemy is IAPepinoAcorazado armoured) armoured.katana = Katana(go.transform);
+            if (enemy is IANabo nabo)
+            {
+                nabo.kamaL = Blade(go.transform, "kamaL");
+                nabo.kamaR = Blade(go.transform, "kamaR");
+            }
+            if (enemy is IAPepinoArcher archer)
+            {
+                archer.arrowSource = ArrowPrefab();
+                archer.arrowPosition = Part(go.transform, "arrowPosition", new Vector3(0.3f, 1.4f, 0.5f)).transform;
+                GameObject push = Part(go.transform, "push", new Vector3(0f, 1f, 1f));
+                push.AddComponent<SphereCollider>().isTrigger = true;
+                push.AddComponent<pushTriggerArcherController>();
+                push.SetActive(false);
+                archer.pushGO = push;
+            }
+            if (enemy is IAChili chili)
+            {
+                GameObject maza = Part(go.transform, "maza", new Vector3(0f, 1f, 1f));
+                maza.AddComponent<BoxCollider>().isTrigger = true;
+                chili.maza = maza.AddComponent<mazaChiliDamageBehaviour>();
+                chili.maza.chili = chili;
+                chili.trailMaza = Part(maza.transform, "trail", Vector3.zero).AddComponent<TrailRenderer>();
+                chili.explosionParticles = Prefab("prefabs/particles/explosion");
+                chili.bolaFuegoPosition = Part(go.transform, "mouth", new Vector3(0f, 1.5f, 0.5f));
+                chili.fuerzaExplosion = 3;
+            }
+            if (set != null) set(enemy);
+        });
+        return enemy;
+    }
+
+    /// <summary>A patrol: an object with PatrolBean whose children are its enemies.</summary>
+    public static PatrolBean Patrol(string name, Vector3 position)
+    {
+        PatrolBean patrol = null;
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject(name);
+            go.transform.position = position;
+            patrol = go.AddComponent<PatrolBean>();
+            patrol.active = true;
+        });
+        return patrol;
+    }
+
+    public static GameObject Point(string name, Vector3 position)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = position;
+        return go;
+    }
+
+    /// <summary>A blank prefab asset registered under its path.</summary>
+    public static GameObject Prefab(string path)
+    {
+        GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+        Host.RegisterResource(path, go);
+        return go;
+    }
+
+    /// <summary>The katana in the soldier's hand: its cutting capsule (on layer 23, which the enemies' sight rays
+    /// leave out), switched on by setCanDamage.</summary>
+    static katanaPepinoController Katana(Transform enemy)
+    {
+        GameObject hand = Part(enemy, "hand_R", new Vector3(0.4f, 1f, 0.3f));
+        GameObject katana = Part(hand.transform, "katana", Vector3.zero);
+        katana.AddComponent<Rigidbody>().isKinematic = true;
+        katanaPepinoController k = katana.AddComponent<katanaPepinoController>();
+        k.dmgCapsule = Blade(katana.transform, "dmgCapsule");
+        return k;
+    }
+
+    static weaponDamageBehaviour Blade(Transform parent, string name)
+    {
+        GameObject go = Part(parent, name, new Vector3(0f, 0f, 0.6f));
+        go.layer = 23;
+        CapsuleCollider c = go.AddComponent<CapsuleCollider>();
+        c.radius = 0.05f;
+        c.height = 1f;
+        c.direction = 2;
+        c.isTrigger = true;
+        c.enabled = false;
+        return go.AddComponent<weaponDamageBehaviour>();
+    }
+
+    /// <summary>The archer's arrow prefab: a trigger sphere, a trail and audio.</summary>
+    static GameObject ArrowPrefab()
+    {
+        GameObject go = new GameObject("Arrow");
+        go.tag = "arrow";
+        go.AddComponent<SphereCollider>().radius = 0.1f;
+        go.GetComponent<SphereCollider>().isTrigger = true;
+        go.AddComponent<TrailRenderer>().enabled = false;
+        go.AddComponent<AudioSource>();
+        Arrow arrow = go.AddComponent<Arrow>();
+        arrow.realAudio = go.AddComponent<VirtualAudioSource_NormalizedMultiSources>();
+        Host.MakeAsset(go);
+        return go;
+    }
+
+    static void Body(GameObject go, bool trigger)
+    {
+        CapsuleCollider c = go.AddComponent<CapsuleCollider>();
+        c.center = new Vector3(0f, 1f, 0f);
+        c.height = 2f;
+        c.radius = 0.5f;
+        c.isTrigger = trigger;
+    }
+
+    public static GameObject Part(Transform parent, string name, Vector3 localPosition)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent;
+        go.transform.localPosition = localPosition;
+        return go;
+    }
+
+    /// <summary>A blow as the heroes' weapons send it.</summary>
+    public static void Hit(Component target, basePlayerController by, int dmg)
+    {
+        target.gameObject.SendMessage("damage", new damageStruct(by.gameObject, dmg, Vector3.zero), SendMessageOptions.DontRequireReceiver);
+    }
+}
