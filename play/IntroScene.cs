@@ -18,7 +18,9 @@ public static partial class Scenes
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<AudioListener>();
-        camera.AddComponent<AudioSource>();
+        AudioClip sound = Resources.Load<AudioClip>("Audio/introLevel01");
+        sound.length = IntroVideoLength;
+        camera.AddComponent<AudioSource>().clip = sound;
         camera.transform.position = new Vector3(0f, 0f, -10f);
 
         GameObject loading = Label(null, "LoadingScreen", new Vector3(0f, -3f, -1f));

@@ -26,6 +26,11 @@ public static partial class Scenes
         audio.AddComponent<AudioSource>();
         audio.AddComponent<audioManager>();
         new GameObject("ResetObjectManager").AddComponent<ResetObjectManager>();
+        // Side-scrolling deaths: Manager2D and its black plane, which closes on a death and opens on the heroes back.
+        Manager2D deaths2D = new GameObject("Manager2D").AddComponent<Manager2D>();
+        deaths2D.fader = new GameObject("scrollFader").AddComponent<scrollCameraFader>();
+        deaths2D.fader.gameObject.AddComponent<MeshRenderer>();
+        deaths2D.fader.gameObject.SetActive(false);
         PauseMenu();
         // Steam, for the level's stats and achievements (kept across loads; a second one removes itself).
         new GameObject("SteamManager").AddComponent<SteamManager>();
@@ -35,6 +40,9 @@ public static partial class Scenes
         onion.leftHandKatana = Part(onion.transform, "katana_L", Vector3.zero);
         onion.sheath = Weapon(onion, "sheath", true);
         onion.sheath.SetActive(false);
+        // The shield effect a blocked blow shows.
+        onion.particleDefense = new GameObject("particleDefense");
+        Host.MakeAsset(onion.particleDefense);
         onion.hardMoveObject = HitZone<hardMoveOnion>(onion, "hardMove");
         onion.hardMoveEndObject = HitZone<hardMoveFinishOnion>(onion, "hardMoveEnd");
         onion.hardMoveObject.parent = onion.hardMoveEndObject.parent = onion.gameObject;

@@ -93,7 +93,7 @@ public class dialogueManager : externalActivationInterface
 					realBubble.GetComponent<floatingBubbleController>().setRenderCam2P();
 
 				if(gameManager.is2D)
-					bubble.GetComponent<floatingBubbleController>().cam = gameManager.instance.usingCamera.GetComponent<Camera>();
+					realBubble.GetComponent<floatingBubbleController>().cam = gameManager.instance.usingCamera.GetComponent<Camera>();
 			
 			}else{
 				Debug.Log("DIALOGUE '"+prefix+"' NOT FOUND");

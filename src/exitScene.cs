@@ -59,7 +59,6 @@ public class exitScene : externalActivationInterface {
                         Loader.currentSettings.actualLevelOpen = aux;
                         // maxLevelOpen only grows, e.g. finishing level 3 with max 5 keeps 5.
                         Loader.currentSettings.maxLevelOpen = Loader.currentSettings.maxLevelOpen >= aux ? Loader.currentSettings.maxLevelOpen : aux;
-                        Loader.saveSettings(Loader.currentSettings);
 
                         //Logros con un nivel
                         if (actInt == 1 && lvlManagerController.pacifista)
@@ -134,6 +133,8 @@ public class exitScene : externalActivationInterface {
                             }
                         }
 
+                        // Saved once the level's flags (co-op, PRO) are set too.
+                        Loader.saveSettings(Loader.currentSettings);
 						Debug.Log("MaxLevelOpen: " + Loader.currentSettings.maxLevelOpen);
 						levelToLoad = "LEVEL" + (actInt + 1).ToString("00");
 						// The scene load is delayed by 3 seconds after the loading plane is shown.

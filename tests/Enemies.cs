@@ -50,6 +50,7 @@ public static class Enemies
             enemy.timeAttack = 1f;
             enemy.walkSpeed = 1.5f;
             enemy.runSpeed = 3f;
+            enemy.type = enemy is IAPepinoArcher ? enemieType.ARQUERO : enemy is IAPepinoAcorazado ? enemieType.ACORAZADO : enemy is IANabo ? enemieType.NABO : enemy is IAChili ? enemieType.CHILI : enemieType.PEPINO1;
             if (enemy is IAPepinoBase soldier) soldier.katana = Katana(go.transform);
             if (enemy is IAPepinoAcorazado armoured) armoured.katana = Katana(go.transform);
             if (enemy is IANabo nabo)

@@ -110,7 +110,7 @@ public class EnemyTests
     {
         Enemies.StartLevel();
         basePlayerController onion = Enemies.Onion;
-        GameObject p1 = Enemies.Point("p1", new Vector3(4f, 0f, 14f)), p2 = Enemies.Point("p2", new Vector3(-4f, 0f, 14f));
+        GameObject p1 = Enemies.Point("p1", new Vector3(4f, 0f, 14f)), p2 = Enemies.Point("p2", new Vector3(0f, 0f, 3f));
         IAPepinoArcher archer = Enemies.Build<IAPepinoArcher>("archer", new Vector3(0f, 0f, 10f), null, e => { e.patrolPoints = new List<GameObject> { p1, p2 }; e.transform.rotation = Quaternion.Euler(0f, 180f, 0f); });
         World.Until(() => archer.anim.GetBool("shoot"));
         Assert.Equal(enemieState.ATTACKING, archer.state);
@@ -130,13 +130,13 @@ public class EnemyTests
         Assert.Equal(life - 1, onion.actualLife);
         Assert.True(top > 2f, "the arrow flew flat, top " + top);
 
-        // Too close to shoot: the archer turns to flee and first pushes him off with its shield.
+        // Too close to shoot: the archer turns to flee (to p2, past the onion, as the agent faces its way) and first
+        // pushes him off with its shield.
         onion.transform.position = archer.transform.position + archer.transform.forward * 1.5f;
         World.Until(() => archer.anim.GetBool("push"), 120);
         Assert.Equal(enemieState.FLEE, archer.state);
         archer.pushTrigger(1);
         World.Frames(2);
-        System.Console.WriteLine("DBG archer " + archer.transform.position + " fwd " + archer.transform.forward + " onion " + onion.transform.position + " push " + archer.pushGO.transform.position + " active " + archer.pushGO.activeInHierarchy + " inDamage " + onion.isInDamage + " parent " + archer.pushGO.GetComponent<pushTriggerArcherController>().parent);
         archer.pushTrigger(0);
         Assert.Equal(life - 2, onion.actualLife);
         Assert.True(onion.pushed_bool);
@@ -169,5 +169,111 @@ public class EnemyTests
         World.Frames(1);
         armoured.setCanDamage(0);
         Assert.Equal(life - 2, onion.actualLife);
+    }
+
+    [Fact]
+    public void TheNaboJumpsAtTheOnionFromJumpRangeAndUpCloseHitsDodgesOrFlees()
+    {
+        Enemies.StartLevel();
+        basePlayerController onion = Enemies.Onion;
+        IANabo nabo = Enemies.Build<IANabo>("nabo", new Vector3(0f, 0f, 2.8f), null, e => { e.transform.rotation = Quaternion.Euler(0f, 180f, 0f); e.timeAttack = 0f; });
+        World.Until(() => nabo.anim.GetBool("hit1"), 120);
+        Assert.Equal(enemieState.ATTACKING, nabo.state);
+        Assert.True(nabo.isInAttack);
+        Assert.True(nabo.distanceToTarget() > 2f);
+        Assert.True(combatManager.contengoEnemigo(nabo.gameObject));
+
+        // The jump clip lands next to him and ends; after the cooldown, up close, it hits, dodges twice or flees.
+        nabo.transform.position = onion.transform.position + new Vector3(0f, 0f, 1.2f);
+        nabo.setInAttack(0);
+        World.Until(() => nabo.anim.GetBool("hit2") || nabo.doubleDodge || nabo.fleeing, 600);
+        if (nabo.fleeing)
+        {
+            World.Frames(30);
+            Assert.True(nabo.distanceToTarget() > 1.5f);
+        }
+    }
+
+    [Fact]
+    public void TheChiliSpinsIsLeftDizzyAndWhenBeatenExplodesHurtingTheOnionNearIt()
+    {
+        Enemies.StartLevel();
+        basePlayerController onion = Enemies.Onion;
+        IAChili chili = Enemies.Build<IAChili>("chili", new Vector3(0f, 0f, 1.8f), null, e => { e.transform.rotation = Quaternion.Euler(0f, 180f, 0f); e.attackDistance = 2.5f; e.bolaFuegoSource = Fireball(); });
+        // Its other attacks run their clips (spit, heavy blow) until it picks the spin.
+        World.Until(() =>
+        {
+            if (chili.anim.GetBool("shoot")) { chili.anim.ResetTrigger("shoot"); chili.shoot(); chili.setInAttack(0); }
+            if (chili.anim.GetBool("hardAttack")) { chili.anim.ResetTrigger("hardAttack"); chili.hardAttack(); chili.setInAttack(0); }
+            return chili.anim.GetBool("areaAttack");
+        }, 1800);
+        chili.giroStart();
+        chili.setCanDamageArea(2);
+        Assert.True(chili.trailMaza.gameObject.activeSelf);
+        World.Until(() => chili.anim.GetBool("cancelArea"), 240);
+        Assert.False(chili.trailMaza.gameObject.activeSelf);
+        chili.setCanDamageArea(0);
+
+        // Beaten, it falls; its death clip sets off the explosion.
+        int life = onion.actualLife;
+        Enemies.Hit(chili, onion, 100);
+        Assert.True(chili.anim.GetBool("death"));
+        Assert.False(combatManager.contengoEnemigo(chili.gameObject));
+        onion.transform.position = chili.transform.position + chili.transform.forward;
+        chili.explode();
+        World.Frames(1);
+        Assert.Equal(life - chili.fuerzaExplosion, onion.actualLife);
+        Assert.False(chili.gameObject.activeSelf);
+        Assert.Equal(1, Loader.currentSettings.defeatedCHILI);
+    }
+
+    [Fact]
+    public void TheFriendlyMasterWalksEachStepThenActivatesItsLinksAndTheFakeLeekThanks()
+    {
+        Enemies.StartLevel();
+        IAMaestro maestro = null;
+        Transform[] points = { Enemies.Point("m0", new Vector3(3f, 0f, 4f)).transform, Enemies.Point("m1", new Vector3(4f, 0f, 5f)).transform };
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject("maestro");
+            go.transform.position = new Vector3(3f, 0f, 3f);
+            go.AddComponent<NavMeshAgent>().stoppingDistance = 0.2f;
+            go.AddComponent<Animator>();
+            maestro = go.AddComponent<IAMaestro>();
+            maestro.steps.Add(new transformList { stepStatus = maestroState.IDLE, stepList = new List<Transform>() });
+            maestro.steps.Add(new transformList { stepStatus = maestroState.WALKING, stepList = new List<Transform>(points) });
+            maestro.steps.Add(new transformList { stepStatus = maestroState.ATTACKING, stepList = new List<Transform>(), attackTarget = Enemies.Onion.gameObject });
+        });
+        externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
+        lvlManagerController.instance.activationLinks.Add(new lvlManagerController.activationLink { source = maestro.gameObject, targets = { door } });
+        World.Frames(30);
+        Assert.Equal(new Vector3(3f, 0f, 3f), maestro.transform.position);
+
+        maestro.setActive(true);
+        World.Until(() => door.active, 400);
+        Assert.True(Vector3.Distance(maestro.transform.position, points[1].position) < 0.3f);
+
+        // The next step is a fight: once its clip allows, he faces his target.
+        maestro.setActive(true);
+        maestro.setCanAttack(1);
+        World.Frames(1);
+        Assert.Equal(maestroState.ATTACKING, maestro.currentState);
+        Assert.True(Vector3.Angle(maestro.transform.forward, Vector3.Scale(Enemies.Onion.transform.position - maestro.transform.position, new Vector3(1f, 0f, 1f))) < 1f);
+
+        IAFakePuerro leek = new GameObject("fakePuerro").AddComponent<IAFakePuerro>();
+        leek.gameObject.AddComponent<Animator>();
+        leek.setActive(true, 0, 0);
+        Assert.True(leek.active);
+        Assert.True(leek.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("thanks"));
+    }
+
+    static GameObject Fireball()
+    {
+        GameObject go = new GameObject("bolaFuego");
+        go.AddComponent<ParticleSystem>();
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        go.AddComponent<bolaFuegoChiliBehaviour>();
+        Host.MakeAsset(go);
+        return go;
     }
 }

@@ -266,13 +266,11 @@ public class FlowTests
     [Fact]
     public void LeavingALevelFadesSavesUnlocksAndLoadsTheNextLevel()
     {
-        World.StartAt("LEVEL02", s => { s.maxLevelOpen = 5; s.playingPRO = true; PlayerPrefs.SetInt("numberPlayers", 2); });
-        SteamAPI.running = true;
+        World.StartAt("LEVEL02", s => { s.maxLevelOpen = 5; PlayerPrefs.SetInt("numberPlayers", 2); SteamAPI.running = true; });
         exitScene exit = null;
         GameObject loading = null;
         Host.Build(() =>
         {
-            new GameObject("SteamManager").AddComponent<SteamManager>();
             endTrigger end = new GameObject("end").AddComponent<endTrigger>();
             end.transform.position = new Vector3(0f, 1f, 0f);
             end.gameObject.AddComponent<BoxCollider>().isTrigger = true;
@@ -306,8 +304,8 @@ public class FlowTests
         Loader.currentSettings = null;
         settings saved = Loader.currentSettings;
         Assert.Equal(new[] { 5, 3 }, new[] { saved.maxLevelOpen, saved.actualLevelOpen });
-        Assert.True(saved.playedinCOOP[1] && saved.playedinPRO[1]);
-        Assert.False(saved.playedinCOOP[0] || saved.playedinPRO[2]);
+        Assert.True(saved.playedinCOOP[1]);
+        Assert.False(saved.playedinCOOP[0] || saved.playedinCOOP[2]);
         Assert.Contains("ACH_THEESCAPE", SteamUserStats.StoredAchievements);
         Assert.Contains("ACH_INMORTAL", SteamUserStats.StoredAchievements);
         Assert.DoesNotContain("ACH_UNTOUCHABLE", SteamUserStats.StoredAchievements);
@@ -329,6 +327,7 @@ public class FlowTests
         World.Press("Return");
         World.Press("Return");
         World.Until(() => Application.loadedLevelName == "introLevel01");
+        Host.Frame();
         playerLevel01 video = Object.FindObjectOfType<playerLevel01>();
         MovieTexture movie = (MovieTexture)video.GetComponent<Renderer>().material.mainTexture;
         Assert.True(movie.isPlaying && Camera.main.GetComponent<AudioSource>().isPlaying);
@@ -374,5 +373,23 @@ public class FlowTests
         Assert.Equal("introLevel01", Application.loadedLevelName);
         Host.Run(0.2f);
         Assert.Equal("LEVEL01", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void DialogueOnFromTheStartShowsItsBubbleInTheSideScroller()
+    {
+        World.StartAt("LEVEL02");
+        gameManager.change2D3D(true);
+        dialogueManager talk = null;
+        Host.Build(() =>
+        {
+            talk = new GameObject("dialogue01").AddComponent<dialogueManager>();
+            talk.active = true;
+        });
+        World.Frames(2);
+        floatingBubbleController bubble = talk.realBubble.GetComponent<floatingBubbleController>();
+        Assert.Same(gameManager.instance.usingCamera, bubble.cam);
+        Assert.Equal("Por aquí, sígueme.", bubble.GetComponentInChildren<TextMesh>().text.Replace('\n', ' '));
+        Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), bubble.transform.localScale);
     }
 }

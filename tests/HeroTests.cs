@@ -36,6 +36,74 @@ public class HeroTests
         return enemy;
     }
 
+    /// <summary>An enemy's blade: a trigger that its owner's attack switches on; off until Swing.</summary>
+    static weaponDamageBehaviour Blade(IABase owner, int force, bool hard)
+    {
+        GameObject go = new GameObject("blade");
+        go.transform.parent = owner.transform;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        weaponDamageBehaviour blade = go.AddComponent<weaponDamageBehaviour>();
+        blade.parent = owner.gameObject;
+        blade.force = force;
+        blade.isHard = hard;
+        go.SetActive(false);
+        return blade;
+    }
+
+    /// <summary>One blow of the blade on the hero, then the time its weapon waits between hits.</summary>
+    static void Swing(weaponDamageBehaviour blade, basePlayerController hero)
+    {
+        blade.transform.position = hero.transform.position + Vector3.up;
+        blade.gameObject.SetActive(true);
+        Host.Frame();
+        blade.gameObject.SetActive(false);
+        World.Frames(30);
+    }
+
+    /// <summary>
+    /// A side-scrolling route along +Z on a platform whose top (5 high) ends at z 42: points at z 30 (a checkpoint,
+    /// with its sign), 38 and 50, each with its death height 2 and camera floor; the level's scroll entry is put on
+    /// the first point.
+    /// </summary>
+    static Route2D Route()
+    {
+        GameObject platform = new GameObject("platform");
+        platform.transform.position = new Vector3(0f, 4.5f, 35f);
+        platform.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 14f);
+        Route2D route = null;
+        Host.Build(() =>
+        {
+            route = new GameObject("route").AddComponent<Route2D>();
+            foreach (float z in new[] { 30f, 38f, 50f })
+            {
+                GameObject point = Child(route.gameObject, "point" + z, new Vector3(0f, 5f, z));
+                point.tag = "2DRotationPoint";
+                BoxCollider box = point.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.size = new Vector3(4f, 8f, 2f);
+                Child(point, "DeathPoint", new Vector3(0f, 2f, z));
+                Child(point, "CameraMinPoint", new Vector3(0f, 3f, z));
+                point.AddComponent<PointLimit>();
+                if (z == 30f)
+                {
+                    GameObject sign = Child(point, "Checkpoint", point.transform.position);
+                    sign.AddComponent<CheckpointFeedback>();
+                    Child(sign, "lit", sign.transform.position);
+                }
+            }
+        });
+        Object.FindObjectOfType<setInScroll>().point.position = new Vector3(0f, 5f, 30f);
+        return route;
+    }
+
+    static GameObject Child(GameObject parent, string name, Vector3 position)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        go.transform.position = position;
+        return go;
+    }
+
     static void Hold(string key, int frames)
     {
         Host.SetKey(key, true);
@@ -215,5 +283,159 @@ public class HeroTests
         World.Press("R");
         Assert.Same(onion.gameObject, gameManager.getActivePlayer());
         Assert.Equal(controllingMode.controlled, broccoli.mode);
+    }
+
+    [Fact]
+    public void BlowsTakeLifeAndPushTheHeroesBackUnlessTheOnionBlocksOrTheBroccoliDodges()
+    {
+        gameManager gm = Level(twoPlayers: true);
+        onionController onion = (onionController)gm.playerOne;
+        broccoliController broccoli = (broccoliController)gm.playerTwo;
+        IABase enemy = Enemy(new Vector3(0f, 0f, -6f));
+        weaponDamageBehaviour soft = Blade(enemy, 2, false), hard = Blade(enemy, 3, true);
+
+        // The onion holds B up: a soft and a hard blow take no life, he is only pushed back a little.
+        Host.SetKey("Backspace", true);
+        World.Frames(2);
+        Assert.True(onion.isBlocking);
+        Vector3 before = onion.transform.position;
+        Swing(soft, onion);
+        Swing(hard, onion);
+        Host.SetKey("Backspace", false);
+        World.Frames(2);
+        Assert.Equal(10, onion.actualLife);
+        Assert.False(onion.isInDamage);
+        Assert.True(onion.transform.position.z > before.z, "onion at " + onion.transform.position);
+        // The broccoli's dodge (G, then the clip's setDodging) lets both kinds of blow go by.
+        World.Press("G", 0);
+        Assert.True(broccoli.anim.GetBool("dodge"));
+        broccoli.setDodging(1);
+        Swing(soft, broccoli);
+        Swing(hard, broccoli);
+        broccoli.setDodging(0);
+        Assert.Equal(10, broccoli.actualLife);
+        Assert.True(lvlManagerController.noDamage);
+
+        // Unguarded, a soft blow takes its force and pushes; a hard one knocks back by force times the push until
+        // the clip ends the damage.
+        before = onion.transform.position;
+        Swing(soft, onion);
+        Assert.Equal(8, onion.actualLife);
+        Assert.True(onion.anim.GetBool("damage"));
+        Assert.False(lvlManagerController.noDamage);
+        Swing(hard, broccoli);
+        Assert.Equal(7, broccoli.actualLife);
+        Assert.True(broccoli.isInDamage && broccoli.anim.GetBool("damageHard"));
+        Vector3 knocked = broccoli.transform.position;
+        World.Frames(30);
+        Assert.True(broccoli.transform.position.z > knocked.z + 0.2f, "broccoli at " + broccoli.transform.position);
+        broccoli.resetInDamage();
+        Assert.False(broccoli.isInDamage);
+        Assert.True(onion.transform.position.z > before.z, "onion at " + onion.transform.position);
+    }
+
+    [Fact]
+    public void AtZeroLifeTheHeroFallsBothDieAndTheLevelGoesBackToTheLastCheckpoint()
+    {
+        gameManager gm = Level();
+        basePlayerController onion = gm.playerOne, broccoli = gm.playerTwo;
+        Host.Run(3f, 0.05f);
+        externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
+        door.transform.position = new Vector3(10f, 0f, 10f);
+        // The cutscene that saved the checkpoint has marks for both heroes.
+        GameObject cutscene = new GameObject("checkpointCinematic");
+        cutscene.SetActive(false);
+        cinematicManager cinematic = cutscene.AddComponent<cinematicManager>();
+        cinematic.PNJs = new System.Collections.Generic.List<relocatePNJ>();
+        foreach (basePlayerController hero in new[] { onion, broccoli })
+        {
+            GameObject mark = new GameObject(hero.name + "_mark");
+            mark.transform.position = hero.transform.position + new Vector3(5f, 0f, 5f);
+            cinematic.PNJs.Add(new relocatePNJ { PNJ = hero.gameObject, PosRot = mark });
+        }
+        // The level's objects are taken (as the chapter's intro does, over now) and the cutscene's end saves them.
+        ResetObjectManager.TakeObjects();
+        lvlManagerController.instance.lastCheckPoint = cinematic;
+        ResetObjectManager.SaveState();
+        door.setActive(true);
+        door.transform.position = Vector3.zero;
+
+        IABase enemy = Enemy(new Vector3(0f, 0f, -6f));
+        Swing(Blade(enemy, 12, true), onion);
+        Assert.Equal(0, onion.actualLife);
+        Assert.Equal(playerStates.DYING, onion.state);
+        Assert.NotNull(onion.bubble);
+        // Nobody helps him up in time: both heroes die and the level goes back to the checkpoint.
+        Host.Run(10.5f, 0.05f);
+        Assert.Equal(playerStates.DIE, onion.state);
+        Assert.Equal(playerStates.DIE, broccoli.state);
+        Assert.True(lvlManagerController.isInCinematic);
+        // The partner's wait (as long again) brings the reset.
+        Host.Run(9.5f, 0.05f);
+        World.Until(() => broccoli.state == playerStates.IDLE, 60);
+        Assert.False(lvlManagerController.isInCinematic);
+        foreach (relocatePNJ mark in cinematic.PNJs)
+        {
+            basePlayerController hero = mark.PNJ.GetComponent<basePlayerController>();
+            Assert.Equal(mark.PosRot.transform.position, hero.transform.position);
+            Assert.Equal(hero.totalLife, hero.actualLife);
+        }
+        Assert.False(door.active);
+        Assert.Equal(new Vector3(10f, 0f, 10f), door.transform.position);
+    }
+
+    [Fact]
+    public void InASideScrollingRouteTheOnionWalksFromPointToPointReachesTheCheckpointAndAFallKillsHim()
+    {
+        gameManager gm = Level();
+        onionController onion = (onionController)gm.playerOne;
+        Route2D route = Route();
+        GameObject checkpoint = route.points[0].point;
+        Object.FindObjectOfType<setInScroll>().setActive(true);
+        World.Frames(3);
+        Assert.True(gameManager.is2D);
+        Assert.Same(gm.scrollCam1P.GetComponentInChildren<Camera>(), onion.usingCamera);
+        Assert.Same(checkpoint, route.lastCheckpoint);
+        Assert.True(route.points[0].scriptCheckpoint.activated && checkpoint.transform.Find("Checkpoint/lit").gameObject.activeSelf);
+        Assert.Same(checkpoint, onion.checkpoint2D);
+        Assert.Same(route.points[1].point.transform, onion.direccion2DPosterior);
+        Assert.Equal(2f, onion.limiteYMuerte, 3);
+
+        // Right walks along the route, on the line from point to point; past the platform's end he falls.
+        Host.SetKey("RightArrow", true);
+        World.Until(() => onion.transform.position.z > 39f, 120);
+        Assert.Equal(0f, onion.transform.position.x, 2);
+        Assert.Equal(5f, onion.transform.position.y, 2);
+        Assert.Same(route.points[2].point.transform, onion.direccion2DPosterior);
+        World.Until(() => onion.transform.position.y < 4f, 120);
+        Host.SetKey("RightArrow", false);
+        World.Until(() => onion.transform.position.z < 31f, 120);
+        Assert.Equal(checkpoint.transform.position, onion.transform.position);
+        Assert.False(onion.is2DDying);
+        Assert.False(lvlManagerController.noDeath);
+        Assert.Same(route.points[1].point.transform, onion.direccion2DPosterior);
+    }
+    [Fact]
+    public void InTwoPlayerSideScrollingOneHerosFallKillsBothAndBothComeBackAtTheCheckpoint()
+    {
+        gameManager gm = Level(twoPlayers: true);
+        basePlayerController onion = gm.playerOne, broccoli = gm.playerTwo;
+        Route2D route = Route();
+        Object.FindObjectOfType<setInScroll>().setActive(true);
+        World.Frames(3);
+        Assert.True(gm.scrollCam2P.activeSelf && onion.camara2DFrustrum.activeSelf);
+        Assert.Same(route.points[0].point, broccoli.checkpoint2D);
+
+        Host.SetKey("RightArrow", true);
+        Host.SetKey("D", true);
+        World.Until(() => onion.transform.position.y < 4f || broccoli.transform.position.y < 4f, 240);
+        Host.SetKey("RightArrow", false);
+        Host.SetKey("D", false);
+        World.Until(() => onion.transform.position.z < 31f && broccoli.transform.position.z < 31f, 120);
+        foreach (basePlayerController hero in new[] { onion, broccoli })
+        {
+            Assert.Equal(route.points[0].point.transform.position, hero.transform.position);
+            Assert.False(hero.is2DDying);
+        }
     }
 }

@@ -91,8 +91,8 @@ public class PauseTests
         Assert.True(Mapper.opened);
         Press("DownArrow");
         Assert.Equal(2, pause.posMenu);
-        Mapper.opened = false;
-        World.Frames(2);
+        Press("Escape");
+        Assert.False(Mapper.opened);
         Assert.True(pause.isActive);
 
         Press("DownArrow", "Return");

@@ -255,28 +255,68 @@ public class ProgressTests
             Assert.True(Stored(a), a.ToString());
         Assert.False(Stored(SteamManager.NameAchievements.ACH_IMAPRO));
 
-        // The credits, straight after the game: the heroes walk in from the first marks, the texts show one after
-        // another (the last two together), each gone before the next.
+        // The credits, straight after the game: the heroes walk in from the first marks and, past the trigger, the
+        // music changes and the texts (in the saved language) show one after another, the last two together.
         GameObject onion = GameObject.Find("ONION");
         World.Frames(1);
         Assert.Equal(-10f, onion.transform.position.z, 1);
-        creditsController credits = Object.FindObjectOfType<triggerCredits>().o.GetComponent<creditsController>();
+        triggerCredits music = Object.FindObjectOfType<triggerCredits>();
+        creditsController credits = music.o.GetComponent<creditsController>();
         var shown = new System.Collections.Generic.List<string>();
         var texts = credits.texts;
         World.Until(() =>
         {
-            string now = string.Join("+", texts.Where(t => t != null && t.gameObject.activeInHierarchy).Select(t => t.text));
+            string now = string.Join("+", texts.Where(t => t != null && t.gameObject.activeInHierarchy && t.color.a > 0f).Select(t => t.text));
             if (now != "" && (shown.Count == 0 || shown[shown.Count - 1] != now)) shown.Add(now);
             return credits == null;
         }, 60 * 30);
-        Assert.Equal(new[] { "Credits", "Made by the whole team", "Thank you for playing!+The end" }, shown.Where(t => t != "The end"));
-        Assert.False(GameObject.Find("voice").activeSelf);
-        Assert.True(GameObject.Find("source2").activeSelf);
+        Assert.Equal(new[] { "Créditos", "Hecho por todo el equipo", "¡Gracias por jugar!+Fin" }, shown);
+        Assert.Equal((false, false, true), (music.voice.activeSelf, music.source1.activeSelf, music.source2.activeSelf));
 
         // At the end of the walk the heroes stop, the logos show and the menu loads.
         endCredits end = Object.FindObjectOfType<endCredits>();
         World.Until(() => end.show, 60 * 20);
-        Assert.True(onion.GetComponent<Animator>().GetBool("stop"));
+        Assert.True(onion.GetComponent<Animator>().GetBool("stop") && end.brocoli.GetBool("stop"));
+        Assert.True(end.logo1.activeSelf && end.legalText.activeSelf);
+        World.Until(() => end.loadingPlane.activeSelf, 60 * 20);
+        Assert.True(end.logo2.activeSelf && !end.logo1.activeSelf);
         World.Until(() => Application.loadedLevelName == "menu", 60 * 20);
+    }
+
+    [Fact]
+    public void EndAchievementsNeedTheirFeatsAndCreditsFromTheMenuStartNearer()
+    {
+        // One player, PRO picked in the menu, hit once on the way: no untouchable, but every level now played in PRO.
+        Level("menu", s => { for (int i = 0; i < 9; i++) s.playedinPRO[i] = true; });
+        Loader.currentSettings.playingPRO = true;
+        Application.LoadLevel("LEVEL10");
+        World.Frames(5);
+        gameManager gm = gameManager.instance;
+        GameObject foe = new GameObject("foe");
+        foe.transform.position = gm.playerOne.transform.position + Vector3.forward;
+        gm.playerOne.damage(new damageStruct(foe, 1, Vector3.back));
+        EndOfTheGame(gm.playerOne.transform.position);
+        World.Frames(2);
+        World.Press("Return", 0);
+        Assert.Equal("credits", Application.loadedLevelName);
+        Assert.False(Stored(SteamManager.NameAchievements.ACH_UNTOUCHABLE));
+        Assert.True(Stored(SteamManager.NameAchievements.ACH_INMORTAL));
+        Assert.True(Stored(SteamManager.NameAchievements.ACH_IMAPRO));
+        Assert.False(Stored(SteamManager.NameAchievements.ACH_BROSTOTHEEND));
+        Assert.False(Stored(SteamManager.NameAchievements.ACH_COMPLETIONIST));
+
+        // Back in the menu (past its game-completed notice), the options' credits start the heroes at the second
+        // marks, just before the texts' trigger.
+        Application.LoadLevel("menu");
+        World.Until(() => MenuFlujoManager.instance != null && !MenuFlujoManager.instance.isDesplazandose);
+        foreach (string key in new[] { "Return", "Return", "DownArrow", "DownArrow", "Return", "UpArrow", "UpArrow", "Return" })
+        {
+            World.Until(() => !MenuFlujoManager.instance.isDesplazandose);
+            World.Press(key, 20);
+            if (Application.loadedLevelName == "credits") break;
+        }
+        Assert.Equal(0, PlayerPrefs.GetInt("credits", 1));
+        Assert.InRange(GameObject.Find("ONION").transform.position.z, 0f, 1f);
+        Assert.InRange(GameObject.Find("BROCCOLI").transform.position.z, 0f, 1f);
     }
 }

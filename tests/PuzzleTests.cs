@@ -120,6 +120,29 @@ public class PuzzleTests
         return spike;
     }
 
+    /// <summary>A platform: its trigger, the two points it travels between, and the child that riders hang from.</summary>
+    static PlatformController Platform(string name, Vector3 a, Vector3 b, platformType type, Movements movement)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = a;
+        Box(go, new Vector3(2f, 1f, 2f), true);
+        Part(go.transform, "pointA", Vector3.zero);
+        Part(go.transform, "pointB", b - a);
+        PlatformController platform = go.AddComponent<PlatformController>();
+        platform.sonForScale = Part(go.transform, "riders", Vector3.zero);
+        platform.platformType = type;
+        platform.movementType = movement;
+        platform.startsInAPos = true;
+        return platform;
+    }
+
+    static void Link(GameObject source, params externalActivationInterface[] targets)
+    {
+        lvlManagerController.activationLink link = new lvlManagerController.activationLink { source = source };
+        link.targets.AddRange(targets);
+        lvlManagerController.instance.activationLinks.Add(link);
+    }
+
     /// <summary>The hero pulls the lever he stands at: A, then the pull clip's events (startPull, isPulling, finishPull).</summary>
     static void Pull(basePlayerController hero, string key)
     {
@@ -362,5 +385,256 @@ public class PuzzleTests
         Assert.True(game.IsGameFinished());
         Assert.Equal(EnumStateOfGameSpikes.FINISHED, game.stateOfGame);
         Assert.True(game.finalDoor.GetComponent<BambooGateController>().open);
+    }
+
+    [Fact]
+    public void StoneDoorRollsAndBackWhileMillAndGearCarryHeroes()
+    {
+        Level();
+        StoneDoorController door = Build(() =>
+        {
+            GameObject go = new GameObject("stoneDoor");
+            go.transform.position = new Vector3(10f, 0f, 10f);
+            Part(go.transform, "stone", Vector3.zero);
+            StoneDoorController d = go.AddComponent<StoneDoorController>();
+            d.JumpObject = new GameObject("jump").AddComponent<externalActivationInterface>();
+            return d;
+        });
+        door.setActive(true);
+        Assert.True(door.JumpObject.active);
+        World.Frames(90);
+        Assert.Equal(11.2f, door.door.transform.position.x, 1);
+        Assert.NotEqual(Quaternion.identity, door.door.transform.rotation);
+        door.setActive(false);
+        World.Frames(90);
+        Assert.Equal(10f, door.door.transform.position.x, 1);
+
+        // The mill spins and pushes the onion in its water along its forward axis (4 units a second at speed 100).
+        WaterMillController mill = Build(() =>
+        {
+            GameObject go = new GameObject("mill");
+            go.transform.position = new Vector3(0f, 0f, 0f);
+            Box(go, new Vector3(2f, 2f, 2f), true);
+            WaterMillController m = go.AddComponent<WaterMillController>();
+            m.mill = Part(go.transform, "wheel", Vector3.zero).transform;
+            m.active = true;
+            return m;
+        });
+        Put(Broccoli, new Vector3(-20f, 0f, 0f));
+        World.Frames(10);
+        Assert.NotEqual(Quaternion.identity, mill.mill.rotation);
+        Assert.True(Onion.transform.position.z > 0.4f);
+
+        // An active wheel platform turns the hero in it round its centre.
+        planeGearController gear = Build(() =>
+        {
+            GameObject go = new GameObject("gear");
+            go.transform.position = new Vector3(-20f, 0f, 2f);
+            Box(go, new Vector3(6f, 2f, 6f), true);
+            planeGearController g = go.AddComponent<planeGearController>();
+            g.rotationSpeed = 90f;
+            g.active = true;
+            return g;
+        });
+        World.Frames(60);
+        Vector3 fromCentre = Broccoli.transform.position - gear.transform.position;
+        Assert.Equal(2f, fromCentre.magnitude, 1);
+        Assert.True(fromCentre.x < -1.5f);
+    }
+
+    [Fact]
+    public void PlatformsLoopSwitchOnActivationAndBreakUnderAHero()
+    {
+        Level();
+        PlatformController loop = Build(() => Platform("loop", new Vector3(20f, 5f, 0f), new Vector3(24f, 5f, 0f), platformType.movable, Movements.LOOP));
+        PlatformController lift = Build(() => Platform("lift", new Vector3(-20f, 5f, 0f), new Vector3(-20f, 10f, 0f), platformType.movable, Movements.SWITCH));
+        Host.Run(3.2f, 0.05f);
+        Assert.True(loop.transform.position.x > 23.8f);
+        Assert.Equal(-20f, lift.transform.position.x);
+        Assert.Equal(5f, lift.transform.position.y);
+        Host.Run(3f, 0.05f);
+        Assert.True(loop.transform.position.x < 20.2f);
+
+        // The lift goes to its other end once switched on, then stops there and switches off; again, and it comes back.
+        lift.setActive(true);
+        Host.Run(2f, 0.05f);
+        Assert.Equal(new Vector3(-20f, 10f, 0f), lift.transform.position);
+        Assert.False(lift.active);
+        lift.setActive(true, 0, 0);
+        Host.Run(2f, 0.05f);
+        Assert.Equal(new Vector3(-20f, 5f, 0f), lift.transform.position);
+
+        // A breakable platform under the onion: he rides it, and a second later it lets him go and falls.
+        PlatformController breakable = Build(() => Platform("breakable", new Vector3(0f, -0.5f, 0f), new Vector3(0f, -0.5f, 0f), platformType.breakable, Movements.NONE));
+        World.Frames(3);
+        Assert.Equal(breakable.sonForScale.transform, Onion.transform.parent);
+        Assert.True(breakable.entered);
+        Host.Run(1.2f, 0.05f);
+        Assert.Null(Onion.transform.parent);
+        Assert.False(breakable.GetComponent<Collider>().enabled);
+        Assert.True(breakable.transform.position.y < -2f);
+    }
+
+    [Fact]
+    public void BoilerSwitchesItsListAndCagesCounterActivatesAtTheTotal()
+    {
+        Level();
+        GameObject fire = new GameObject("fire");
+        boilerController boiler = Build(() =>
+        {
+            boilerController b = new GameObject("boiler").AddComponent<boilerController>();
+            b.activables = new List<GameObject> { fire };
+            return b;
+        });
+        World.Frames(2);
+        Assert.False(fire.activeSelf);
+        boiler.setActive(true, 1, 0);
+        Assert.True(fire.activeSelf);
+        boiler.setActive(false);
+        Assert.False(fire.activeSelf);
+
+        // Two cages (doors that roll open) linked to the counter; the counter's own link snaps the cinematic door.
+        cageDoorCinematic01 exit = null;
+        List<StoneDoorController> cages = new List<StoneDoorController>();
+        cagesCounter counter = Build(() =>
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject cage = new GameObject("cage" + i);
+                Part(cage.transform, "door", Vector3.zero);
+                cages.Add(cage.AddComponent<StoneDoorController>());
+            }
+            exit = new GameObject("cageDoor").AddComponent<cageDoorCinematic01>();
+            exit.endPos = Enemies.Point("endPos", new Vector3(3f, 0f, 30f)).transform;
+            GameObject go = new GameObject("counter");
+            go.transform.position = new Vector3(0f, 1f, 0f);
+            cagesCounter c = go.AddComponent<cagesCounter>();
+            c.objects = new List<externalActivationInterface>(cages.ToArray());
+            c.text = Part(go.transform, "text", Vector3.zero).AddComponent<TextMesh>();
+            c.timeShow = 1f;
+            return c;
+        });
+        foreach (StoneDoorController cage in cages) Link(cage.gameObject, counter);
+        Link(counter.gameObject, exit);
+        World.Frames(2);
+        cages[0].setActive(true);
+        Assert.Equal("1 / 2", counter.text.text);
+        Assert.NotEqual(exit.endPos.position, exit.transform.position);
+        World.Frames(90);
+        Assert.False(counter.active);
+        cages[1].setActive(true, 0, 1);
+        Assert.Equal("2 / 2", counter.text.text);
+        Assert.Equal(exit.endPos.position, exit.transform.position);
+    }
+
+    [Fact]
+    public void FinalPuzzleGatesOpenOnPumpkinAndLockPickAndTheLastPumpkinFiresOnce()
+    {
+        Level();
+        PuzzleFinalScript puzzle = Build(() =>
+        {
+            GameObject go = new GameObject("PuzzleFinal");
+            go.transform.position = new Vector3(0f, 0f, 20f);
+            Part(go.transform, "SimonGame_prefab", Vector3.zero);
+            Part(go.transform, "SpikesGame_prefab", Vector3.zero);
+            for (int i = 1; i <= 2; i++)
+            {
+                BambooGateController gate = Gate("BambooGate_prefab_" + i, new Vector3(8f * i, 0f, 30f), go.transform);
+                gate.activationSteps = 2;
+                PumpkinPlacedController pumpkin = Pumpkin("PUMPKIN_0" + (i - 1), new Vector3(8f * i, 0f, 24f), new Vector3(8f * i, 0f, 18f), go.transform);
+                pumpkin.door = gate;
+                pumpkin.number = 1;
+                GameObject lockGo = Part(Part(go.transform, "QTEActivator" + i, new Vector3(8f * i - 4f, 0f, -10f)).transform, "lockPickTrigger03", Vector3.zero);
+                Box(lockGo, new Vector3(2f, 2f, 2f), true);
+                LockPickTriggerController lockPick = lockGo.AddComponent<LockPickTriggerController>();
+                lockPick.number = 2;
+                lockPick.target.Add(gate);
+            }
+            Pumpkin("PUMPKIN_02", new Vector3(0f, 0f, 26f), new Vector3(0f, 0f, 22f), go.transform);
+            PuzzleFinalScript f = go.AddComponent<PuzzleFinalScript>();
+            f.speedUp = 3f;
+            return f;
+        });
+        externalActivationInterface linked = Build(() => new GameObject("linked").AddComponent<externalActivationInterface>());
+        Link(puzzle.gameObject, linked);
+        World.Frames(2);
+
+        foreach (int i in new[] { 1, 2 })
+        {
+            PumpkinPlacedController pumpkin = i == 1 ? puzzle.pumpkinSimonComp : puzzle.pumpkinSpikesComp;
+            LockPickTriggerController lockPick = i == 1 ? puzzle.lockpickTrigger1Comp : puzzle.lockpickTrigger2Comp;
+            BambooGateController gate = puzzle.transform.Find("BambooGate_prefab_" + i).GetComponent<BambooGateController>();
+            pumpkin.pumpkinGroup.position = pumpkin.transform.position;
+            World.Frames(30);
+            Assert.True(pumpkin.located);
+            Assert.True(lockPick.transform.parent.localPosition.y < -0.5f);
+            Assert.False(gate.open);
+
+            Put(Broccoli, new Vector3(lockPick.transform.position.x, 0f, lockPick.transform.position.z - 0.5f));
+            World.Press("F", 1);
+            Assert.True(lockPick.inQTE);
+            for (int k = 0; k < 5; k++) World.Press("F", 1);
+            Assert.True(lockPick.solved);
+            Assert.True(gate.open);
+            Put(Broccoli, new Vector3(-10f, 0f, 0f));
+        }
+
+        Assert.False(linked.active);
+        puzzle.pumpkinFinalComp.pumpkinGroup.position = puzzle.pumpkinFinalComp.transform.position;
+        World.Frames(3);
+        Assert.True(puzzle.puzzleFinished);
+        Assert.True(linked.active);
+        linked.active = false;
+        World.Frames(3);
+        Assert.False(linked.active);
+    }
+
+    [Fact]
+    public void ArrowAndFireballShootersFireAtTheHeroInTheirTriggerAndHurtHim()
+    {
+        Level();
+        GameObject arrow = new GameObject("Arrow");
+        arrow.tag = "arrow";
+        arrow.AddComponent<SphereCollider>().radius = 0.1f;
+        arrow.GetComponent<SphereCollider>().isTrigger = true;
+        arrow.AddComponent<TrailRenderer>().enabled = false;
+        arrow.AddComponent<AudioSource>();
+        arrow.AddComponent<Arrow>().realAudio = arrow.AddComponent<VirtualAudioSource_NormalizedMultiSources>();
+        Host.MakeAsset(arrow);
+        GameObject ball = new GameObject("bolaFuego");
+        ball.AddComponent<ParticleSystem>();
+        ball.AddComponent<SphereCollider>().radius = 0.2f;
+        ball.GetComponent<SphereCollider>().isTrigger = true;
+        ball.AddComponent<bolaFuegoChiliBehaviour>();
+        Host.MakeAsset(ball);
+
+        // Each zone lies behind its hero, away from the shots' path.
+        fireBallShooterController fireballs = null;
+        arrowShooterController arrows = Build(() =>
+        {
+            GameObject go = new GameObject("arrowZone");
+            go.transform.position = new Vector3(0f, 0f, -0.6f);
+            Box(go, new Vector3(2f, 2f, 1.2f), true);
+            arrowShooterController a = go.AddComponent<arrowShooterController>();
+            a.arrow = arrow;
+            a.arrowNumber = 2;
+            a.pointFrom = Enemies.Point("arrowsFrom", new Vector3(-1f, 2f, 8f)).transform;
+            GameObject fz = new GameObject("fireballZone");
+            fz.transform.position = new Vector3(-2f, 0f, -0.4f);
+            Box(fz, new Vector3(1.6f, 2f, 1.2f), true);
+            fireballs = fz.AddComponent<fireBallShooterController>();
+            fireballs.bolaFuegoSource = ball;
+            fireballs.fireBallNumber = 1;
+            fireballs.pointFrom = Enemies.Point("fireballsFrom", new Vector3(-2f, 1.5f, -5f)).transform;
+            return a;
+        });
+        World.Frames(3);
+        Assert.True(arrows.active);
+        Assert.True(fireballs.active);
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<Arrow>().Length);
+        World.Frames(90);
+        Assert.Equal(9, Onion.actualLife);
+        Assert.Equal(8, Broccoli.actualLife);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<bolaFuegoChiliBehaviour>());
     }
 }

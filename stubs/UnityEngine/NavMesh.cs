@@ -130,7 +130,8 @@ namespace UnityEngine
             Vector3 to = Flat(target - transform.position);
             float dist = to.magnitude;
             if (dist <= stoppingDistance || dist < 1e-4f) return;
-            float step = Math.Min(speed * dt, dist - stoppingDistance);
+            // It comes to rest just inside stoppingDistance, so remainingDistance <= stoppingDistance holds on arrival.
+            float step = Math.Min(speed * dt, Math.Min(dist, dist - stoppingDistance + 1e-3f));
             Vector3 dir = to / dist;
             transform.position += dir * step;
             transform.rotation = Quaternion.LookRotation(dir);
