@@ -167,6 +167,7 @@ public static class Enemies
         GameObject go = new GameObject(name);
         go.transform.parent = parent;
         go.transform.localPosition = localPosition;
+        go.transform.localRotation = Quaternion.identity;
         return go;
     }
 

@@ -45,6 +45,17 @@ public class FlowTests
         return v;
     }
 
+    /// <summary>A trigger box of the level with its script.</summary>
+    static T Trigger<T>(string name, Vector3 position, Vector3 size) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = position;
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = size;
+        return go.AddComponent<T>();
+    }
+
     static bool Near(Vector3 a, Vector3 b, float d = 0.05f) { return Vector3.Distance(a, b) < d; }
 
     static Color ColorOf(Component c) { return c.GetComponent<Renderer>().material.color; }
@@ -108,6 +119,10 @@ public class FlowTests
         Host.Build(() =>
         {
             shot = Vignette("shot");
+            shot.camType = camBehaviour.goToPoint;
+            shot.camTarget = new GameObject("shotTarget");
+            shot.camTarget.transform.position = new Vector3(0f, 3f, -6f);
+            shot.camSpeed = 3f;
             cutscene = new GameObject("Cinematic_1").AddComponent<cinematicManager>();
             var step = new cinematicStruct { camera = new List<vignetteController> { shot }, destroyOn = new List<int> { 0 }, conversations = new List<conversationStruct>() };
             for (int i = 0; i < 2; i++)
@@ -143,7 +158,7 @@ public class FlowTests
         Assert.Equal(new Vector3(4f, 0f, 5f), Onion.transform.position);
         Assert.True(shot.isActive && shot.cam.enabled && !lines[0].activeSelf);
         World.Until(() => lines[0].activeSelf);
-        Assert.True(shot.waiting);
+        Assert.True(shot.waiting && Vector3.Distance(shot.cam.transform.position, shot.camTarget.transform.position) < 1f);
         Assert.True(Near(shot.transform.localPosition, shot.waitPos, 0.1f));
         World.Frames(2);
         Assert.Equal("¡Por fin fuera de la celda!", lines[0].GetComponentInChildren<TextMesh>().text.Replace('\n', ' '));
@@ -203,16 +218,9 @@ public class FlowTests
         {
             view = Vignette("view");
             view.activatedByTrigger = true;
-            trigger = new GameObject("viewTrigger").AddComponent<vignetteTrigger>();
-            trigger.transform.position = new Vector3(8f, 1f, 0f);
-            BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(4f, 2f, 6f);
+            trigger = Trigger<vignetteTrigger>("viewTrigger", new Vector3(8f, 1f, 0f), new Vector3(4f, 2f, 6f));
             trigger.vignette = view;
-            help = new GameObject("tutorialTrigger").AddComponent<tutorialActivator>();
-            help.transform.position = new Vector3(3f, 1f, 0.5f);
-            box = help.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
+            help = Trigger<tutorialActivator>("tutorialTrigger", new Vector3(3f, 1f, 0.5f), Vector3.one);
             help.tutorial = Object.FindObjectOfType<tutorialInterfaceController>();
             help.stepNumber = 2;
         });
@@ -220,8 +228,7 @@ public class FlowTests
 
         // On his way the onion passes the tutorial: its step 3 slides in.
         Hold("RightArrow", () => trigger.onionIn);
-        Assert.False(help.gameObject.activeSelf);
-        Assert.True(tutorial.active);
+        Assert.True(tutorial.active && !help.gameObject.activeSelf);
         Assert.Equal(new[] { false, false, true, false }, tutorial.options.ConvertAll(o => o.activeSelf).ToArray());
         // The onion opens the vignette on his side of the split screen, at half size.
         Assert.True(view.isActive && view.cam.enabled);
@@ -242,8 +249,7 @@ public class FlowTests
 
         // The tutorial hid after its five seconds.
         Host.Run(2f);
-        Assert.False(tutorial.active || tutorial.options.Exists(o => o.activeSelf));
-        Assert.True(Near(tutorial.transform.localPosition, tutorial.initPos));
+        Assert.True(!tutorial.active && !tutorial.options.Exists(o => o.activeSelf) && Near(tutorial.transform.localPosition, tutorial.initPos));
 
         // Level up: both heroes reach stage 3 and the pop-up shows that stage for three seconds; a lower stage later
         // changes nothing.
@@ -255,8 +261,7 @@ public class FlowTests
         Host.Run(1.5f);
         Assert.True(levelUp.active && Near(levelUp.transform.localPosition, levelUp.showPos));
         Host.Run(3f);
-        Assert.False(levelUp.active);
-        Assert.True(Near(levelUp.transform.localPosition, levelUp.initPos));
+        Assert.True(!levelUp.active && Near(levelUp.transform.localPosition, levelUp.initPos));
         gameManager.subirDeNivel(2);
         World.Frames(2);
         Assert.False(levelUp.active);
@@ -271,9 +276,7 @@ public class FlowTests
         GameObject loading = null;
         Host.Build(() =>
         {
-            endTrigger end = new GameObject("end").AddComponent<endTrigger>();
-            end.transform.position = new Vector3(0f, 1f, 0f);
-            end.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            endTrigger end = Trigger<endTrigger>("end", new Vector3(0f, 1f, 0f), Vector3.one);
             end.btn = new GameObject("btn");
             end.btn.transform.parent = end.transform;
             end.btn.SetActive(false);

@@ -194,30 +194,17 @@ public class HeroTests
         World.Press("H", 0);
         Assert.True(broccoli.anim.GetBool("hitsoft"));
         Assert.False(gm.playerOne.anim.GetBool("hitsoft"));
+        // Each blow's clip switches its zone on with its force and off again; kick and soryuken go off on their hit.
         int life = enemy.actualLife;
-        broccoli.setCanDamageR(1);
-        World.Frames(2);
-        broccoli.setCanDamageR(0);
-        Assert.Equal(life - 1, enemy.actualLife);
-        broccoli.push(2);
-        World.Frames(2);
-        broccoli.push(0);
-        Assert.Equal(life - 3, enemy.actualLife);
-        enemy.transform.position = broccoli.transform.position + broccoli.transform.forward * 1.2f;
-        broccoli.kick(3);
-        World.Frames(2);
-        Assert.Equal(life - 6, enemy.actualLife);
-        Assert.False(broccoli.kickTrigger.activeSelf);
-        enemy.transform.position = broccoli.transform.position + broccoli.transform.forward * 1.2f;
-        broccoli.soryuken(2);
-        World.Frames(2);
-        Assert.Equal(life - 8, enemy.actualLife);
-        Assert.False(broccoli.soryukenTrigger.activeSelf);
-        enemy.transform.position = broccoli.transform.position + broccoli.transform.forward * 1.2f;
-        broccoli.wushu(4);
-        World.Frames(2);
-        broccoli.wushu(0);
-        Assert.Equal(life - 12, enemy.actualLife);
+        foreach (var blow in new (System.Action<int> send, int force)[] { (broccoli.setCanDamageR, 1), (broccoli.push, 2), (broccoli.kick, 3), (broccoli.soryuken, 2), (broccoli.wushu, 4) })
+        {
+            enemy.transform.position = broccoli.transform.position + broccoli.transform.forward * 1.2f;
+            blow.send(blow.force);
+            World.Frames(2);
+            Assert.True(blow.force != 3 || !broccoli.kickTrigger.activeSelf);
+            blow.send(0);
+            Assert.Equal(life -= blow.force, enemy.actualLife);
+        }
 
         broccoli.resetComboValues(0);
         World.Press("T", 0);

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Steamworks;
 using UnityEngine;
@@ -45,9 +44,8 @@ public class ProgressTests
     [Fact]
     public void HumanHeroPicksCollectibleWhichStaysPickedAcrossSessions()
     {
-        string folder = null;
         gameManager gm = Level("LEVEL02", s => { for (int i = 0; i < 4; i++) s.collectibles[i] = true; });
-        folder = Application.persistentDataPath;
+        string folder = Application.persistentDataPath;
         collectibleController item = Collectible(7, gm.playerTwo.transform.position);
 
         // The broccoli, the computer's partner in one-player mode, leaves it.
