@@ -31,6 +31,8 @@ public class BossTests
             go.AddComponent<AudioSource>();
             boss = go.AddComponent<IAColiflor>();
             boss.type = enemieType.COLIFLOR;
+            boss.stunCollider = go.GetComponents<SphereCollider>()[0];
+            boss.stunTrigger = go.GetComponents<SphereCollider>()[1];
             boss.eyes = Enemies.Part(go.transform, "eyes", new Vector3(0f, 2f, 0f));
             GameObject leaf = Enemies.Part(go.transform, "leaf", new Vector3(0f, 1f, 1.5f));
             leaf.AddComponent<SphereCollider>().isTrigger = true;
