@@ -5,11 +5,6 @@ using UnityEngine;
 /// the game as completed.
 /// </summary>
 public class creditsLoader : externalActivationInterface {
-	// The level's links (lvlManagerController.ActivateObjects) call this form.
-	public override void setActive (bool active) {
-		setActive (active, 0, 0);
-	}
-
 	public override void setActive (bool active, int stepNumber, int player) {
 
 		// Runs before the scene load so achievements read this level's damage and death flags.

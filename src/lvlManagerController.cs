@@ -9,12 +9,14 @@ using System.Collections.Generic;
 public class lvlManagerController : MonoBehaviour {
 
 	/// <summary>
-	/// One link of the level: when source calls ActivateObjects, every target gets setActive.
+	/// One link of the level: when source calls ActivateObjects, every target gets setActive. A link with
+	/// a step number (0 or more) counts as that step at its targets, through the three-argument setActive.
 	/// </summary>
 	[System.Serializable]
 	public class activationLink {
 		public GameObject source;
 		public List<externalActivationInterface> targets = new List<externalActivationInterface>();
+		public int stepNumber = -1;
 	}
 
 	private static lvlManagerController _instance;
@@ -83,7 +85,7 @@ public class lvlManagerController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Calls setActive(active) on every object the level links to source.
+	/// Calls setActive on every object the level links to source, with the link's step when it has one.
 	/// </summary>
 	public static void ActivateObjects (GameObject source, bool active) {
 		if (instance == null || source == null)
@@ -92,8 +94,10 @@ public class lvlManagerController : MonoBehaviour {
 			if (link == null || link.source != source || link.targets == null)
 				continue;
 			foreach (externalActivationInterface target in link.targets) {
-				if (target != null)
+				if (target != null && link.stepNumber < 0)
 					target.setActive(active);
+				else if (target != null)
+					target.setActive(active, link.stepNumber, 0);
 			}
 		}
 	}

@@ -223,7 +223,7 @@ public class ProgressTests
             trigger.btn = new GameObject("btn");
             trigger.btn.SetActive(false);
             loader = new GameObject("creditsLoader").AddComponent<creditsLoader>();
-            var link = new lvlManagerController.activationLink { source = end };
+            var link = new lvlManagerController.activationLink { source = end, stepNumber = 0 };
             link.targets.Add(loader);
             lvlManagerController.instance.activationLinks.Add(link);
         });

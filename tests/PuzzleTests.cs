@@ -2,30 +2,31 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Mechanisms;
 
 /// <summary>
-/// Issue 8: puzzles and mechanisms, built in the level that play builds, with its heroes.
+/// The mechanisms as their prefabs hold them (the prefabs are engine art), built in the level that play builds.
 /// </summary>
-public class PuzzleTests
+public static class Mechanisms
 {
-    static basePlayerController Onion { get { return gameManager.instance.playerOne; } }
-    static basePlayerController Broccoli { get { return gameManager.instance.playerTwo; } }
+    public static basePlayerController Onion { get { return gameManager.instance.playerOne; } }
+    public static basePlayerController Broccoli { get { return gameManager.instance.playerTwo; } }
 
     /// <summary>LEVEL02 in two-player mode: both heroes stand still where play puts them.</summary>
-    static void Level()
+    public static void Level()
     {
         World.StartAt("LEVEL02", s => PlayerPrefs.SetInt("numberPlayers", 2));
         UnityEngine.Random.seed = 3;
     }
 
-    static T Build<T>(Func<T> build) { T t = default(T); Host.Build(() => t = build()); return t; }
+    public static T Build<T>(Func<T> build) { T t = default(T); Host.Build(() => t = build()); return t; }
 
-    static GameObject Part(Transform parent, string name, Vector3 localPosition)
+    public static GameObject Part(Transform parent, string name, Vector3 localPosition)
     {
         return Enemies.Part(parent, name, localPosition);
     }
 
-    static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
+    public static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
     {
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.size = size;
@@ -35,7 +36,7 @@ public class PuzzleTests
     }
 
     /// <summary>A "press A" prompt: QuadOnion and QuadBroccoli with their renderers.</summary>
-    static QuadButton Quad(Transform parent)
+    public static QuadButton Quad(Transform parent)
     {
         GameObject go = Part(parent, "quadBtn", new Vector3(0f, 3f, 0f));
         Part(go.transform, "QuadOnion", Vector3.zero).AddComponent<MeshRenderer>();
@@ -44,7 +45,7 @@ public class PuzzleTests
     }
 
     /// <summary>A lever: its trigger, rope, handle, mask and house, two lights, the prompt and the pulling spot.</summary>
-    static PullTriggerController Lever(string name, Vector3 position, EGame game, int number, Transform parent = null)
+    public static PullTriggerController Lever(string name, Vector3 position, EGame game, int number, Transform parent = null)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent;
@@ -66,7 +67,7 @@ public class PuzzleTests
     }
 
     /// <summary>A bamboo gate: its blocking collider and the gate that rises.</summary>
-    static BambooGateController Gate(string name, Vector3 position, Transform parent = null)
+    public static BambooGateController Gate(string name, Vector3 position, Transform parent = null)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent;
@@ -80,7 +81,7 @@ public class PuzzleTests
     /// A pumpkin's place (its trigger where the pedestal must go) holding the pedestal group at start: the onion's
     /// grab zone (COLLIDERS' child, with the prompt) and the pedestal itself, tagged "pumpkin".
     /// </summary>
-    static PumpkinPlacedController Pumpkin(string name, Vector3 place, Vector3 start, Transform parent = null)
+    public static PumpkinPlacedController Pumpkin(string name, Vector3 place, Vector3 start, Transform parent = null)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent;
@@ -100,43 +101,7 @@ public class PuzzleTests
         return go.AddComponent<PumpkinPlacedController>();
     }
 
-    /// <summary>A spike trap: the plate at its local zero and the spikes a metre below, their hurting trigger on them.</summary>
-    static SpikeController Spike(string name, Vector3 position, ETypeOfSpikes type, bool active, Transform parent = null)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent;
-        go.transform.position = position;
-        Part(go.transform, "YN_ENV_PLANCHA_PINCHO", Vector3.zero);
-        GameObject spikes = Part(go.transform, "YN_ENV_PINCHO", new Vector3(0f, -1f, 0f));
-        Box(spikes, new Vector3(1f, 0.8f, 1f), true);
-        spikes.AddComponent<SpikeControllerColliders>();
-        SpikeController spike = go.AddComponent<SpikeController>();
-        spike.typeOfSpykes = type;
-        spike.active = active;
-        spike.speedUp = 5f;
-        spike.speedDown = 2f;
-        spike.timeFrequency = 1f;
-        spike.timeDuration = 1f;
-        return spike;
-    }
-
-    /// <summary>A platform: its trigger, the two points it travels between, and the child that riders hang from.</summary>
-    static PlatformController Platform(string name, Vector3 a, Vector3 b, platformType type, Movements movement)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.position = a;
-        Box(go, new Vector3(2f, 1f, 2f), true);
-        Part(go.transform, "pointA", Vector3.zero);
-        Part(go.transform, "pointB", b - a);
-        PlatformController platform = go.AddComponent<PlatformController>();
-        platform.sonForScale = Part(go.transform, "riders", Vector3.zero);
-        platform.platformType = type;
-        platform.movementType = movement;
-        platform.startsInAPos = true;
-        return platform;
-    }
-
-    static void Link(GameObject source, params externalActivationInterface[] targets)
+    public static void Link(GameObject source, params externalActivationInterface[] targets)
     {
         lvlManagerController.activationLink link = new lvlManagerController.activationLink { source = source };
         link.targets.AddRange(targets);
@@ -144,7 +109,7 @@ public class PuzzleTests
     }
 
     /// <summary>The hero pulls the lever he stands at: A, then the pull clip's events (startPull, isPulling, finishPull).</summary>
-    static void Pull(basePlayerController hero, string key)
+    public static void Pull(basePlayerController hero, string key)
     {
         World.Press(key, 2);
         Assert.True(hero.pulling);
@@ -155,12 +120,18 @@ public class PuzzleTests
         World.Frames(2);
     }
 
-    static void Put(basePlayerController hero, Vector3 position)
+    public static void Put(basePlayerController hero, Vector3 position)
     {
         hero.transform.position = position;
         World.Frames(3);
     }
+}
 
+/// <summary>
+/// Issue 8: activation steps and links, levers, pumpkins, the memory floor game and the final puzzle.
+/// </summary>
+public class PuzzleTests
+{
     [Fact]
     public void ActivationCountsDistinctStepsAndLinksSwitchOnTargets()
     {
@@ -327,207 +298,6 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void SpikesRiseWithTheirFlagOrOnTheirCycleAndHurtHumanHeroes()
-    {
-        Level();
-        SpikeController simple = Build(() => Spike("simple", new Vector3(0f, 0f, 0f), ETypeOfSpikes.SIMPLE, false));
-        SpikeController timed = Build(() => Spike("timed", new Vector3(-2f, 0f, -1f), ETypeOfSpikes.TIME, false));
-        World.Frames(30);
-        Assert.Equal(-1f, simple.spikes.transform.localPosition.y, 2);
-        Assert.Equal(10, Onion.actualLife);
-
-        // Up with the flag: the onion standing on them is hurt; the broccoli, driven by the computer, is not.
-        Broccoli.mode = controllingMode.IA;
-        simple.setActive(true);
-        timed.setActive(true);
-        World.Frames(30);
-        Assert.True(simple.spikes.transform.localPosition.y > -0.1f);
-        Assert.Equal(9, Onion.actualLife);
-        Assert.Equal(-1f, timed.spikes.transform.localPosition.y, 2);
-        World.Frames(60);
-        Assert.True(timed.spikes.transform.localPosition.y > -0.1f);
-        Assert.Equal(10, Broccoli.actualLife);
-        simple.setActive(false);
-        World.Frames(60);
-        Assert.True(simple.spikes.transform.localPosition.y <= -1f);
-        Assert.True(timed.spikes.transform.localPosition.y <= -1f);
-
-        // In 2D a spike kills both heroes.
-        Broccoli.mode = controllingMode.controlled;
-        gameManager.change2D3D(true);
-        Put(Onion, new Vector3(6f, 0f, 0f));
-        Build(() => Spike("spike2D", new Vector3(6f, 0f, 0f), ETypeOfSpikes.SIMPLE, true));
-        World.Frames(30);
-        Assert.True(Onion.is2DDying);
-        Assert.True(Broccoli.is2DDying);
-    }
-
-    [Fact]
-    public void SpikesLeverLowersTheSpikesAndTheGameOpensItsGate()
-    {
-        Level();
-        SpikesGameScript game = Build(() =>
-        {
-            GameObject go = new GameObject("SpikesGame_prefab");
-            go.transform.position = new Vector3(0f, 0f, 6f);
-            SpikesGameScript g = go.AddComponent<SpikesGameScript>();
-            g.listOfSpikeController = new List<SpikeController> { Spike("spike0", new Vector3(-3f, 0f, 8f), ETypeOfSpikes.SIMPLE, true, go.transform), Spike("spike1", new Vector3(-4f, 0f, 8f), ETypeOfSpikes.SIMPLE, true, go.transform) };
-            PullTriggerController lever = Lever("lever", new Vector3(4f, 0f, 0f), EGame.SPIKES, 1, go.transform);
-            lever.listOfSpikes = g.listOfSpikeController;
-            g.listOfPullTriggerController = new List<PullTriggerController> { lever };
-            Gate("BambooGate_prefab", new Vector3(0f, 0f, 12f), go.transform);
-            return g;
-        });
-        World.Frames(2);
-        Assert.False(game.IsGameFinished());
-        Put(Onion, new Vector3(4f, 0f, -0.5f));
-        Pull(Onion, "Return");
-        Assert.True(game.IsGameFinished());
-        Assert.Equal(EnumStateOfGameSpikes.FINISHED, game.stateOfGame);
-        Assert.True(game.finalDoor.GetComponent<BambooGateController>().open);
-    }
-
-    [Fact]
-    public void StoneDoorRollsAndBackWhileMillAndGearCarryHeroes()
-    {
-        Level();
-        StoneDoorController door = Build(() =>
-        {
-            GameObject go = new GameObject("stoneDoor");
-            go.transform.position = new Vector3(10f, 0f, 10f);
-            Part(go.transform, "stone", Vector3.zero);
-            StoneDoorController d = go.AddComponent<StoneDoorController>();
-            d.JumpObject = new GameObject("jump").AddComponent<externalActivationInterface>();
-            return d;
-        });
-        door.setActive(true);
-        Assert.True(door.JumpObject.active);
-        World.Frames(90);
-        Assert.Equal(11.2f, door.door.transform.position.x, 1);
-        Assert.NotEqual(Quaternion.identity, door.door.transform.rotation);
-        door.setActive(false);
-        World.Frames(90);
-        Assert.Equal(10f, door.door.transform.position.x, 1);
-
-        // The mill spins and pushes the onion in its water along its forward axis (4 units a second at speed 100).
-        WaterMillController mill = Build(() =>
-        {
-            GameObject go = new GameObject("mill");
-            go.transform.position = new Vector3(0f, 0f, 0f);
-            Box(go, new Vector3(2f, 2f, 2f), true);
-            WaterMillController m = go.AddComponent<WaterMillController>();
-            m.mill = Part(go.transform, "wheel", Vector3.zero).transform;
-            m.active = true;
-            return m;
-        });
-        Put(Broccoli, new Vector3(-20f, 0f, 0f));
-        World.Frames(10);
-        Assert.NotEqual(Quaternion.identity, mill.mill.rotation);
-        Assert.True(Onion.transform.position.z > 0.4f);
-
-        // An active wheel platform turns the hero in it round its centre.
-        planeGearController gear = Build(() =>
-        {
-            GameObject go = new GameObject("gear");
-            go.transform.position = new Vector3(-20f, 0f, 2f);
-            Box(go, new Vector3(6f, 2f, 6f), true);
-            planeGearController g = go.AddComponent<planeGearController>();
-            g.rotationSpeed = 90f;
-            g.active = true;
-            return g;
-        });
-        World.Frames(60);
-        Vector3 fromCentre = Broccoli.transform.position - gear.transform.position;
-        Assert.Equal(2f, fromCentre.magnitude, 1);
-        Assert.True(fromCentre.x < -1.5f);
-    }
-
-    [Fact]
-    public void PlatformsLoopSwitchOnActivationAndBreakUnderAHero()
-    {
-        Level();
-        PlatformController loop = Build(() => Platform("loop", new Vector3(20f, 5f, 0f), new Vector3(24f, 5f, 0f), platformType.movable, Movements.LOOP));
-        PlatformController lift = Build(() => Platform("lift", new Vector3(-20f, 5f, 0f), new Vector3(-20f, 10f, 0f), platformType.movable, Movements.SWITCH));
-        Host.Run(3.2f, 0.05f);
-        Assert.True(loop.transform.position.x > 23.8f);
-        Assert.Equal(-20f, lift.transform.position.x);
-        Assert.Equal(5f, lift.transform.position.y);
-        Host.Run(3f, 0.05f);
-        Assert.True(loop.transform.position.x < 20.2f);
-
-        // The lift goes to its other end once switched on, then stops there and switches off; again, and it comes back.
-        lift.setActive(true);
-        Host.Run(2f, 0.05f);
-        Assert.Equal(new Vector3(-20f, 10f, 0f), lift.transform.position);
-        Assert.False(lift.active);
-        lift.setActive(true, 0, 0);
-        Host.Run(2f, 0.05f);
-        Assert.Equal(new Vector3(-20f, 5f, 0f), lift.transform.position);
-
-        // A breakable platform under the onion: he rides it, and a second later it lets him go and falls.
-        PlatformController breakable = Build(() => Platform("breakable", new Vector3(0f, -0.5f, 0f), new Vector3(0f, -0.5f, 0f), platformType.breakable, Movements.NONE));
-        World.Frames(3);
-        Assert.Equal(breakable.sonForScale.transform, Onion.transform.parent);
-        Assert.True(breakable.entered);
-        Host.Run(1.2f, 0.05f);
-        Assert.Null(Onion.transform.parent);
-        Assert.False(breakable.GetComponent<Collider>().enabled);
-        Assert.True(breakable.transform.position.y < -2f);
-    }
-
-    [Fact]
-    public void BoilerSwitchesItsListAndCagesCounterActivatesAtTheTotal()
-    {
-        Level();
-        GameObject fire = new GameObject("fire");
-        boilerController boiler = Build(() =>
-        {
-            boilerController b = new GameObject("boiler").AddComponent<boilerController>();
-            b.activables = new List<GameObject> { fire };
-            return b;
-        });
-        World.Frames(2);
-        Assert.False(fire.activeSelf);
-        boiler.setActive(true, 1, 0);
-        Assert.True(fire.activeSelf);
-        boiler.setActive(false);
-        Assert.False(fire.activeSelf);
-
-        // Two cages (doors that roll open) linked to the counter; the counter's own link snaps the cinematic door.
-        cageDoorCinematic01 exit = null;
-        List<StoneDoorController> cages = new List<StoneDoorController>();
-        cagesCounter counter = Build(() =>
-        {
-            for (int i = 0; i < 2; i++)
-            {
-                GameObject cage = new GameObject("cage" + i);
-                Part(cage.transform, "door", Vector3.zero);
-                cages.Add(cage.AddComponent<StoneDoorController>());
-            }
-            exit = new GameObject("cageDoor").AddComponent<cageDoorCinematic01>();
-            exit.endPos = Enemies.Point("endPos", new Vector3(3f, 0f, 30f)).transform;
-            GameObject go = new GameObject("counter");
-            go.transform.position = new Vector3(0f, 1f, 0f);
-            cagesCounter c = go.AddComponent<cagesCounter>();
-            c.objects = new List<externalActivationInterface>(cages.ToArray());
-            c.text = Part(go.transform, "text", Vector3.zero).AddComponent<TextMesh>();
-            c.timeShow = 1f;
-            return c;
-        });
-        foreach (StoneDoorController cage in cages) Link(cage.gameObject, counter);
-        Link(counter.gameObject, exit);
-        World.Frames(2);
-        cages[0].setActive(true);
-        Assert.Equal("1 / 2", counter.text.text);
-        Assert.NotEqual(exit.endPos.position, exit.transform.position);
-        World.Frames(90);
-        Assert.False(counter.active);
-        cages[1].setActive(true, 0, 1);
-        Assert.Equal("2 / 2", counter.text.text);
-        Assert.Equal(exit.endPos.position, exit.transform.position);
-    }
-
-    [Fact]
     public void FinalPuzzleGatesOpenOnPumpkinAndLockPickAndTheLastPumpkinFiresOnce()
     {
         Level();
@@ -587,53 +357,5 @@ public class PuzzleTests
         linked.active = false;
         World.Frames(3);
         Assert.False(linked.active);
-    }
-
-    [Fact]
-    public void ArrowAndFireballShootersFireAtTheHeroInTheirTriggerAndHurtHim()
-    {
-        Level();
-        GameObject arrow = new GameObject("Arrow");
-        arrow.tag = "arrow";
-        arrow.AddComponent<SphereCollider>().radius = 0.1f;
-        arrow.GetComponent<SphereCollider>().isTrigger = true;
-        arrow.AddComponent<TrailRenderer>().enabled = false;
-        arrow.AddComponent<AudioSource>();
-        arrow.AddComponent<Arrow>().realAudio = arrow.AddComponent<VirtualAudioSource_NormalizedMultiSources>();
-        Host.MakeAsset(arrow);
-        GameObject ball = new GameObject("bolaFuego");
-        ball.AddComponent<ParticleSystem>();
-        ball.AddComponent<SphereCollider>().radius = 0.2f;
-        ball.GetComponent<SphereCollider>().isTrigger = true;
-        ball.AddComponent<bolaFuegoChiliBehaviour>();
-        Host.MakeAsset(ball);
-
-        // Each zone lies behind its hero, away from the shots' path.
-        fireBallShooterController fireballs = null;
-        arrowShooterController arrows = Build(() =>
-        {
-            GameObject go = new GameObject("arrowZone");
-            go.transform.position = new Vector3(0f, 0f, -0.6f);
-            Box(go, new Vector3(2f, 2f, 1.2f), true);
-            arrowShooterController a = go.AddComponent<arrowShooterController>();
-            a.arrow = arrow;
-            a.arrowNumber = 2;
-            a.pointFrom = Enemies.Point("arrowsFrom", new Vector3(-1f, 2f, 8f)).transform;
-            GameObject fz = new GameObject("fireballZone");
-            fz.transform.position = new Vector3(-2f, 0f, -0.4f);
-            Box(fz, new Vector3(1.6f, 2f, 1.2f), true);
-            fireballs = fz.AddComponent<fireBallShooterController>();
-            fireballs.bolaFuegoSource = ball;
-            fireballs.fireBallNumber = 0;
-            fireballs.pointFrom = Enemies.Point("fireballsFrom", new Vector3(-2f, 1.5f, -5f)).transform;
-            return a;
-        });
-        World.Frames(3);
-        Assert.True(arrows.active);
-        Assert.True(fireballs.active);
-        World.Frames(90);
-        Assert.InRange(Onion.actualLife, 7, 9);
-        Assert.Equal(8, Broccoli.actualLife);
-        Assert.Empty(UnityEngine.Object.FindObjectsOfType<bolaFuegoChiliBehaviour>());
     }
 }
