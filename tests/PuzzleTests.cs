@@ -148,9 +148,7 @@ public class PuzzleTests
 
         externalActivationInterface target = Build(() => new GameObject("target").AddComponent<externalActivationInterface>());
         GameObject source = new GameObject("source");
-        lvlManagerController.activationLink link = new lvlManagerController.activationLink { source = source };
-        link.targets.Add(target);
-        lvlManagerController.instance.activationLinks.Add(link);
+        Link(source, target);
         lvlManagerController.ActivateObjects(new GameObject("other"), true);
         Assert.False(target.active);
         lvlManagerController.ActivateObjects(source, true);
@@ -170,9 +168,7 @@ public class PuzzleTests
             return l;
         });
         externalActivationInterface linked = Build(() => new GameObject("linked").AddComponent<externalActivationInterface>());
-        lvlManagerController.activationLink link = new lvlManagerController.activationLink { source = lever.gameObject };
-        link.targets.Add(linked);
-        lvlManagerController.instance.activationLinks.Add(link);
+        Link(lever.gameObject, linked);
 
         // In combat the lever refuses: no pull.
         IABase foe = Enemies.Build<IAPepinoBase>("PEPINO", new Vector3(60f, 0f, 60f), null, e => e.active = false);
@@ -212,9 +208,7 @@ public class PuzzleTests
             return p;
         });
         externalActivationInterface linked = Build(() => new GameObject("linked").AddComponent<externalActivationInterface>());
-        lvlManagerController.activationLink link = new lvlManagerController.activationLink { source = place.gameObject };
-        link.targets.Add(linked);
-        lvlManagerController.instance.activationLinks.Add(link);
+        Link(place.gameObject, linked);
 
         World.Frames(3);
         onionController onion = (onionController)Onion;
