@@ -21,10 +21,6 @@ public class spawnerController : externalActivationInterface {
 	/// Activating restarts the timer, so the first enemy appears timeWait seconds after activation
 	/// rather than at once.
 	/// </summary>
-	public override void setActive(bool active){
-		setActive(active, -1, -1);
-	}
-
 	public override void setActive(bool active, int stepNumber = -1, int player = -1){
 		base.setActive(active, stepNumber, player);
 		if (active){

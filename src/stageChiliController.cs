@@ -61,10 +61,6 @@ public class stageChiliController : externalActivationInterface {
 
 
     //Funciones Públicas:
-    public override void setActive(bool active){
-        setActive(active, -1, -1);
-    }
-
     public override void setActive(bool active, int stepNumber = -1, int player = -1){
 		base.setActive(active, stepNumber, player);
         // Calls the base a second time with default step and player values.

@@ -101,9 +101,11 @@ public static class Mechanisms
         return go.AddComponent<PumpkinPlacedController>();
     }
 
-    public static void Link(GameObject source, params externalActivationInterface[] targets)
+    public static void Link(GameObject source, params externalActivationInterface[] targets) { Link(-1, source, targets); }
+
+    public static void Link(int stepNumber, GameObject source, params externalActivationInterface[] targets)
     {
-        lvlManagerController.activationLink link = new lvlManagerController.activationLink { source = source };
+        lvlManagerController.activationLink link = new lvlManagerController.activationLink { source = source, stepNumber = stepNumber };
         link.targets.AddRange(targets);
         lvlManagerController.instance.activationLinks.Add(link);
     }

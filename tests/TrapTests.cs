@@ -346,7 +346,7 @@ public class TrapTests
             return sp;
         });
         Host.Run(1.5f);
-        Link(spawner.gameObject, spawner);
+        Link(0, spawner.gameObject, spawner);
         lvlManagerController.ActivateObjects(spawner.gameObject, true);
         Host.Run(0.9f);
         Assert.Null(GameObject.Find("Patrol"));
@@ -395,7 +395,7 @@ public class TrapTests
             return st;
         });
         World.Frames(2);
-        Link(stage.gameObject, stage);
+        Link(0, stage.gameObject, stage);
         lvlManagerController.ActivateObjects(stage.gameObject, true);
         PullTriggerController first = stage._fireChiliBoss.trigger;
         Assert.True(first.gameObject.activeSelf && first.transform.parent.GetComponent<PlatformController>().active);
