@@ -171,6 +171,7 @@ public class IAPuerro : IABase {
 		distToTarget = (distOne > distTwo) ? distOne : distTwo;
 
 		timeChangeStateAux = Time.time;
+		GUIBossLifeScript.setBossLife (totalLife, actualLife);
 	}
 
 	public override void damage (damageStruct d){

@@ -14,7 +14,7 @@ public class MenuFlujoManager : MonoBehaviour {
 	public MenuOpcionesController menuOpciones;
 
 	//segundos que tarda la camara en ir de una pantalla a otra
-	public float tiempoDesplazamiento = 1.0f;
+	public float tiempoDesplazamiento = 0.4f;
 
 	//true mientras la camara viaja; los menus no aceptan entrada entonces
 	public bool isDesplazandose;

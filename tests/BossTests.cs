@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -103,5 +104,189 @@ public class BossTests
         Assert.Equal(1f, Time.timeScale);
         Assert.True(door.active);
         Assert.False(boss.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheLeekBlocksStrikesWithHardAndAreaBlowsAndItsDefeatEndsTheCombat()
+    {
+        Enemies.StartLevel();
+        basePlayerController onion = Enemies.Onion, broccoli = Enemies.Broccoli;
+        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        IAPuerro boss = Enemies.Build<IAPuerro>("PUERRO", new Vector3(0f, 0f, 10f), null, e => { e.transform.rotation = Quaternion.Euler(0f, 180f, 0f); e.totalLife = e.actualLife = 20; });
+        externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
+        lvlManagerController.instance.activationLinks.Add(new lvlManagerController.activationLink { source = boss.gameObject, targets = { door } });
+
+        // It sees the onion, joins the combat with its bar shown, walks up and at a hard blow's distance swings.
+        World.Until(() => boss.anim.GetBool("hardAttack"));
+        Assert.True(combatManager.contengoEnemigo(boss.gameObject));
+        Assert.True(bar.visible);
+        Assert.Equal(20, bar.actualLife);
+        Assert.InRange(boss.distanceToTarget(), 3.2f, 4f);
+        boss.anim.Play("hard");
+        boss.setCanDamageEdge(2);
+        Assert.True(boss.weaponR.gameObject.activeInHierarchy && boss.weaponR.isHard && !boss.weaponR.isUnblockable);
+        Assert.False(boss.weaponL.gameObject.activeInHierarchy);
+        boss.setCanDamageEdge(0);
+
+        // The onion steps in: an area blow, whose unblockable edges knock him down.
+        Host.SetKey("UpArrow", true);
+        World.Until(() => boss.distanceToTarget() < 2.5f, 120);
+        Host.SetKey("UpArrow", false);
+        World.Until(() => boss.anim.GetBool("areaAttack"), 400);
+        boss.anim.Play("unblockable");
+        boss.setCanDamageEdge(3);
+        World.Frames(1);
+        boss.setCanDamageEdge(0);
+        Assert.Equal(7, onion.actualLife);
+        Assert.True(boss.weaponR.isUnblockable);
+
+        // A seasoned leek blocks every blow for a while, the bar untouched; then the blows land.
+        boss.level = 8;
+        Enemies.Hit(boss, onion, 2);
+        Enemies.Hit(boss, broccoli, 2);
+        Assert.True(boss.blocking);
+        Assert.Equal(20, boss.actualLife);
+        Assert.Equal(20, bar.actualLife);
+        World.Until(() => !boss.blocking, 90);
+        Assert.True(boss.anim.GetBool("cancelBlock"));
+        boss.level = -10;
+        Enemies.Hit(boss, onion, 2);
+        Assert.Equal(18, boss.actualLife);
+        Assert.Equal(18, bar.actualLife);
+
+        // The broccoli beats it: slow motion, bar gone, the kill counted; its defeat clip ends the combat.
+        Enemies.Hit(boss, broccoli, 18);
+        Assert.True(boss.defeated);
+        Assert.Equal(0.1f, Time.timeScale);
+        Assert.False(bar.visible);
+        Assert.Equal(1, enemiesCount.enemiesKilled());
+        boss.endDefeat();
+        World.Frames(1);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(door.active);
+        Assert.False(combatManager.instance.isCombatActive);
+    }
+
+    /// <summary>
+    /// The shogun as its prefab holds it, asleep until the level wakes it: its body mesh "pepino_boss", two swords,
+    /// three gates that its shout closes, the points where the called soldiers appear, and its values for each phase
+    /// (STBEGIN, ST1, ST2, ST3): life 30/45/60, soldiers called 2/3/4, never blocking. The soldiers' prefab is
+    /// registered under its path.
+    /// </summary>
+    static IAShogun Shogun(out externalActivationInterface[] gates)
+    {
+        Host.Build(() => Host.RegisterResource("prefabs/enemies/PEPINO1", Enemies.Build<IAPepinoBase>("PEPINO1", new Vector3(0f, -50f, 0f)).gameObject));
+        externalActivationInterface[] g = gates = new externalActivationInterface[3];
+        return Enemies.Build<IAShogun>("SHOGUN", new Vector3(0f, 0f, 12f), null, e =>
+        {
+            e.active = false;
+            Enemies.Part(e.transform, "pepino_boss", Vector3.zero).AddComponent<MeshRenderer>();
+            e.leftSword = Enemies.Part(e.transform, "sword_L", new Vector3(-0.4f, 1f, 0.5f));
+            e.rightSword = Enemies.Part(e.transform, "sword_R", new Vector3(0.4f, 1f, 0.5f));
+            for (int i = 0; i < 3; i++) g[i] = new GameObject("gate" + i).AddComponent<externalActivationInterface>();
+            e.gates = new List<externalActivationInterface>(g);
+            e.pointsEnemies = new List<GameObject> { Enemies.Point("spawnA", new Vector3(-5f, 0f, 8f)), Enemies.Point("spawnB", new Vector3(5f, 0f, 8f)) };
+            e.timeInvincible = 1f;
+            e.lifesAux = new List<int> { 0, 30, 45, 60 };
+            e.timeToShoutAux = new List<float> { 0f, 20f, 15f, 10f };
+            e.timeToShout2Aux = new List<float> { 0f, 30f, 25f, 20f };
+            e.decisionSpeedAux = new List<float> { 0f, 1f, 0.8f, 0.5f };
+            e.defenseProbabAux = new List<int> { 0, 0, 0, 0 };
+            e.rageProbabAux = new List<int> { 0, 0, 0, 0 };
+            e.minAttacksAux = new List<int> { 0, 1, 2, 3 };
+            e.maxAttacksAux = new List<int> { 0, 2, 3, 4 };
+            e.totalEnemiesToSpawnAux = new List<int> { 0, 2, 3, 4 };
+            e.percSpawnPepino1Aux = new List<float> { 0f, 100f, 100f, 100f };
+            e.percSpawnArqueroAux = e.percSpawnAcorazadoAux = e.percSpawnNaboAux = new List<float> { 0f, 0f, 0f, 0f };
+        });
+    }
+
+    /// <summary>The recover clip's events: three refills of the phase's life, then back to idle.</summary>
+    static void Recovers(IAShogun boss)
+    {
+        boss.anim.Play("RECOVER");
+        for (int i = 0; i < 3; i++) boss.Recover();
+        boss.setToState(0);
+    }
+
+    [Fact]
+    public void TheShogunWakesIntoItsFirstPhaseShoutsForSoldiersAndComesAtTheHeroes()
+    {
+        Enemies.StartLevel();
+        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        externalActivationInterface[] gates;
+        IAShogun boss = Shogun(out gates);
+        World.Frames(5);
+        Assert.Equal(ShogunBehavState.STBEGIN, boss.behavState);
+
+        // The level wakes it: the first phase, the shout that closes the gates, and the combat with it alone.
+        boss.setActive(true, 0, 0);
+        Assert.Equal(ShogunBehavState.ST1, boss.behavState);
+        Assert.Equal(ShogunState.RECOVERING, boss.shogState);
+        Assert.True(boss.anim.GetBool("shout"));
+        Assert.All(gates, g => Assert.True(g.active));
+        Assert.Equal(1, combatManager.cuentaEnemigos());
+        Recovers(boss);
+        Assert.Equal(30, boss.actualLife);
+        Assert.Equal(30, bar.actualLife);
+        Assert.True(bar.visible);
+
+        // The shout clip calls its soldiers: a patrol of two at its points, fighting at once.
+        boss.anim.Play("SHOUT");
+        boss.Shout();
+        Assert.Single(boss.enemiesSpawn);
+        PatrolBean called = boss.enemiesSpawn[0].GetComponent<PatrolBean>();
+        Assert.Equal(2, called.listadoEnemigos.Count);
+        Assert.All(called.listadoEnemigos, e => Assert.True(e.gameObject.activeSelf && e.state == enemieState.ATTACKING && Mathf.Abs(e.transform.position.x) == 5f));
+        Assert.Equal(3, combatManager.cuentaEnemigos());
+
+        // Back from the shout it decides, chases a hero and, in reach, starts a combo.
+        boss.setToState(0);
+        World.Until(() => boss.shogState == ShogunState.FOLLOWING, 120);
+        World.Until(() => boss.shogState == ShogunState.ATTACKING, 300);
+        Assert.True(Vector3.Distance(boss.transform.position, boss.target.transform.position) <= boss.atkRatio);
+        Assert.InRange(boss.anim.GetInteger("remainingAttacks"), 1, 2);
+        Assert.InRange(boss.anim.GetInteger("nextAttack"), 1, 3);
+    }
+
+    [Fact]
+    public void TheShogunGoesThroughItsPhasesInOrderUntouchableWhileRecoveringAndFallsInTheLast()
+    {
+        Enemies.StartLevel();
+        basePlayerController onion = Enemies.Onion;
+        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        externalActivationInterface[] gates;
+        IAShogun boss = Shogun(out gates);
+        externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
+        lvlManagerController.instance.activationLinks.Add(new lvlManagerController.activationLink { source = boss.gameObject, targets = { door } });
+        World.Frames(5);
+        boss.setActive(true, 0, 0);
+
+        int[] lifes = { 30, 45, 60 };
+        for (int phase = 0; phase < 3; phase++)
+        {
+            Assert.Equal(ShogunBehavState.ST1 + phase, boss.behavState);
+            // Recovering and for timeInvincible after, blows are ignored.
+            Enemies.Hit(boss, onion, 5);
+            Recovers(boss);
+            Enemies.Hit(boss, onion, 5);
+            Assert.Equal(lifes[phase], boss.actualLife);
+            World.Until(() => !boss.invincible, 90);
+            Enemies.Hit(boss, onion, 5);
+            Assert.Equal(lifes[phase] - 5, boss.actualLife);
+            Assert.Equal(lifes[phase] - 5, bar.actualLife);
+            Enemies.Hit(boss, onion, 100);
+        }
+
+        // The last phase's life spent, it is beaten: slow motion, the combat over, the kill counted for the onion.
+        Assert.Equal(ShogunBehavState.ST3, boss.behavState);
+        Assert.Equal(ShogunState.DEFEAT, boss.shogState);
+        Assert.False(bar.visible);
+        Assert.Equal(0.1f, Time.timeScale);
+        Assert.False(combatManager.instance.isCombatActive);
+        Assert.Equal(1, enemiesCount.enemiesKilled());
+        boss.endDefeat();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(door.active);
     }
 }

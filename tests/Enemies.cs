@@ -39,6 +39,8 @@ public static class Enemies
             enemy = go.AddComponent<T>();
             enemy.realAudio = audio;
             // Fields the prefab holds: the eyes, sight, life, pace.
+            // The garlic ninja's body mesh is its first child (its smoke bomb hides child 0).
+            if (enemy is IAGarlic) Part(go.transform, "body", Vector3.zero).AddComponent<SkinnedMeshRenderer>();
             enemy.eyes = Part(go.transform, "eyes", new Vector3(0f, 1.5f, 0f));
             enemy.isLooking = true;
             enemy.active = true;
@@ -50,7 +52,8 @@ public static class Enemies
             enemy.timeAttack = 1f;
             enemy.walkSpeed = 1.5f;
             enemy.runSpeed = 3f;
-            enemy.type = enemy is IAPepinoArcher ? enemieType.ARQUERO : enemy is IAPepinoAcorazado ? enemieType.ACORAZADO : enemy is IANabo ? enemieType.NABO : enemy is IAChili ? enemieType.CHILI : enemieType.PEPINO1;
+            enemy.type = enemy is IAPepinoArcher ? enemieType.ARQUERO : enemy is IAPepinoAcorazado ? enemieType.ACORAZADO : enemy is IANabo ? enemieType.NABO : enemy is IAChili ? enemieType.CHILI
+                : enemy is IAPuerro ? enemieType.PUERRO : enemy is IAShogun ? enemieType.SHOGUN : enemy is IAChiliBoss ? enemieType.CHILIBOSS : enemieType.PEPINO1;
             if (enemy is IAPepinoBase soldier) soldier.katana = Katana(go.transform);
             if (enemy is IAPepinoAcorazado armoured) armoured.katana = Katana(go.transform);
             if (enemy is IANabo nabo)
@@ -78,6 +81,34 @@ public static class Enemies
                 chili.explosionParticles = Prefab("prefabs/particles/explosion");
                 chili.bolaFuegoPosition = Part(go.transform, "mouth", new Vector3(0f, 1.5f, 0.5f));
                 chili.fuerzaExplosion = 3;
+            }
+            if (enemy is IAPuerro puerro)
+            {
+                puerro.weaponR = Edge(go.transform, "hand_R", new Vector3(0.4f, 1f, 0.3f));
+                puerro.weaponL = Edge(go.transform, "hand_L", new Vector3(-0.4f, 1f, 0.3f));
+                puerro.weaponStick = Edge(go.transform, "stick", new Vector3(0f, 1f, 0.3f));
+            }
+            if (enemy is IAGarlic ninja)
+            {
+                // Its clips drive it (its own Awake leaves IABase's sight unset): it does not look.
+                ninja.isLooking = false;
+                ninja.tallo = Part(go.transform, "tallo", new Vector3(0f, 2f, 0f)).AddComponent<SkinnedMeshRenderer>();
+                ninja.kunaiL = Part(go.transform, "kunaiL", new Vector3(-0.4f, 1f, 0.3f)).AddComponent<SkinnedMeshRenderer>();
+                ninja.kunaiR = Part(go.transform, "kunaiR", new Vector3(0.4f, 1f, 0.3f)).AddComponent<SkinnedMeshRenderer>();
+                ninja.ObjectKunaiL = HandKunai(go.transform, "hand_L", -0.4f);
+                ninja.ObjectKunaiR = HandKunai(go.transform, "hand_R", 0.4f);
+                ninja.humo = Part(go.transform, "humo", Vector3.zero).AddComponent<ParticleSystem>();
+            }
+            if (enemy is IAGarlicOld bulb)
+            {
+                bulb.ObjectKunaiL = HandKunai(go.transform, "hand_L", -0.4f);
+                bulb.ObjectKunaiR = HandKunai(go.transform, "hand_R", 0.4f);
+                bulb.kunaiR = Part(go.transform, "kunaiR", new Vector3(0.4f, 1.2f, 0.3f));
+                bulb.kunaiPosition = Part(go.transform, "kunaiPosition", new Vector3(0.4f, 1.2f, 0.6f)).transform;
+                bulb.kunaiSource = KunaiPrefab();
+                GameObject tele = new GameObject("teletransport");
+                bulb.teletransport = tele.AddComponent<ParticleSystem>();
+                Host.MakeAsset(tele);
             }
             if (set != null) set(enemy);
         });
@@ -136,6 +167,43 @@ public static class Enemies
         c.isTrigger = true;
         c.enabled = false;
         return go.AddComponent<weaponDamageBehaviour>();
+    }
+
+    /// <summary>The leek's long edges and stick (reaching 2.7 ahead): their objects are off until its clips' events.</summary>
+    static weaponDamageBehaviour Edge(Transform enemy, string hand, Vector3 at)
+    {
+        weaponDamageBehaviour w = Blade(Part(enemy, hand, at).transform, "edge");
+        CapsuleCollider c = w.GetComponent<CapsuleCollider>();
+        c.height = 2.4f;
+        c.center = new Vector3(0f, 0f, 0.6f);
+        c.enabled = true;
+        w.gameObject.SetActive(false);
+        return w;
+    }
+
+    /// <summary>A garlic's kunai in its hand (side: x of the hand), reaching 1.4 ahead: its object is off until its
+    /// clips' setCanDamageL/R.</summary>
+    static weaponDamageBehaviour HandKunai(Transform enemy, string hand, float side)
+    {
+        weaponDamageBehaviour w = Blade(Part(enemy, hand, new Vector3(side, 1f, 0.3f)).transform, "kunai");
+        w.GetComponent<CapsuleCollider>().enabled = true;
+        w.gameObject.SetActive(false);
+        return w;
+    }
+
+    /// <summary>The thrown kunai prefab (as the heroes' one): its trail and box wait for the throw.</summary>
+    public static GameObject KunaiPrefab()
+    {
+        GameObject go = new GameObject("kunai");
+        go.AddComponent<MeshRenderer>();
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.size = new Vector3(0.1f, 0.1f, 0.3f);
+        box.isTrigger = true;
+        box.enabled = false;
+        go.AddComponent<TrailRenderer>().enabled = false;
+        go.AddComponent<kunaiController>();
+        Host.MakeAsset(go);
+        return go;
     }
 
     /// <summary>The archer's arrow prefab: a trigger sphere, a trail and audio.</summary>
