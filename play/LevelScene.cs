@@ -113,7 +113,26 @@ public static partial class Scenes
         hero.pointer = Part(go.transform, "pointer", new Vector3(0f, 0.5f, 0f));
         hero.cameraLockPicking = Part(go.transform, "cameraLockPicking", new Vector3(0f, 2f, -2f));
         hero.dummyKunai = Part(go.transform, "dummyKunai", new Vector3(0.3f, 1.2f, 0.3f));
+        Repulsion(hero);
         return hero;
+    }
+
+    /// <summary>
+    /// The hero's "repulsion" trigger, a capsule over his head on layer 23 (which the enemies' sight rays leave out)
+    /// that pushes the other hero off it (RepulsionTrigger, tagged RepulsionOnion or RepulsionBroccoli); shots pass
+    /// through it by its name.
+    /// </summary>
+    static void Repulsion(basePlayerController hero)
+    {
+        GameObject repulsion = Part(hero.transform, "repulsion", Vector3.zero);
+        repulsion.layer = 23;
+        repulsion.tag = hero.name == "ONION" ? "RepulsionOnion" : "RepulsionBroccoli";
+        hero.repulsion = repulsion.AddComponent<CapsuleCollider>();
+        hero.repulsion.center = new Vector3(0f, 2.5f, 0f);
+        hero.repulsion.height = 1.6f;
+        hero.repulsion.radius = 0.6f;
+        hero.repulsion.isTrigger = true;
+        repulsion.AddComponent<RepulsionTrigger>();
     }
 
     /// <summary>The knife prefab that a hero's help animation throws from his dummyKunai: its trail and collider

@@ -144,6 +144,7 @@ public class IAChiliBoss : IABase {
             target = null;
             isFirstHit = true;
             Start();
+            GUIBossLifeScript.setBossLife(totalLife, actualLife);
         }
     }
     /// <summary>
@@ -491,7 +492,7 @@ public class IAChiliBoss : IABase {
         }
         else
         {
-            Die();
+            Die(d.parent);
         }
     }
 	

@@ -252,7 +252,7 @@ public class IAGarlicOld : IABase {
 		this.anim.SetTrigger("damage");
 		base.damage(d);
 		// At one life left the group is told to prefer melee for this bulb in the next separation.
-		if(totalLife == 1){
+		if(actualLife == 1){
 			iaGarlicGroup.LowerAttack(this.gameObject);
 		}
 	}

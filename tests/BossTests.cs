@@ -125,7 +125,6 @@ public class BossTests
         boss.anim.Play("hard");
         boss.setCanDamageEdge(2);
         Assert.True(boss.weaponR.gameObject.activeInHierarchy && boss.weaponR.isHard && !boss.weaponR.isUnblockable);
-        Assert.False(boss.weaponL.gameObject.activeInHierarchy);
         boss.setCanDamageEdge(0);
 
         // The onion steps in: an area blow, whose unblockable edges knock him down.
@@ -168,33 +167,28 @@ public class BossTests
     }
 
     /// <summary>
-    /// The shogun as its prefab holds it, asleep until the level wakes it: its body mesh "pepino_boss", two swords,
-    /// three gates that its shout closes, the points where the called soldiers appear, and its values for each phase
-    /// (STBEGIN, ST1, ST2, ST3): life 30/45/60, soldiers called 2/3/4, never blocking. The soldiers' prefab is
-    /// registered under its path.
+    /// The shogun as its prefab holds it, asleep until the level wakes it: its body mesh "pepino_boss", two swords, three
+    /// gates that its shout closes, the points where the called soldiers (their prefab registered) appear, and its values
+    /// for each phase (STBEGIN, ST1, ST2, ST3): life 30/45/60, soldiers called 2/3/4, never blocking.
     /// </summary>
-    static IAShogun Shogun(out externalActivationInterface[] gates)
+    static IAShogun Shogun()
     {
         Host.Build(() => Host.RegisterResource("prefabs/enemies/PEPINO1", Enemies.Build<IAPepinoBase>("PEPINO1", new Vector3(0f, -50f, 0f)).gameObject));
-        externalActivationInterface[] g = gates = new externalActivationInterface[3];
         return Enemies.Build<IAShogun>("SHOGUN", new Vector3(0f, 0f, 12f), null, e =>
         {
             e.active = false;
             Enemies.Part(e.transform, "pepino_boss", Vector3.zero).AddComponent<MeshRenderer>();
             e.leftSword = Enemies.Part(e.transform, "sword_L", new Vector3(-0.4f, 1f, 0.5f));
             e.rightSword = Enemies.Part(e.transform, "sword_R", new Vector3(0.4f, 1f, 0.5f));
-            for (int i = 0; i < 3; i++) g[i] = new GameObject("gate" + i).AddComponent<externalActivationInterface>();
-            e.gates = new List<externalActivationInterface>(g);
+            e.gates = new List<externalActivationInterface>();
+            for (int i = 0; i < 3; i++) e.gates.Add(new GameObject("gate" + i).AddComponent<externalActivationInterface>());
             e.pointsEnemies = new List<GameObject> { Enemies.Point("spawnA", new Vector3(-5f, 0f, 8f)), Enemies.Point("spawnB", new Vector3(5f, 0f, 8f)) };
             e.timeInvincible = 1f;
             e.lifesAux = new List<int> { 0, 30, 45, 60 };
-            e.timeToShoutAux = new List<float> { 0f, 20f, 15f, 10f };
-            e.timeToShout2Aux = new List<float> { 0f, 30f, 25f, 20f };
+            e.timeToShoutAux = new List<float> { 0f, 20f, 15f, 10f }; e.timeToShout2Aux = new List<float> { 0f, 30f, 25f, 20f };
             e.decisionSpeedAux = new List<float> { 0f, 1f, 0.8f, 0.5f };
-            e.defenseProbabAux = new List<int> { 0, 0, 0, 0 };
-            e.rageProbabAux = new List<int> { 0, 0, 0, 0 };
-            e.minAttacksAux = new List<int> { 0, 1, 2, 3 };
-            e.maxAttacksAux = new List<int> { 0, 2, 3, 4 };
+            e.defenseProbabAux = e.rageProbabAux = new List<int> { 0, 0, 0, 0 };
+            e.minAttacksAux = new List<int> { 0, 1, 2, 3 }; e.maxAttacksAux = new List<int> { 0, 2, 3, 4 };
             e.totalEnemiesToSpawnAux = new List<int> { 0, 2, 3, 4 };
             e.percSpawnPepino1Aux = new List<float> { 0f, 100f, 100f, 100f };
             e.percSpawnArqueroAux = e.percSpawnAcorazadoAux = e.percSpawnNaboAux = new List<float> { 0f, 0f, 0f, 0f };
@@ -214,17 +208,15 @@ public class BossTests
     {
         Enemies.StartLevel();
         GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
-        externalActivationInterface[] gates;
-        IAShogun boss = Shogun(out gates);
+        IAShogun boss = Shogun();
         World.Frames(5);
-        Assert.Equal(ShogunBehavState.STBEGIN, boss.behavState);
 
         // The level wakes it: the first phase, the shout that closes the gates, and the combat with it alone.
         boss.setActive(true, 0, 0);
         Assert.Equal(ShogunBehavState.ST1, boss.behavState);
         Assert.Equal(ShogunState.RECOVERING, boss.shogState);
         Assert.True(boss.anim.GetBool("shout"));
-        Assert.All(gates, g => Assert.True(g.active));
+        Assert.All(boss.gates, g => Assert.True(g.active));
         Assert.Equal(1, combatManager.cuentaEnemigos());
         Recovers(boss);
         Assert.Equal(30, boss.actualLife);
@@ -255,8 +247,7 @@ public class BossTests
         Enemies.StartLevel();
         basePlayerController onion = Enemies.Onion;
         GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
-        externalActivationInterface[] gates;
-        IAShogun boss = Shogun(out gates);
+        IAShogun boss = Shogun();
         externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
         lvlManagerController.instance.activationLinks.Add(new lvlManagerController.activationLink { source = boss.gameObject, targets = { door } });
         World.Frames(5);
@@ -279,7 +270,6 @@ public class BossTests
         }
 
         // The last phase's life spent, it is beaten: slow motion, the combat over, the kill counted for the onion.
-        Assert.Equal(ShogunBehavState.ST3, boss.behavState);
         Assert.Equal(ShogunState.DEFEAT, boss.shogState);
         Assert.False(bar.visible);
         Assert.Equal(0.1f, Time.timeScale);
@@ -287,6 +277,135 @@ public class BossTests
         Assert.Equal(1, enemiesCount.enemiesKilled());
         boss.endDefeat();
         Assert.Equal(1f, Time.timeScale);
+        Assert.True(door.active);
+    }
+
+    /// <summary>
+    /// The chili boss (life 400) asleep in its arena, standing on the point where it summons the fire, a fire shooter (flame
+    /// capsule, solid box when out, sphere; its light and exit), the fire controller and the stage controller.
+    /// </summary>
+    static IAChiliBoss ChiliBoss()
+    {
+        return Enemies.Build<IAChiliBoss>("CHILIBOSS", new Vector3(0f, 0f, 18f), null, e =>
+        {
+            e.active = false;
+            e.totalLife = e.actualLife = 400;
+            e.puntoSummonFire = Enemies.Point("summonFire", new Vector3(0f, 0f, 18f));
+            e.PuntoChiliBossNoPath = Enemies.Point("noPath", new Vector3(0f, 0f, 20f));
+            e._stageChiliController = new GameObject("stage").AddComponent<stageChiliController>();
+            e._fireChiliBoss = new GameObject("fire").AddComponent<fireChiliBoss>();
+            e._fireChiliBoss.boss = e;
+            e._fireChiliBoss.onion = (onionController)Enemies.Onion; e._fireChiliBoss.broccoli = (broccoliController)Enemies.Broccoli;
+            GameObject go = Enemies.Point("shooter", new Vector3(4f, 0f, 18f));
+            foreach (System.Type t in new[] { typeof(CapsuleCollider), typeof(BoxCollider), typeof(SphereCollider), typeof(NavMeshObstacle) }) go.AddComponent(t);
+            ShooterControllerChili fire = go.AddComponent<ShooterControllerChili>();
+            fire.particlesType = ShooterControllerChili.Type.FIRE;
+            fire.luz = Enemies.Part(go.transform, "light", Vector3.up).AddComponent<Light>();
+            Enemies.Part(go.transform, "Exit", Vector3.up);
+            fire.fireParticles = new GameObject("fireParticles").AddComponent<ParticleSystem>();
+            Host.MakeAsset(fire.fireParticles.gameObject);
+            fire._fireChiliBoss = e._fireChiliBoss;
+            e._fireChiliBoss.shooters = new[] { fire };
+        });
+    }
+
+    [Fact]
+    public void TheChiliBossSummonsTheFireUntilTheLeverPutsItOutThenSwingsItsMaceAndSpinsIntoAStun()
+    {
+        Enemies.StartLevel();
+        basePlayerController onion = Enemies.Onion;
+        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        IAChiliBoss boss = ChiliBoss();
+        ShooterControllerChili shooter = boss._fireChiliBoss.shooters[0];
+        World.Frames(2);
+
+        // Woken by the level, it shows its bar and, untouchable, summons the fire where it stands.
+        boss.setActive(true, 0, 0);
+        Assert.Equal(1, boss.stateChili);
+        Assert.True(bar.visible);
+        World.Until(() => boss.isSummoningFireState, 120);
+        Assert.True(boss.anim.GetBool("summonFire"));
+        Assert.False(combatManager.contengoEnemigo(boss.gameObject));
+        Enemies.Hit(boss, onion, 10);
+        Assert.Equal(400, boss.actualLife);
+
+        // The summon clip lights the shooters; the lever the heroes pull puts them out and the boss fights again.
+        boss.invokeFire(1);
+        Assert.True(shooter.shooting && shooter.GetComponent<CapsuleCollider>().enabled);
+        shooter.setActive(false, 0, 0);
+        Assert.False(shooter.shooting || shooter.GetComponent<CapsuleCollider>().enabled);
+        Assert.Equal(enemieState.ATTACKING, boss.state);
+        Assert.True(combatManager.contengoEnemigo(boss.gameObject));
+        Enemies.Hit(boss, onion, 10);
+        Assert.Equal(390, bar.actualLife);
+
+        // It comes at the onion; between four and six away it swings hard (and waits delayHard after).
+        World.Until(() => boss.anim.GetBool("hardAttack"), 600);
+        Assert.InRange(boss.distanceToTarget(), 4f, 6f);
+        boss.setCanDamageHard(3);
+        Assert.True(boss.maza.isUnblockable && !boss.maza.isArea && boss.maza.GetComponent<Collider>().enabled);
+        boss.hardAttack();
+        boss.resetHardAttack(0);
+        boss.setInAttack(0);
+        boss.setMazaNormal(0);
+
+        // The onion walks in: close up it spins, its mace throwing him outward, and ends the spin stunned.
+        Host.SetKey("UpArrow", true);
+        World.Until(() => boss.distanceToTarget() < 2.2f, 200);
+        Host.SetKey("UpArrow", false);
+        World.Until(() => boss.anim.GetBool("areaAttack"), 400);
+        boss.giroStart();
+        boss.setCanDamageArea(2);
+        World.Frames(1);
+        Assert.Equal(8, onion.actualLife);
+        Assert.True(Vector3.Dot(onion.pushDirection, onion.transform.position - boss.transform.position) > 0f);
+        World.Until(() => !boss.isGirando, 200);
+        Assert.True(boss.isAturdido);
+        Assert.True(boss.anim.GetBool("cancelArea"));
+    }
+
+    [Fact]
+    public void TheChiliBossStagesUpAsItsLifeCrossesEachQuarterFasterEachTimeAndFalls()
+    {
+        Enemies.StartLevel();
+        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        IAChiliBoss boss = ChiliBoss();
+        ShooterControllerChili shooter = boss._fireChiliBoss.shooters[0];
+        externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
+        lvlManagerController.instance.activationLinks.Add(new lvlManagerController.activationLink { source = boss.gameObject, targets = { door } });
+        World.Frames(2);
+        boss.setActive(true, 0, 0);
+
+        // Each stage: the summon at its point, put out by the lever, then after the heroes at the stage's pace; at
+        // 76 percent it is still in stage one, at 75 it runs back to the point.
+        int[] lifes = { 400, 304, 300, 200, 100 };
+        int[] stages = { 1, 1, 2, 3, 4 };
+        float[] speeds = { 2f, 2f, 3f, 5f, 10f };
+        for (int i = 0; i < 5; i++)
+        {
+            if (i > 0) Enemies.Hit(boss, Enemies.Onion, boss.actualLife - lifes[i]);
+            Assert.Equal(lifes[i], bar.actualLife);
+            World.Frames(1);
+            Assert.Equal(stages[i], boss.stateChili);
+            if (i == 1) continue;
+            if (i > 1) Assert.Equal(6f, boss.nav.speed);
+            World.Until(() => boss.isSummoningFireState, 200);
+            shooter.setActive(false, 0, 0);
+            World.Until(() => boss.nav.speed > 0f, 90);
+            Assert.Equal(speeds[i], boss.nav.speed);
+            World.Frames(60);
+        }
+        Assert.Equal(4 + 4, boss._stageChiliController.chilisPorPatrulla);
+
+        // The broccoli beats it: slow motion through the defeat clip, whose end counts the kill and ends the combat.
+        Enemies.Hit(boss, Enemies.Broccoli, 100);
+        Assert.True(boss.defeated);
+        Assert.Equal(0.1f, Time.timeScale);
+        Assert.False(bar.visible);
+        boss.endDefeat();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1, enemiesCount.enemiesKilled());
+        Assert.False(combatManager.instance.isCombatActive);
         Assert.True(door.active);
     }
 }

@@ -110,6 +110,20 @@ public static class Enemies
                 bulb.teletransport = tele.AddComponent<ParticleSystem>();
                 Host.MakeAsset(tele);
             }
+            if (enemy is IAChiliBoss boss)
+            {
+                GameObject maza = Part(go.transform, "maza", new Vector3(0f, 1f, 1.2f));
+                CapsuleCollider c = maza.AddComponent<CapsuleCollider>();
+                c.isTrigger = true;
+                c.height = 2f;
+                c.direction = 2;
+                maza.AddComponent<NavMeshObstacle>();
+                boss.maza = maza.AddComponent<mazaChiliBossDamageBehaviour>();
+                boss.maza.chiliBoss = boss;
+                boss.trailMaza = Part(maza.transform, "trail", Vector3.zero).AddComponent<TrailRenderer>();
+                boss.onion = Onion;
+                boss.broccoli = Broccoli;
+            }
             if (set != null) set(enemy);
         });
         return enemy;

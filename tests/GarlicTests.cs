@@ -3,9 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 7, job 16 (the garlic ninjas and their spinning group, the old garlic bulbs) and the enemy-side parts the
-/// heroes meet: jump points, the enemies' area around a hero, the repulsion over a hero, the cauliflower's leaf and
-/// the chili's fireball.
+/// Issue 7, job 16: the garlic ninjas and their spinning group, and the old garlic bulbs, against the heroes of the
+/// level that play builds.
 /// </summary>
 public class GarlicTests
 {
@@ -204,6 +203,7 @@ public class GarlicTests
 
         // The first bulb, down to one life, fights close at the next scattering, after its jump out of the spin.
         Enemies.Hit(bulbs[0], Enemies.Onion, bulbs[0].actualLife - 1);
+        Assert.True(group.garlics[bulbs[0].gameObject].lowerAttack);
         World.Until(() => group.state == enemieState.WAIT, 300);
         Assert.Equal(0, bulbs[0].attackType);
         Assert.All(bulbs, b => Assert.True(b.anim.GetBool("jump")));
