@@ -37,7 +37,7 @@ public class bolaFuegoChiliBehaviour : MonoBehaviour {
 			{
 				Vector3 dir = Vector3.Normalize(this.transform.position-other.transform.position);
 				other.transform.LookAt(new Vector3(this.transform.position.x,other.transform.position.y,this.transform.position.z));
-				// Only a player not controlled by the AI gets the small knockback toward the
+				// Only a player not controlled by the AI gets the small knockback away from the
 				// fireball; an AI-controlled player gets zero.
 				other.gameObject.SendMessage("hardDamaged", new damageStruct (padre,damageBola, dir * (other.GetComponent<basePlayerController>().mode != controllingMode.IA? -0.1f:0f), true,true,false), SendMessageOptions.DontRequireReceiver);
 			}

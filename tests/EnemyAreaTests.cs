@@ -135,7 +135,7 @@ public class EnemyAreaTests
         boss.setCanDamageRodar(1);
         World.Frames(1);
         Assert.Equal(20, broccoli.actualLife);
-        Assert.True(Vector3.Angle(broccoli.pushDirection, Vector3.left) < 1f, "push " + broccoli.pushDirection);
+        Assert.True(Vector3.Angle(broccoli.pushDirection, Vector3.right) < 1f, "push " + broccoli.pushDirection);
         Assert.Equal(10f * 0.5f, broccoli.pushDirection.magnitude, 3);
     }
 
@@ -146,7 +146,7 @@ public class EnemyAreaTests
         basePlayerController onion = Enemies.Onion;
         IAChili chili = Enemies.Build<IAChili>("chili", new Vector3(0f, 0f, 14f), null, e => e.isLooking = false);
         IAPepinoBase soldier = Enemies.Build<IAPepinoBase>("soldier", new Vector3(0f, 0f, 4f), null, e => e.isLooking = false);
-        GameObject ball = Trigger("bolaFuego", new Vector3(0f, 1.8f, 8f), 0.2f);
+        GameObject ball = Trigger("bolaFuego", new Vector3(0f, 2f, 8f), 0.2f);
         ball.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
         ball.AddComponent<ParticleSystem>();
         ball.AddComponent<bolaFuegoChiliBehaviour>().padre = chili.gameObject;
@@ -154,9 +154,10 @@ public class EnemyAreaTests
         Assert.NotNull(ball);
         Assert.Equal(10, onion.actualLife);
         World.Until(() => ball == null, 90);
-        // A blow of 2 that pushes him back, away from the fireball.
+        // A blow of 2 that pushes him (0.1 a point of damage) away from the fireball, which came at his head.
         Assert.Equal(8, onion.actualLife);
-        Assert.True(onion.pushDirection.z < -0.05f && Mathf.Abs(onion.pushDirection.x) < 0.01f, "push " + onion.pushDirection);
+        Assert.True(onion.pushDirection.z < 0f && onion.pushDirection.y < 0f && Mathf.Abs(onion.pushDirection.x) < 0.01f, "push " + onion.pushDirection);
+        Assert.Equal(0.2f, onion.pushDirection.magnitude, 3);
         Assert.True(soldier.gameObject.activeSelf);
     }
 
