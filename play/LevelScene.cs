@@ -239,6 +239,7 @@ public static partial class Scenes
         levelUp.initPos = levelUp.transform.localPosition;
         levelUp.showPos = new Vector3(0f, 0.4f, 1f);
         levelUp.timeShow = 3f;
+        Part(hud, "bossLife", Vector3.zero).AddComponent<GUIBossLifeScript>();
 
         GameObject bubble = new GameObject("dialogue");
         SpeechBubble(bubble.transform);

@@ -63,7 +63,7 @@ public class BossTests
     {
         Enemies.StartLevel();
         basePlayerController onion = Enemies.Onion, broccoli = Enemies.Broccoli;
-        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        GUIBossLifeScript bar = GUIBossLifeScript.instance;
         GameObject wall = new GameObject("wall");
         wall.tag = "platform";
         wall.layer = 12;
@@ -111,7 +111,7 @@ public class BossTests
     {
         Enemies.StartLevel();
         basePlayerController onion = Enemies.Onion, broccoli = Enemies.Broccoli;
-        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        GUIBossLifeScript bar = GUIBossLifeScript.instance;
         IAPuerro boss = Enemies.Build<IAPuerro>("PUERRO", new Vector3(0f, 0f, 10f), null, e => { e.transform.rotation = Quaternion.Euler(0f, 180f, 0f); e.totalLife = e.actualLife = 20; });
         externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
         lvlManagerController.instance.activationLinks.Add(new lvlManagerController.activationLink { source = boss.gameObject, targets = { door } });
@@ -207,7 +207,7 @@ public class BossTests
     public void TheShogunWakesIntoItsFirstPhaseShoutsForSoldiersAndComesAtTheHeroes()
     {
         Enemies.StartLevel();
-        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        GUIBossLifeScript bar = GUIBossLifeScript.instance;
         IAShogun boss = Shogun();
         World.Frames(5);
 
@@ -246,7 +246,7 @@ public class BossTests
     {
         Enemies.StartLevel();
         basePlayerController onion = Enemies.Onion;
-        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        GUIBossLifeScript bar = GUIBossLifeScript.instance;
         IAShogun boss = Shogun();
         externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
         lvlManagerController.instance.activationLinks.Add(new lvlManagerController.activationLink { source = boss.gameObject, targets = { door } });
@@ -314,7 +314,7 @@ public class BossTests
     {
         Enemies.StartLevel();
         basePlayerController onion = Enemies.Onion;
-        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        GUIBossLifeScript bar = GUIBossLifeScript.instance;
         IAChiliBoss boss = ChiliBoss();
         ShooterControllerChili shooter = boss._fireChiliBoss.shooters[0];
         World.Frames(2);
@@ -368,7 +368,7 @@ public class BossTests
     public void TheChiliBossStagesUpAsItsLifeCrossesEachQuarterFasterEachTimeAndFalls()
     {
         Enemies.StartLevel();
-        GUIBossLifeScript bar = new GameObject("bossLife").AddComponent<GUIBossLifeScript>();
+        GUIBossLifeScript bar = GUIBossLifeScript.instance;
         IAChiliBoss boss = ChiliBoss();
         ShooterControllerChili shooter = boss._fireChiliBoss.shooters[0];
         externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
