@@ -137,7 +137,7 @@ public static partial class Scenes
 
     /// <summary>The knife prefab that a hero's help animation throws from his dummyKunai: its trail and collider
     /// wait for the throw.</summary>
-    static GameObject Kunai()
+    public static GameObject Kunai()
     {
         GameObject go = new GameObject("kunai");
         go.AddComponent<MeshRenderer>();

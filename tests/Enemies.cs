@@ -205,18 +205,11 @@ public static class Enemies
         return w;
     }
 
-    /// <summary>The thrown kunai prefab (as the heroes' one): its trail and box wait for the throw.</summary>
+    /// <summary>The thrown kunai prefab: the heroes' one from the level, with a blade-sized box.</summary>
     public static GameObject KunaiPrefab()
     {
-        GameObject go = new GameObject("kunai");
-        go.AddComponent<MeshRenderer>();
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.size = new Vector3(0.1f, 0.1f, 0.3f);
-        box.isTrigger = true;
-        box.enabled = false;
-        go.AddComponent<TrailRenderer>().enabled = false;
-        go.AddComponent<kunaiController>();
-        Host.MakeAsset(go);
+        GameObject go = Scenes.Kunai();
+        go.GetComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.3f);
         return go;
     }
 
