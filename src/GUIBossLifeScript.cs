@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Life bar of the boss in play. The boss sets its life when it wakes up, reports each hit and its
-/// death; the bar shows from setBossLife until die and slides down towards the real life.
+/// death; the bar shows from setBossLife until die.
 /// </summary>
 public class GUIBossLifeScript : MonoBehaviour {
 
@@ -11,10 +11,6 @@ public class GUIBossLifeScript : MonoBehaviour {
 	public int totalLife;
 	public int actualLife;
 	public bool visible;
-
-	// Fraction shown (0 to 1), following the real one at barSpeed per second.
-	public float shownLife;
-	public float barSpeed = 0.5f;
 
 	public Texture textureBack;
 	public Texture textureBar;
@@ -50,29 +46,7 @@ public class GUIBossLifeScript : MonoBehaviour {
 		if (instance == null)
 			return;
 		instance.actualLife = 0;
-		instance.shownLife = 0;
 		instance.visible = false;
-	}
-
-	/// <summary>
-	/// Real fraction of life left, 0 when no life was set.
-	/// </summary>
-	public float lifeFraction() {
-		return totalLife > 0 ? (float)actualLife / totalLife : 0f;
-	}
-
-	private float lastRealTime;
-
-	void Update() {
-		// Real time, so the bar still moves during the boss's slow motion.
-		float now = Time.realtimeSinceStartup;
-		float step = barSpeed * (now - lastRealTime);
-		lastRealTime = now;
-		float target = lifeFraction();
-		if (Mathf.Abs(target - shownLife) <= step)
-			shownLife = target;
-		else
-			shownLife += Mathf.Sign(target - shownLife) * step;
 	}
 
 	void OnGUI() {
@@ -82,6 +56,6 @@ public class GUIBossLifeScript : MonoBehaviour {
 		if (textureBack != null)
 			GUI.DrawTexture(back, textureBack);
 		if (textureBar != null)
-			GUI.DrawTexture(new Rect(back.x, back.y, back.width * shownLife, back.height), textureBar);
+			GUI.DrawTexture(new Rect(back.x, back.y, back.width * actualLife / totalLife, back.height), textureBar);
 	}
 }

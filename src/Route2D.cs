@@ -13,8 +13,6 @@ public class Route2D : MonoBehaviour {
 	// -1 leaves the camera's zoom unchanged.
 	public float defaultCameraZoom = -1f;
 
-	public GameObject lastCheckpoint;
-
 	void Awake() {
 		buildPoints();
 	}
@@ -49,14 +47,13 @@ public class Route2D : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Marks the checkpoint as the last one reached and shows its feedback the first time.
+	/// Shows the checkpoint's feedback the first time it is reached.
 	/// </summary>
 	public void enableCheckpoint(GameObject point) {
 		int i = indexOf(point);
 		if (i < 0 || !points[i].isCheckpoint) {
 			return;
 		}
-		lastCheckpoint = point;
 		if (points[i].scriptCheckpoint != null) {
 			points[i].scriptCheckpoint.activate();
 		}

@@ -28,10 +28,6 @@ public class Text3DController : MonoBehaviour {
 		set { _maxWidth = value; refresh(); }
 	}
 
-	public int lineCount {
-		get { return lines.Count; }
-	}
-
 	/// <summary>
 	/// World height of the written text.
 	/// </summary>

@@ -9,7 +9,6 @@ public class katanaPepinoController : MonoBehaviour {
 	public weaponDamageBehaviour dmgCapsule;
 	// Bone that holds the katana; the katana's first parent when not set.
 	public Transform hand;
-	public bool inHand;
 
 	private Vector3 handLocalPosition;
 	private Quaternion handLocalRotation;
@@ -39,7 +38,6 @@ public class katanaPepinoController : MonoBehaviour {
 	/// </summary>
 	public void setHand(bool value) {
 		storeHandPose();
-		inHand = value;
 		Rigidbody body = GetComponent<Rigidbody>();
 
 		if (value) {

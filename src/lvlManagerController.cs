@@ -54,11 +54,6 @@ public class lvlManagerController : MonoBehaviour {
 	public cinematicManager lastCheckPoint;
 
 	private static List<PatrolBean> activePatrols = new List<PatrolBean>();
-	/// <summary>
-	/// Collectible numbers picked in this level.
-	/// </summary>
-	public static List<int> pickedCollectibles = new List<int>();
-
 	// Where the heroes stood when the level started, used while there is no checkpoint.
 	private Vector3[] startPos;
 	private Quaternion[] startRot;
@@ -72,7 +67,6 @@ public class lvlManagerController : MonoBehaviour {
 		cauliflowerDamage = false;
 		pacifista = true;
 		activePatrols.Clear();
-		pickedCollectibles.Clear();
 		enemiesCount.resetLists();
 	}
 
@@ -206,11 +200,9 @@ public class lvlManagerController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Notes a collectible picked in this level; the pick itself is saved by the collectible.
+	/// Told of each collectible picked in this level; the pick itself is saved by the collectible.
 	/// </summary>
 	public static void picked (int collectibleNumber) {
-		if (!pickedCollectibles.Contains(collectibleNumber))
-			pickedCollectibles.Add(collectibleNumber);
 	}
 
 	/// <summary>

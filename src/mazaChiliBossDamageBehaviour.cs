@@ -7,19 +7,12 @@ using UnityEngine;
 /// </summary>
 public class mazaChiliBossDamageBehaviour : weaponDamageBehaviour {
 
-	public IAChiliBoss chiliBoss;
 	public bool isArea;
 	public bool isNormal;
 
 	public float empujeArea = 0.5f;
 	public float empujeHard = 0.8f;
 	public float empujeNormal = 0.3f;
-
-	void Start() {
-		if (chiliBoss != null) {
-			parent = chiliBoss.gameObject;
-		}
-	}
 
 	protected override Vector3 getPushDir(GameObject owner, Collider other) {
 		Vector3 dir;

@@ -7,15 +7,8 @@ using UnityEngine;
 /// </summary>
 public class mazaChiliDamageBehaviour : weaponDamageBehaviour {
 
-	public IAChili chili;
 	public float empujeArea = 0.3f;
 	public float empujeHard = 0.5f;
-
-	void Start() {
-		if (chili != null) {
-			parent = chili.gameObject;
-		}
-	}
 
 	protected override Vector3 getPushDir(GameObject owner, Collider other) {
 		if (isHard) {

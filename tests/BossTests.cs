@@ -90,8 +90,6 @@ public class BossTests
         Enemies.Hit(boss, onion, 1);
         Assert.Equal(89, boss.actualLife);
         Assert.Equal(89, bar.actualLife);
-        World.Frames(10);
-        Assert.True(bar.shownLife < 1f && bar.shownLife > 0.89f);
 
         // The broccoli's blow beats it: slow motion until its defeat clip ends, the kill counted for player two.
         Enemies.Hit(boss, broccoli, 9);

@@ -76,7 +76,6 @@ public static class Enemies
                 GameObject maza = Part(go.transform, "maza", new Vector3(0f, 1f, 1f));
                 maza.AddComponent<BoxCollider>().isTrigger = true;
                 chili.maza = maza.AddComponent<mazaChiliDamageBehaviour>();
-                chili.maza.chili = chili;
                 chili.trailMaza = Part(maza.transform, "trail", Vector3.zero).AddComponent<TrailRenderer>();
                 chili.explosionParticles = Prefab("prefabs/particles/explosion");
                 chili.bolaFuegoPosition = Part(go.transform, "mouth", new Vector3(0f, 1.5f, 0.5f));
@@ -119,7 +118,6 @@ public static class Enemies
                 c.direction = 2;
                 maza.AddComponent<NavMeshObstacle>();
                 boss.maza = maza.AddComponent<mazaChiliBossDamageBehaviour>();
-                boss.maza.chiliBoss = boss;
                 boss.trailMaza = Part(maza.transform, "trail", Vector3.zero).AddComponent<TrailRenderer>();
                 boss.onion = Onion;
                 boss.broccoli = Broccoli;

@@ -95,7 +95,7 @@ public class EnemyTests
         World.Frames(2);
         Assert.Equal(0, soldier.actualLife);
         Assert.False(soldier.gameObject.activeSelf);
-        Assert.False(soldier.katana.inHand);
+        Assert.Null(soldier.katana.transform.parent);
         Assert.Equal(1, enemiesCount.enemiesKilled());
         Assert.Equal(1, Loader.currentSettings.defeatedPEPINO1);
         Assert.Equal(0, combatManager.cuentaEnemigos());
@@ -162,7 +162,7 @@ public class EnemyTests
         armoured.setCanMove(1);
         World.Until(() => armoured.anim.GetBool("hit1") || armoured.anim.GetBool("hit2") || armoured.anim.GetBool("hit3"));
         Assert.True(armoured.distanceToTarget() < 2.1f);
-        Assert.True(armoured.katana.inHand);
+        Assert.Same(armoured.katana.hand, armoured.katana.transform.parent);
         int life = onion.actualLife;
         armoured.katana.transform.position = onion.transform.position + Vector3.up;
         armoured.setCanDamage(2);

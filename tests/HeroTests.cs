@@ -382,7 +382,6 @@ public class HeroTests
         World.Frames(3);
         Assert.True(gameManager.is2D);
         Assert.Same(gm.scrollCam1P.GetComponentInChildren<Camera>(), onion.usingCamera);
-        Assert.Same(checkpoint, route.lastCheckpoint);
         Assert.True(route.points[0].scriptCheckpoint.activated && checkpoint.transform.Find("Checkpoint/lit").gameObject.activeSelf);
         Assert.Same(checkpoint, onion.checkpoint2D);
         Assert.Same(route.points[1].point.transform, onion.direccion2DPosterior);

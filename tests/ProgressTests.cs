@@ -57,7 +57,6 @@ public class ProgressTests
         item.transform.position = gm.playerOne.transform.position + new Vector3(0f, 0.5f, 0f);
         World.Frames(2);
         Assert.True(item.GetComponent<Animator>().GetBool("pickUp"));
-        Assert.Contains(7, lvlManagerController.pickedCollectibles);
         Assert.True(SavedOnDisk().collectibles[7]);
         Assert.True(Stored(SteamManager.NameAchievements.ACH_APRENTTICE));
         Assert.False(Stored(SteamManager.NameAchievements.ACH_MASTER));

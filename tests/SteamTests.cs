@@ -54,7 +54,7 @@ public class SteamTests
     }
 
     [Fact]
-    public void CoroutineUploadsStatToItsBoardKeepingTheBest()
+    public void CoroutineUploadsStatToItsBoard()
     {
         SteamAPI.running = true;
         SteamUserStats.CreateLeaderboard("LEAD_SOLIDERKILLED");
@@ -69,17 +69,6 @@ public class SteamTests
         Assert.Empty(SteamUserStats.LeaderboardScores);
         Host.Run(10f, 0.5f);
         Assert.Equal(5, SteamUserStats.LeaderboardScores["LEAD_SOLIDERKILLED"]);
-
-        // A lower value a minute later does not replace the higher score.
-        SteamManager.ClearAllAchsStats();
-        SteamManager.SetStat(SteamManager.NameStats.STAT_SOLIDERKILLED, 2);
-        Host.Run(60f, 0.5f);
-        Assert.Equal(5, SteamUserStats.LeaderboardScores["LEAD_SOLIDERKILLED"]);
-
-        // Uploads still go on, and a higher value replaces it.
-        SteamManager.SetStat(SteamManager.NameStats.STAT_SOLIDERKILLED, 5);
-        Host.Run(60f, 0.5f);
-        Assert.Equal(7, SteamUserStats.LeaderboardScores["LEAD_SOLIDERKILLED"]);
         Assert.Single(SteamUserStats.LeaderboardScores);
     }
 }

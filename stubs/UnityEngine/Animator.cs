@@ -42,7 +42,6 @@ namespace UnityEngine
         internal float time;
         public bool IsName(string name) { return name != null && (name == stateName || name == "Base Layer." + stateName); }
         public bool IsTag(string tag) { return tag != null && tag == stateName; }
-        public float normalizedTime { get { return time; } }
         public float length { get { return 1f; } }
     }
 

@@ -17,8 +17,6 @@ namespace UnityEngine
         public bool playOnAwake = true;
         [NonCloned] bool playing;
         [NonCloned] float playEnd, oneShotEnd = float.NegativeInfinity;
-        /// <summary>Read-back only: the last clip given to PlayOneShot.</summary>
-        public AudioClip lastOneShot { get; private set; }
 
         static float Now { get { return Time.realtimeSinceStartup; } }
         static float Length(AudioClip c) { return c != null ? c.length : 0f; }
@@ -41,7 +39,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip)
         {
             if (!enabledField || !gameObject.activeInHierarchy) return;
-            lastOneShot = clip;
             oneShotEnd = System.Math.Max(oneShotEnd, Now + Length(clip));
         }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObjectField.transform; } }
         public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
         public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
-        public bool CompareTag(string t) { return gameObjectField.tag == t; }
 
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
@@ -30,9 +29,6 @@ namespace UnityEngine
         public void SendMessage(string m, object v) { gameObjectField.SendMessage(m, v); }
         public void SendMessage(string m, SendMessageOptions o) { gameObjectField.SendMessage(m, o); }
         public void SendMessage(string m, object v, SendMessageOptions o) { gameObjectField.SendMessage(m, v, o); }
-        public void BroadcastMessage(string m) { gameObjectField.BroadcastMessage(m); }
-        public void BroadcastMessage(string m, object v) { gameObjectField.BroadcastMessage(m, v); }
-        public void BroadcastMessage(string m, object v, SendMessageOptions o) { gameObjectField.BroadcastMessage(m, v, o); }
 
         // Engine-side hooks for built-in components: per-frame work after Update, fixed-step work, after cloning.
         internal virtual void EngineUpdate() { }
@@ -91,7 +87,6 @@ namespace UnityEngine
         [NonCloned] internal bool started;
         [NonCloned] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         [NonCloned] internal readonly List<KeyValuePair<string, float[]>> invokes = new List<KeyValuePair<string, float[]>>();
-        public bool useGUILayout = true;
 
         public static void print(object message) { Debug.Log(message); }
 
@@ -99,8 +94,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new KeyValuePair<string, float[]>(methodName, new[] { Time.time + time, repeatRate })); }
         public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Key == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Exists(i => i.Key == methodName); }
-        public bool IsInvoking() { return invokes.Count > 0; }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -115,13 +108,6 @@ namespace UnityEngine
             var m = Host.FindMethod(GetType(), methodName);
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
             return StartCoroutine(routine);
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; coroutines.Remove(routine); } }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.ToArray()) if (c.routine == routine) StopCoroutine(c); }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.routine.GetType().Name.StartsWith("<" + methodName + ">")) StopCoroutine(c);
         }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; coroutines.Clear(); }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool isAsset;
         public string tag = "Untagged";
         public int layer;
-        public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -41,7 +40,6 @@ namespace UnityEngine
             }
         }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -64,10 +62,6 @@ namespace UnityEngine
             yield return root;
             foreach (Transform child in root.transform.children.ToArray())
                 if (child.gameObject.activeSelfField) foreach (GameObject go in Changed(child.gameObject)) yield return go;
-        }
-        public void SetActiveRecursively(bool value)
-        {
-            foreach (GameObject go in Host.Subtree(this)) go.SetActive(value);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -147,19 +141,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (GameObject go in Host.Subtree(this))
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components.ToArray())
-                        if (c is MonoBehaviour && !c.destroyed && Host.Send(c, methodName, value)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
 
         public static GameObject Find(string name)
         {
@@ -167,16 +148,6 @@ namespace UnityEngine
                 if (!go.destroyed && go.activeInHierarchy && (go.name == name || Host.PathOf(go).EndsWith("/" + name.TrimStart('/')) && name.Contains("/")))
                     return go;
             return null;
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Host.objects.FindAll(go => !go.destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
         }
 
         internal override void DestroyNow()

@@ -229,7 +229,6 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool held) { Input.Set("mouse " + button, held); }
         /// <summary>Clicks the GUI at (x, y) in GUI points from the top left, y down: the next frame's GUI.Button there answers true.</summary>
         public static void ClickGUI(float x, float y) { GUI.click = new Vector2(x, y); }
-        public static void ReleaseAll() { Input.ReleaseAll(); }
         /// <summary>Holds a key for one frame, then releases it in the next.</summary>
         public static void Press(string name, float seconds = 1f / 60f)
         {

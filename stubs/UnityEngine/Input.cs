@@ -36,7 +36,6 @@ namespace UnityEngine
         }
 
         public static bool anyKey { get { return now.Count > 0; } }
-        public static bool anyKeyDown { get { foreach (string k in now) if (!before.Contains(k)) return true; return false; } }
 
         public static bool GetKey(string name) { return now.Contains(name); }
         public static bool GetKeyDown(string name) { return now.Contains(name) && !before.Contains(name); }
@@ -50,7 +49,6 @@ namespace UnityEngine
         public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
         public static float GetAxisRaw(string name) { float v = GetAxis(name); return v > 0 ? 1f : v < 0 ? -1f : 0f; }
         public static string[] GetJoystickNames() { return (string[])joysticks.Clone(); }
-        public static bool GetMouseButton(int button) { return GetKey("mouse " + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown("mouse " + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp("mouse " + button); }
     }

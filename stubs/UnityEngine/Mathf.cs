@@ -8,7 +8,6 @@ public static class Mathf
     public const float PI = (float)Math.PI;
     public const float Infinity = float.PositiveInfinity;
     public const float NegativeInfinity = float.NegativeInfinity;
-    public const float Deg2Rad = PI / 180f;
     public const float Rad2Deg = 180f / PI;
     public static readonly float Epsilon = float.Epsilon;
 
@@ -34,9 +33,6 @@ public static class Mathf
 
     /// <summary>Where value lies between a and b, clamped to 0..1 (0 when a equals b).</summary>
     public static float InverseLerp(float a, float b, float value) => a == b ? 0f : Clamp01((value - a) / (b - a));
-
-    public static float MoveTowards(float current, float target, float maxDelta) =>
-        Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 
     /// <summary>t wrapped into 0..length.</summary>
     public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);

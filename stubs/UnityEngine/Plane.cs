@@ -15,7 +15,6 @@ public struct Plane
 
     /// <summary>Signed: positive on the side the normal points to.</summary>
     public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(n, point) + distance;
-    public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
 
     /// <summary>True if the ray meets the plane ahead of its origin; enter is the distance along it
     /// (0 when the ray runs parallel to the plane).</summary>

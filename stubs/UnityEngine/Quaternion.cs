@@ -144,19 +144,6 @@ public struct Quaternion : IEquatable<Quaternion>
             a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t));
     }
 
-    /// <summary>Interpolates at constant angular speed along the shorter way; t is clamped to 0..1.</summary>
-    public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Mathf.Clamp01(t);
-        a = Normalized(a); b = Normalized(b);
-        double d = Dot(a, b);
-        if (d < 0) { d = -d; b = new Quaternion(-b.x, -b.y, -b.z, -b.w); }
-        if (d > 0.9995) return Lerp(a, b, t);
-        double th = Math.Acos(d), sn = Math.Sin(th);
-        float wa = (float)(Math.Sin((1 - t) * th) / sn), wb = (float)(Math.Sin(t * th) / sn);
-        return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-    }
-
     static Quaternion Normalized(Quaternion q)
     {
         float n = (float)Math.Sqrt(Dot(q, q));

@@ -10,7 +10,5 @@ public struct Ray
 
     public Vector3 direction { get => dir; set => dir = value.normalized; }
 
-    public Vector3 GetPoint(float distance) => origin + dir * distance;
-
     public override string ToString() => $"Origin: {origin}, Dir: {dir}";
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
     }
 
     public static class Resources
@@ -69,7 +68,6 @@ namespace UnityEngine
             return list.ToArray();
         }
         public static Object[] LoadAll(string path) { return LoadAll<Object>(path); }
-        public static void UnloadUnusedAssets() { }
 
         static string ReadText(string path)
         {

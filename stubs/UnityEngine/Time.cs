@@ -5,29 +5,22 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float seconds)
         {
-            unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
             timeSinceLevelLoad += deltaTime;
-            unscaledTime += seconds;
             realtimeSinceStartup += seconds;
-            frameCount++;
         }
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
-            timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0;
+            time = deltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+            timeScale = 1f; fixedDeltaTime = 0.02f;
         }
     }
 }
