@@ -64,6 +64,10 @@ public static partial class Scenes
         flujo.menuJuego = juego;
         flujo.menuCapitulos = capitulos;
         flujo.menuOpciones = opciones;
+        // Only the title is shown at first: the other screens wake when they are reached.
+        juego.gameObject.SetActive(false);
+        capitulos.gameObject.SetActive(false);
+        opciones.gameObject.SetActive(false);
 
         // The heroes on show: the broccoli's skin, the hermit's armour, the alternate-mode badge, and
         // the collectibles found.

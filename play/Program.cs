@@ -29,9 +29,9 @@ public static class Program
                 for (int i = 0; i < frames && !Host.QuitRequested; i++) Step();
             else
             {
-                Host.SetKey(words[0], true);
+                Host.SetKey(line, true);
                 Step();
-                Host.SetKey(words[0], false);
+                Host.SetKey(line, false);
                 Step();
             }
         }

@@ -104,8 +104,8 @@ public class IAChiliBoss : IABase {
 
     }
     /// <summary>
-    /// Resets all combat state on activation. The first stage check runs before the stage is set,
-    /// and Start is then called again to apply the base values.
+    /// Resets all combat state on activation: Start applies the base values again, and then the
+    /// first stage check starts the opening summon.
     /// </summary>
     public override void setActive(bool active, int stepNumber, int player)
     {
@@ -114,7 +114,6 @@ public class IAChiliBoss : IABase {
         if (active)
         {
             Debug.Log("inicializa");
-            startSummonFire();
             attackDistance = 6;
 
             attackStoppingDistance = attackDistance;
@@ -144,6 +143,7 @@ public class IAChiliBoss : IABase {
             target = null;
             isFirstHit = true;
             Start();
+            startSummonFire();
             GUIBossLifeScript.setBossLife(totalLife, actualLife);
         }
     }

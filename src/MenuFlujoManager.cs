@@ -33,10 +33,7 @@ public class MenuFlujoManager : MonoBehaviour {
 	}
 
 	void Start () {
-		// Only the title screen is shown at first; the camera starts where it is.
-		if (menuJuego != null) menuJuego.gameObject.SetActive (false);
-		if (menuCapitulos != null) menuCapitulos.gameObject.SetActive (false);
-		if (menuOpciones != null) menuOpciones.gameObject.SetActive (false);
+		// The title screen is the one shown first; the camera starts where it is.
 		if (menuStart != null) {
 			menuActual = menuStart;
 			menuStart.seleccionaMenu ();

@@ -1664,6 +1664,13 @@ public class basePlayerController : interfaceLife
     }
     public void launchKunai()
     {
+        if (realKunai != null)
+        {
+            realKunai.transform.parent = null;
+            realKunai.target = targetEnemie;
+            realKunai.launch(targetEnemie != null ? targetEnemie.tag : "enemie");
+            realKunai = null;
+        }
     }
     public void launchHelp()
     {

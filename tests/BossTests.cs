@@ -279,7 +279,7 @@ public class BossTests
     }
 
     /// <summary>
-    /// The chili boss (life 400) asleep in its arena, standing on the point where it summons the fire, a fire shooter (flame
+    /// The chili boss (life 400) asleep in its arena, two units from the point where it summons the fire, a fire shooter (flame
     /// capsule, solid box when out, sphere; its light and exit), the fire controller and the stage controller.
     /// </summary>
     static IAChiliBoss ChiliBoss()
@@ -288,7 +288,7 @@ public class BossTests
         {
             e.active = false;
             e.totalLife = e.actualLife = 400;
-            e.puntoSummonFire = Enemies.Point("summonFire", new Vector3(0f, 0f, 18f));
+            e.puntoSummonFire = Enemies.Point("summonFire", new Vector3(0f, 0f, 16f));
             e.PuntoChiliBossNoPath = Enemies.Point("noPath", new Vector3(0f, 0f, 20f));
             e._stageChiliController = new GameObject("stage").AddComponent<stageChiliController>();
             e._fireChiliBoss = new GameObject("fire").AddComponent<fireChiliBoss>();
@@ -317,11 +317,12 @@ public class BossTests
         ShooterControllerChili shooter = boss._fireChiliBoss.shooters[0];
         World.Frames(2);
 
-        // Woken by the level, it shows its bar and, untouchable, summons the fire where it stands.
+        // Woken by the level, it shows its bar and, untouchable, walks to its point and summons the fire there.
         boss.setActive(true, 0, 0);
         Assert.Equal(1, boss.stateChili);
         Assert.True(bar.visible);
         World.Until(() => boss.isSummoningFireState, 120);
+        Assert.Equal(16f, boss.transform.position.z);
         Assert.True(boss.anim.GetBool("summonFire"));
         Assert.False(combatManager.contengoEnemigo(boss.gameObject));
         Enemies.Hit(boss, onion, 10);
@@ -378,7 +379,7 @@ public class BossTests
         // 76 percent it is still in stage one, at 75 it runs back to the point.
         int[] lifes = { 400, 304, 300, 200, 100 };
         int[] stages = { 1, 1, 2, 3, 4 };
-        float[] speeds = { 2f, 2f, 3f, 5f, 10f };
+        float[] speeds = { 2.5f, 2.5f, 3f, 5f, 10f };
         for (int i = 0; i < 5; i++)
         {
             if (i > 0) Enemies.Hit(boss, Enemies.Onion, boss.actualLife - lifes[i]);

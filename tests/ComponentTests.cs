@@ -58,6 +58,10 @@ public class ComponentTests
         s.brightness = 7f; s.contrast = 3f; s.saturation = 2f; s.musicVolume = 0.2f; s.fxVolume = 0.3f;
         PressP2(jKeys.A);
         Assert.Equal(7f, s.brightness); // entering options changes nothing
+        // A click a quarter along the brightness slider (0 to 10) sets it there.
+        Host.ClickGUI(Screen.width * 0.555f, Screen.height * 0.35f);
+        World.Frames(2);
+        Assert.Equal(2.5f, s.brightness, 4);
         // Options: RESET restores the default picture and volumes.
         PressP2(jKeys.A);
         Assert.Equal(new[] { 0.8f, 0.5f, 1f, 1f, 1f }, new[] { s.brightness, s.contrast, s.saturation, s.musicVolume, s.fxVolume });

@@ -184,6 +184,26 @@ public class HeroTests
     }
 
     [Fact]
+    public void TheClipsKunaiEventsThrowTheKunaiFromTheHandAtTheEnemyAhead()
+    {
+        gameManager gm = Level();
+        basePlayerController onion = gm.playerOne;
+        IABase enemy = Enemy(onion.transform.position + onion.transform.forward * 4f);
+        World.Frames(2);
+
+        onion.SendMessage("createKunai");
+        kunaiController kunai = onion.dummyKunai.GetComponentInChildren<kunaiController>();
+        Assert.Same(enemy.gameObject, onion.targetEnemie);
+        // The clip throws it a few frames later.
+        World.Frames(5);
+        Assert.Same(onion.dummyKunai.transform, kunai.transform.parent);
+        onion.SendMessage("launchKunai");
+        Assert.Null(kunai.transform.parent);
+        World.Until(() => enemy.actualLife < 20, 120);
+        Assert.Equal(19, enemy.actualLife);
+    }
+
+    [Fact]
     public void TheBroccolisBlowsHurtWhatTheyTouchAndHerHeavyAttackWaitsForStageTwo()
     {
         gameManager gm = Level(twoPlayers: true);

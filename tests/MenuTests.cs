@@ -165,11 +165,14 @@ public class MenuTests
         World.Press("Return", 1);
         Assert.Equal("introLevel01", Application.loadedLevelName);
 
-        // The notices: each once, in turn, holding the menu until A.
+        // The notices: none marked shown on the title; then each once, in turn, holding the menu until A.
         Start(s => { s.gameCompleted = true; s.allCollectibles = true; });
+        settings title = Saved();
+        Assert.False(title.showedInfoGameCompleted || title.showedInfoAllCollectibles);
         Press("Return");
         menu = Flow.menuJuego;
         Assert.True(menu.endGameInfo.activeSelf);
+        Assert.False(menu.allCollectiblesInfo.activeSelf);
         Press("DownArrow");
         Assert.Equal(0, menu.posMenu);
         Press("Return");

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): GUI, GUILayout and GUIStyle, the immediate-mode GUI; nothing is drawn, a button answers a click the host made inside it.
+// Stand-in for the Unity engine (UnityEngine): GUI, GUILayout and GUIStyle, the immediate-mode GUI; nothing is drawn, a button or slider answers a click the host made inside it.
 namespace UnityEngine
 {
     /// <summary>A look for GUI text; kept as given, nothing reads it here.</summary>
@@ -19,8 +19,15 @@ namespace UnityEngine
             click = null;
             return true;
         }
-        /// <summary>Nobody drags the slider here, so the value comes back unchanged.</summary>
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
+        /// <summary>The value at the host's click when the slider's rectangle holds it (leftValue at its left edge,
+        /// rightValue at its right), else the value given.</summary>
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
+        {
+            if (click == null || !position.Contains(click.Value)) return value;
+            float t = (click.Value.x - position.x) / position.width;
+            click = null;
+            return leftValue + (rightValue - leftValue) * t;
+        }
 
         internal static void EndFrame() { click = null; }
         internal static void Reset() { click = null; }
