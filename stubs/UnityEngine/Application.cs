@@ -3,8 +3,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, WindowsEditor, OSXEditor, LinuxEditor }
-
     public class AsyncOperation : YieldInstruction { }
 
     public static class Application
@@ -12,8 +10,6 @@ namespace UnityEngine
         internal static bool quitRequested;
         static string dataPath;
         public static string loadedLevelName { get; internal set; } = "";
-        public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
         /// <summary>The folder for saved data; the host may set it (default: "save" in the working directory).</summary>
         public static string persistentDataPath

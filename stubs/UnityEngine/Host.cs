@@ -213,7 +213,6 @@ namespace UnityEngine
             pendingDestroy.Clear();
             Application.loadedLevelName = level;
             if (!Levels.Contains(level)) Levels.Add(level);
-            Time.timeSinceLevelLoad = 0f;
             Build(() => { if (SceneBuilder != null) SceneBuilder(level); });
             int index = Levels.IndexOf(level);
             foreach (GameObject go in objects.ToArray())

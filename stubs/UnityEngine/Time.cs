@@ -6,7 +6,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get; internal set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
 
@@ -14,12 +13,11 @@ namespace UnityEngine
         {
             deltaTime = seconds * timeScale;
             time += deltaTime;
-            timeSinceLevelLoad += deltaTime;
             realtimeSinceStartup += seconds;
         }
         internal static void Reset()
         {
-            time = deltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+            time = deltaTime = realtimeSinceStartup = 0f;
             timeScale = 1f; fixedDeltaTime = 0.02f;
         }
     }
