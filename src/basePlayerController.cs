@@ -1411,7 +1411,7 @@ public class basePlayerController : interfaceLife
             if (gameManager.instance.playerOne.gameObject == gameObject)
             {
                 base.GetComponent<onionController>().gravity = -5f;
-                base.GetComponent<onionController>().jumpSpeed = 100f;
+                base.GetComponent<onionController>().jumpSpeed = 9f;
                 base.GetComponent<onionController>().speedInJump = 3f;
                 base.GetComponent<onionController>().vSpeed = vspeedBase2D;
                 base.gameObject.layer = 10;

@@ -146,7 +146,7 @@ public class camera2D : externalActivationInterface {
 
             // Both players must be outside the view at once; with either one still visible, nobody
             // dies.
-            if (!GeometryUtility.TestPlanesAABB(planes, OnionReference.GetComponent<Collider>().bounds) && !GeometryUtility.TestPlanesAABB(planes, BroccoliReference.GetComponent<Collider>().bounds) && OnionReference.transform.parent != null)
+            if (!GeometryUtility.TestPlanesAABB(planes, OnionReference.GetComponent<Collider>().bounds) && !GeometryUtility.TestPlanesAABB(planes, BroccoliReference.GetComponent<Collider>().bounds) && OnionReference.transform.parent == null)
             {
                 // Deaths are held back while a cinematic plays, so scripted shots may frame the
                 // players out.
@@ -165,7 +165,7 @@ public class camera2D : externalActivationInterface {
                     }
                 }
             }
-            else if (!GeometryUtility.TestPlanesAABB(planes, OnionReference.GetComponent<Collider>().bounds) && !GeometryUtility.TestPlanesAABB(planes, BroccoliReference.GetComponent<Collider>().bounds) && BroccoliReference.transform.parent != null)
+            else if (!GeometryUtility.TestPlanesAABB(planes, OnionReference.GetComponent<Collider>().bounds) && !GeometryUtility.TestPlanesAABB(planes, BroccoliReference.GetComponent<Collider>().bounds) && BroccoliReference.transform.parent == null)
             {
                 if (lvlManagerController.isInCinematic == false)
                 {

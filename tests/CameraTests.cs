@@ -138,6 +138,22 @@ public class CameraTests
     }
 
     [Fact]
+    public void TwoPlayerScrollCameraKillsBothWhenTheyGoOutOfViewOnTheirOwnFeet()
+    {
+        gameManager gm = Level(true);
+        Object.FindObjectOfType<setInScroll>().setActive(true);
+        World.Frames(2);
+        basePlayerController onion = gm.playerOne, broccoli = gm.playerTwo;
+        onion.limiteYMuerte = broccoli.limiteYMuerte = -10f;
+        // Neither stands on a platform; far apart along the side-scroller, both are out of the view.
+        Assert.True(onion.transform.parent == null && broccoli.transform.parent == null);
+        onion.transform.position = new Vector3(0f, 0f, 60f);
+        broccoli.transform.position = new Vector3(0f, 0f, -60f);
+        World.Frames(2);
+        Assert.True(onion.is2DDying && broccoli.is2DDying);
+    }
+
+    [Fact]
     public void ScrollEntryPutsTheLevelIn2DWithTheScrollCameraAndTheExitPutsItBackIn3D()
     {
         gameManager gm = Level();

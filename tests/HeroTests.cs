@@ -184,6 +184,27 @@ public class HeroTests
     }
 
     [Fact]
+    public void TheOnionsHardMovePushesAnEnemyAtHisLeftTheSameWayWhereverHeStands()
+    {
+        gameManager gm = Level();
+        onionController onion = (onionController)gm.playerOne;
+        IABase enemy = Enemy(onion.transform.TransformPoint(new Vector3(-0.6f, 0f, 1f)));
+        World.Frames(2);
+        foreach (Vector3 at in new[] { onion.transform.position, new Vector3(0f, 0f, -10f) })
+        {
+            onion.transform.position = at;
+            enemy.transform.position = onion.transform.TransformPoint(new Vector3(-0.6f, 0f, 1f));
+            enemy.pushDirection = Vector3.zero;
+            // The clip's state switches the hit zone on, and off as it ends.
+            new hardMoveOnionAnimator().OnStateEnter(onion.anim, onion.anim.GetCurrentAnimatorStateInfo(0), 0);
+            Host.Frame();
+            new hardMoveOnionAnimator().OnStateExit(onion.anim, onion.anim.GetCurrentAnimatorStateInfo(0), 0);
+            Assert.True(Vector3.Dot(enemy.pushDirection, onion.transform.right) > 0.3f, "pushed " + enemy.pushDirection + " at " + at);
+            Host.Frame();
+        }
+    }
+
+    [Fact]
     public void TheClipsKunaiEventsThrowTheKunaiFromTheHandAtTheEnemyAhead()
     {
         gameManager gm = Level();
@@ -421,6 +442,42 @@ public class HeroTests
         Assert.False(lvlManagerController.noDeath);
         Assert.Same(route.points[1].point.transform, onion.direccion2DPosterior);
     }
+    [Fact]
+    public void InASideScrollingRouteAJumpPointTheOnionJumpsIntoLiftsHimAsItWouldTheBroccoli()
+    {
+        gameManager gm = Level();
+        basePlayerController onion = gm.playerOne;
+        Route();
+        Object.FindObjectOfType<setInScroll>().setActive(true);
+        World.Frames(3);
+        // A start jump point just over his head, its end further along the route.
+        IAjumpPoints start = null;
+        Host.Build(() =>
+        {
+            GameObject end = Enemies.Point("end", new Vector3(0f, 5f, 48f));
+            end.AddComponent<SphereCollider>().isTrigger = true;
+            end.AddComponent<IAjumpPoints>();
+            GameObject point = Enemies.Point("start", new Vector3(0f, 7.6f, 30f));
+            SphereCollider ball = point.AddComponent<SphereCollider>();
+            ball.radius = 0.3f;
+            ball.isTrigger = true;
+            start = point.AddComponent<IAjumpPoints>();
+            start.isStart = true;
+            start.otherPoint = end.GetComponent<Collider>();
+        });
+        World.Frames(2);
+        Assert.Equal(controllingMode.controlled, onion.mode);
+        World.Press("Return", 0);
+        float top = onion.transform.position.y;
+        for (int i = 0; i < 120; i++)
+        {
+            Host.Frame();
+            top = Mathf.Max(top, onion.transform.position.y);
+        }
+        Assert.Equal(controllingMode.IA, onion.mode);
+        Assert.True(top > 10f && top < 25f, "top " + top);
+    }
+
     [Fact]
     public void InTwoPlayerSideScrollingOneHerosFallKillsBothAndBothComeBackAtTheCheckpoint()
     {
