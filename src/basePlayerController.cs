@@ -894,8 +894,8 @@ public class basePlayerController : interfaceLife
         // block state.
         if (isDefending)
         {
-            anim.SetTrigger("iaIdle");
             anim.ResetTrigger("iaIdle");
+            anim.SetTrigger("iaIdle");
             isDefending = false;
             ResetBlocking();
         }

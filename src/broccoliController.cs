@@ -1184,7 +1184,8 @@ public class broccoliController : basePlayerController {
 				// Random.Range with ints excludes the upper bound, so the roll is 0..100 plus
 				// level. Only the IA companion dodges this way.
 				if(Random.Range(0,101) + level < defenseProbab && !isDodging && mode == controllingMode.IA){
-					transform.LookAt(d.parent.transform);
+					if(d.parent != null)
+						transform.LookAt(d.parent.transform);
 					anim.SetTrigger("dodge");
 					isDodging = true;
 					pushed(d.dir * 2);

@@ -244,7 +244,7 @@ public class gameplayCamera : MonoBehaviour {
 		aux = v * speedUD * Time.deltaTime;
         if (aux < 0)
         {
-            if (transform.localEulerAngles.x <= minRotation + aux)
+            if (transform.localEulerAngles.x <= minRotation - aux)
                 aux = 0;
         }
         if (aux > 0) {

@@ -1324,7 +1324,8 @@ public class onionController : basePlayerController
                     if (Random.Range(0, 101) + level * 3 < defenseProbab && !isBlocking)
                     {
 
-                        this.transform.LookAt(d.parent.transform);
+                        if (d.parent != null)
+                            this.transform.LookAt(d.parent.transform);
                         anim.SetBool("block", true);
                         anim.ResetTrigger("hitsoft");
                         anim.ResetTrigger("hithard");
@@ -1348,7 +1349,8 @@ public class onionController : basePlayerController
                     // shows a shield effect and pushes back with half force.
                     d.dmg = 0;
                     base.damage(d);
-                    transform.LookAt(new Vector3(d.parent.transform.position.x, transform.position.y, d.parent.transform.position.z));
+                    if (d.parent != null)
+                        transform.LookAt(new Vector3(d.parent.transform.position.x, transform.position.y, d.parent.transform.position.z));
                     pushed(d.dir * 0.5f);
                     GameObject shield = (GameObject)Instantiate(particleDefense, Vector3.zero, this.transform.rotation);
                     shield.transform.parent = this.transform;
