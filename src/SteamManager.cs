@@ -309,15 +309,19 @@ class SteamManager : MonoBehaviour
 
     void OnLeaderboardFindResult(LeaderboardFindResult_t pCallback, bool bIOFailure)
     {
-		// If the leaderboard is not found, uploadingData is never cleared and every later upload
-		// is dropped.
-		if (pCallback.m_bLeaderboardFound != 0)
+		// If the lookup fails or the leaderboard is not found, nothing is uploaded and the next
+		// upload may start.
+		if (!bIOFailure && pCallback.m_bLeaderboardFound != 0)
         {
             m_SteamLeaderboard = pCallback.m_hSteamLeaderboard;
             // KeepBest means a lower stat value never replaces a higher score already on the
             // board.
             SteamAPICall_t handle = SteamUserStats.UploadLeaderboardScore(m_SteamLeaderboard, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, scoreToSubmit, null, 0);
             LeaderboardScoreUploaded.Set(handle);
+        }
+        else
+        {
+            uploadingData = false;
         }
     }
 

@@ -20,6 +20,7 @@ public class cagesCounter : externalActivationInterface {
 
 	void Start () {
 		initPos = transform.localPosition;
+		desiredPos = initPos;
 		showPos = initPos;
 		showPos.y-=0.25f;
 	}

@@ -19,7 +19,7 @@ public class cinematicManager : externalActivationInterface
 	public bool saveState = true;
 
 	/// <summary>
-	/// Also called again from setActive, so a re-activated cutscene resets its camera planes and
+	/// Also called again from setActive(true), so a re-activated cutscene resets its camera planes and
 	/// restarts from step 0.
 	/// </summary>
 	void Start()
@@ -378,7 +378,8 @@ public class cinematicManager : externalActivationInterface
 	{
 		base.setActive(active);
 		gameObject.SetActive(active);
-		Start();
+		if (active)
+			Start();
 	}
 
 	public override void setActive(bool active, int stepNumber, int player)

@@ -36,10 +36,12 @@ public class endCredits : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(){
+		if (show)
+			return;
 		fadeIn = true;
 		logo1.SetActive(true);
 		// These inspector values are durations, turned into absolute times here; timeLogo2 is
-		// counted from the end of logo 1. A second trigger would add the durations again.
+		// counted from the end of logo 1. Only the first trigger counts, so they are turned once.
 		timeToExit = Time.time + timeToExit;
 		timeLogo1 = Time.time + timeLogo1;
 		timeLogo2 = timeLogo1 + timeLogo2;
@@ -79,10 +81,10 @@ public class endCredits : MonoBehaviour {
 					loadingPlane.SetActive(true);
 			}
 
-			// Loading starts 4 seconds after timeToExit, and the call repeats every frame after
-			// that.
+			// Loading starts 4 seconds after timeToExit, once: the script stops there.
 			if(Time.time > timeToExit+4){
 					Application.LoadLevelAsync("menu");				
+					enabled = false;
 			}
 		}
 	}

@@ -145,7 +145,7 @@ public class vignetteController : externalActivationInterface {
 					renderPlane.transform.localPosition = Vector3.Lerp (renderPlane.transform.localPosition, targetPlanePosAux, Time.deltaTime * planeSpeed);
 				} else {
 					// The linear slide moves a tenth of the full path per second at planeSpeed 1.
-					renderPlane.transform.localPosition += ((endPos - originalPos) / 10f) * Time.deltaTime * planeSpeed;
+					renderPlane.transform.localPosition = Vector3.MoveTowards (renderPlane.transform.localPosition, targetPlanePosAux, (endPos - originalPos).magnitude / 10f * Time.deltaTime * planeSpeed);
 				}
 
 				//Comprobar si ha llegado a su sitio, en ese caso cambiar de estado
@@ -285,9 +285,9 @@ public class vignetteController : externalActivationInterface {
         endCinematic = false;
         planeWaitAux = 0f;
 
-        cam.enabled = true;
+        cam.enabled = active;
 
-        isActive = true;
+        isActive = active;
         // The camera goes back to its stored start pose so the shot replays from the beginning.
         cam.transform.position = baseCamPos;
 

@@ -83,6 +83,21 @@ public class ComponentTests
     }
 
     [Fact]
+    public void CagesCounterStaysInItsPlaceUntilShown()
+    {
+        World.Fresh();
+        cagesCounter counter = null;
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject("counter");
+            go.transform.position = new Vector3(0f, 1f, 0f);
+            counter = go.AddComponent<cagesCounter>();
+        });
+        World.Frames(30);
+        Assert.Equal(new Vector3(0f, 1f, 0f), counter.transform.localPosition);
+    }
+
+    [Fact]
     public void ActiveFalseSelfHidesItsObjectAfterItsDelay()
     {
         World.Fresh();

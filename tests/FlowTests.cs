@@ -196,6 +196,28 @@ public class FlowTests
         Assert.Same(Broccoli, bubble.owner);
         Host.Run(2.5f);
         Assert.False(talk.gameObject.activeSelf);
+
+        // Switched off from outside, the cutscene stays over.
+        cutscene.setActive(false);
+        World.Frames(2);
+        Assert.False(lvlManagerController.isInCinematic || cutscene.gameObject.activeSelf);
+        Assert.True(gameManager.instance.camOne.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void VignetteWithoutSmoothMoveStopsAtItsPlaceAndHidesWhenSwitchedOff()
+    {
+        World.StartAt("LEVEL02");
+        vignetteController view = null;
+        Host.Build(() => { view = Vignette("view"); view.smoothMove = false; });
+        view.setActive(true);
+        Host.Run(4f);
+        Assert.True(Near(view.transform.localPosition, view.waitPos), view.transform.localPosition.ToString());
+        Host.Run(2f);
+        Assert.True(Near(view.transform.localPosition, view.waitPos), view.transform.localPosition.ToString());
+
+        view.setActive(false);
+        Assert.False(view.isActive || view.cam.enabled || view.GetComponent<Renderer>().enabled || view.border.GetComponent<Renderer>().enabled);
     }
 
     /// <summary>Holds a key until the condition holds, then lets it go.</summary>

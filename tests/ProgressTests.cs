@@ -281,6 +281,20 @@ public class ProgressTests
     }
 
     [Fact]
+    public void BothHeroesReachingTheEndOfTheCreditsLoadTheMenuOnTime()
+    {
+        World.StartAt("credits");
+        endCredits end = Object.FindObjectOfType<endCredits>();
+        // The broccoli has a collider too, as in a level, and enters the end's trigger beside the onion.
+        GameObject.Find("BROCCOLI").AddComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
+        World.Until(() => end.show, 60 * 30);
+        float entered = Time.time;
+        Assert.Equal(entered + 10f, end.timeToExit, 2);
+        World.Until(() => Application.loadedLevelName == "menu", 60 * 15);
+        Assert.InRange(Time.time - entered, 14f, 14.1f);
+    }
+
+    [Fact]
     public void EndAchievementsNeedTheirFeatsAndCreditsFromTheMenuStartNearer()
     {
         // One player, PRO picked in the menu, hit once on the way: no untouchable, but every level now played in PRO.

@@ -71,4 +71,22 @@ public class SteamTests
         Assert.Equal(5, SteamUserStats.LeaderboardScores["LEAD_SOLIDERKILLED"]);
         Assert.Single(SteamUserStats.LeaderboardScores);
     }
+
+    [Fact]
+    public void BoardMissingOnSteamDoesNotStopLaterUploads()
+    {
+        SteamAPI.running = true;
+        SteamUserStats.CreateLeaderboard("LEAD_ARCHERKILLED");
+        StartManager();
+        SteamManager.SetStat(SteamManager.NameStats.STAT_ARCHERKILLED, 3);
+        Host.Run(15f, 0.5f);
+        Assert.Equal(3, SteamUserStats.LeaderboardScores["LEAD_ARCHERKILLED"]);
+
+        // The soldier board's turn (a minute in) finds no board; the archer board's turn after it still uploads.
+        SteamManager.SetStat(SteamManager.NameStats.STAT_SOLIDERKILLED, 5);
+        SteamManager.SetStat(SteamManager.NameStats.STAT_ARCHERKILLED, 4);
+        Host.Run(60f, 0.5f);
+        Assert.Equal(7, SteamUserStats.LeaderboardScores["LEAD_ARCHERKILLED"]);
+        Assert.Single(SteamUserStats.LeaderboardScores);
+    }
 }
