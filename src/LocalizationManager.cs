@@ -134,9 +134,8 @@ public static class LocalizationManager {
         //create a list with all the keys and the keys added in code
         List<string> totalKeys = new List<string>();
         totalKeys.AddRange(localizatedText.Keys);
-        // Temp keys are added again here although they are already in localizatedText, so the
-        // returned list can hold duplicates.
-        totalKeys.AddRange(Loader.getTempKeys());
+        // Temp keys already in localizatedText are not added twice.
+        totalKeys.AddRange(Loader.getTempKeys().FindAll(key => !localizatedText.ContainsKey(key)));
 
         foreach (string key in totalKeys)
         {

@@ -28,8 +28,8 @@ public class MenuAtaquesController : MonoBehaviour {
     public int posMenu
     {
         get { return _posMenu; }
-        // Every assignment plays the move sound, including the reset on enable and the wrap-around
-        // corrections.
+        // Every assignment plays the move sound, including the reset on enable; the wrap-around
+        // corrections write _posMenu, so one step plays it once.
         set
         {
             _posMenu = value;
@@ -105,8 +105,8 @@ public class MenuAtaquesController : MonoBehaviour {
                 }
 
                 // Wraps past the last entry back to 0 and below 0 to the last entry.
-                posMenu = ((posMenu > opcionesMenu.Count - 1) ? 0 : posMenu);
-                posMenu = ((posMenu < 0) ? opcionesMenu.Count - 1 : posMenu);
+                _posMenu = ((posMenu > opcionesMenu.Count - 1) ? 0 : posMenu);
+                _posMenu = ((posMenu < 0) ? opcionesMenu.Count - 1 : posMenu);
 
                 selector.transform.position = new Vector3(
         opcionesMenu[posMenu].transform.position.x, opcionesMenu[posMenu].transform.position.y,

@@ -68,12 +68,10 @@ public class MenuOpcionesController : MenuBaseController {
         opcionesMenu[6].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesIdioma");
         opcionesMenu[7].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesCreditos");
         opcionesMenu[8].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuVolver");
-        if (Mapper.opened)
-            return;
 
         for (int i = 0; i < transform.childCount; i++)
         {
-            // Unreachable hide: the return above already exits whenever Mapper.opened is true.
+            // The items hide while the key editor is open and show again once it closes.
             transform.GetChild(i).gameObject.SetActive(!Mapper.opened);
         }
 

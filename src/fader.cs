@@ -69,13 +69,13 @@ public class fader : MonoBehaviour {
 
 		if(state)
 		{
-			// Lerp clamps its third argument to 0..1, so the fade only visibly changes during the
-			// last second of actualTime.
-			alpha = Mathf.Lerp(time, 0 , actualTime);
+			// The alpha is the share of the fade's time that has passed (its rest when fading
+			// out), clamped to 0..1; with no fade time it is 0.
+			alpha = Mathf.InverseLerp(time, 0 , actualTime);
 		}
 		else
 		{
-			alpha = Mathf.Lerp(0 , time, actualTime);
+			alpha = Mathf.InverseLerp(0 , time, actualTime);
 		}
 		
 		Color c = rend.material.color;

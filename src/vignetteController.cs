@@ -320,6 +320,9 @@ public class vignetteController : externalActivationInterface {
         renderPlane = gameObject;
         cam.transform.position = baseCamPos;
 
+        // The old render texture and material are released before their replacements are made.
+        Destroy(texture);
+        Destroy(GetComponent<Renderer>().sharedMaterial);
         RenderTexture newRenderTexture = new RenderTexture(1600, 900, 32);
         cam.targetTexture = newRenderTexture;
         GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
