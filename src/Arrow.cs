@@ -57,11 +57,11 @@ public class Arrow : MonoBehaviour {
 		// the model's axis.
 		if (GetComponent<Rigidbody> () && GetComponent<Rigidbody> ().velocity != Vector3.zero) {
 			transform.LookAt (transform.position + GetComponent<Rigidbody> ().velocity);
-			transform.Rotate (transform.up, 90);
+			transform.Rotate (Vector3.up, 90);
 		}
-		// Once stopped, the helper parent is destroyed every frame, which takes the stuck arrow
-		// with it.
-		if (stopped) {
+		// Once stopped for timeNailed seconds, the helper parent is destroyed, which takes the
+		// stuck arrow with it.
+		if (stopped && Time.time > timeNailedAux + timeNailed) {
 			DestroyImmediate (aux);
 		}
 	}
@@ -100,6 +100,7 @@ public class Arrow : MonoBehaviour {
 
 					else {
 						lifetimeAux = Time.time;
+						timeNailedAux = Time.time;
 						stopped = true;
 					}
 					transform.parent = aux.transform;

@@ -84,9 +84,10 @@ public class PlatformController : externalActivationInterface {
 		timeAux = Time.time;
 
 		if (movementType == Movements.SWITCH) {
-			// A switch platform snaps to its start point, while lastDestination and
-			// currentDestination still begin as A and B.
+			// A switch platform snaps to its start point and first heads for the other one.
 			this.transform.position = startsInAPos ? pointA : pointB;
+			lastDestination = startsInAPos ? pointA : pointB;
+			currentDestination = startsInAPos ? pointB : pointA;
 		}
 
 		particlesBreakDone = false;
@@ -237,18 +238,18 @@ public class PlatformController : externalActivationInterface {
 	}
 
 	void OnTriggerStay(Collider other){
-		// These checks read this platform's own collider, not the entering one.
-		if (this.GetComponent<Collider> ().tag == "player") {
-			print("QUEDA -> " + this.GetComponent<Collider> ().transform.name);
+		// These checks read the collider that stays inside.
+		if (other.tag == "player") {
+			print("QUEDA -> " + other.transform.name);
 			realLocalScale = new Vector3 ((1 / this.transform.localScale.x), (1 / this.transform.localScale.y), (1 / this.transform.localScale.z)); 
 			if (childInOnion == null) {
-				if (this.GetComponent<Collider> ().name == "ONION") {
-					childInOnion = (this.GetComponent<Collider> ().gameObject);
+				if (other.name == "ONION") {
+					childInOnion = (other.gameObject);
 					childInOnion.transform.parent = sonForScale.transform;
 				}
 			} else {
-				if (this.GetComponent<Collider> ().name == "BROCCOLI") {
-					childInBroccoli = (this.GetComponent<Collider> ().gameObject);
+				if (other.name == "BROCCOLI") {
+					childInBroccoli = (other.gameObject);
 					childInBroccoli.transform.parent = sonForScale.transform;
 				}
 			}

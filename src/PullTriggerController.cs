@@ -257,8 +257,8 @@ public class PullTriggerController : externalActivationInterface
 
                 if (active)
                 {
-                    // Only the first target gets a call, because puedeLlamar is cleared inside the
-                    // loop; after that the lever never opens anything again.
+                    // Every target gets a call; puedeLlamar is cleared after the loop, so after that
+                    // the lever never opens anything again.
                     foreach (externalActivationInterface ex in target)
                     {
                         if (puedeLlamar)
@@ -266,9 +266,9 @@ public class PullTriggerController : externalActivationInterface
                             // The player index is 0 when the cached player is player one and 1
                             // otherwise; this needs OnTriggerStay to have cached a player.
                             ex.setActive(true, number, basePlayerControllerComponent.gameObject == gameManager.instance.playerOne.gameObject ? 0 : 1);
-							puedeLlamar=false;
 						}
                     }
+					puedeLlamar=false;
                 }
 
                 break;
@@ -276,16 +276,16 @@ public class PullTriggerController : externalActivationInterface
 
             case EGame.OTHER:
 
-                // Passes the lever's current state, but like DOOR it fires only once, and only for
-                // the first target.
+                // Passes the lever's current state, but like DOOR it fires only once, for every
+                // target.
                 foreach (externalActivationInterface ex in target)
                 {
                     if (puedeLlamar)
                     {	ex.setActive(this.active, number, basePlayerControllerComponent.gameObject == gameManager.instance.playerOne.gameObject ? 0 : 1);
                         lvlManagerController.ActivateObjects(this.gameObject, true);
-                        puedeLlamar=false;
 					}
                 }
+                puedeLlamar=false;
 
                 break;
 
@@ -332,14 +332,14 @@ public class PullTriggerController : externalActivationInterface
      */
     private void AnimatedMovement()
     {
-        // The rope moves in world space but is checked in local space; both move at speedOn units
-        // per second until the local y reaches 1.55.
+        // The rope and handle both move in local space at speedOn units per second until the
+        // rope's local y reaches 1.55.
         if (down)
         {
             if (rope.localPosition.y > endPositionRope)
             {
                 // Animate pulling lever
-                rope.position -= new Vector3(0f, Time.deltaTime * speedOn, 0f);
+                rope.localPosition -= new Vector3(0f, Time.deltaTime * speedOn, 0f);
                 handle.localPosition -= new Vector3(0f, Time.deltaTime * speedOn, 0f);
                 return;
             }
@@ -349,7 +349,7 @@ public class PullTriggerController : externalActivationInterface
         // Animate returning to idle position
         if (rope.localPosition.y < initPositionRope.y)
         {
-            rope.position += new Vector3(0f, Time.deltaTime * 0.75f, 0f);
+            rope.localPosition += new Vector3(0f, Time.deltaTime * 0.75f, 0f);
             handle.localPosition += new Vector3(0f, Time.deltaTime * 0.75f, 0f);
         }
         else {

@@ -120,9 +120,10 @@ public class ShooterController : externalActivationInterface
         else
             if (shootingMode == Mode.INTERVAL)
             {
-				// When inactive in INTERVAL mode, emission follows the last shooting value; this
-				// needs a particle system to exist.
-				currentParticlesSystem.enableEmission = shooting;
+				// When inactive in INTERVAL mode, emission follows the last shooting value, while a
+				// particle system exists.
+				if (currentParticlesSystem != null)
+					currentParticlesSystem.enableEmission = shooting;
 
                 return;
             }
@@ -264,18 +265,6 @@ public class ShooterController : externalActivationInterface
                 break;
         }
         activeColliders(enabled);
-        if (doDamage && enabled)
-        {
-            // Needs currentParticlesSystem to exist already, since the collider is added to the
-            // old system before it is replaced.
-            damageCollider = currentParticlesSystem.gameObject.AddComponent<CapsuleCollider>();
-            // The capsule lies along the Y axis (direction 1): 20 units tall, radius 2, centred 13
-            // units up, so it runs from y=3 to y=23 in local space.
-            damageCollider.center = new Vector3(0, 13, 0);
-            damageCollider.radius = 2;
-            damageCollider.height = 20;
-            damageCollider.direction = 1;
-        }
 
 
 
@@ -291,6 +280,17 @@ public class ShooterController : externalActivationInterface
 
 
             currentParticlesSystem.enableEmission = enabled;
+        }
+        if (doDamage && enabled)
+        {
+            // Added to the system made just above.
+            damageCollider = currentParticlesSystem.gameObject.AddComponent<CapsuleCollider>();
+            // The capsule lies along the Y axis (direction 1): 20 units tall, radius 2, centred 13
+            // units up, so it runs from y=3 to y=23 in local space.
+            damageCollider.center = new Vector3(0, 13, 0);
+            damageCollider.radius = 2;
+            damageCollider.height = 20;
+            damageCollider.direction = 1;
         }
     }
 }

@@ -152,15 +152,18 @@ public class ShooterControllerChili : externalActivationInterface
 
                 colliders[2].enabled = enabled;
                 break;
-        }
 
-        if (doDamage && enabled)
-        {
-            damageCollider = currentParticlesSystem.gameObject.AddComponent<CapsuleCollider>();
-            damageCollider.center = new Vector3(0, 13, 0);
-            damageCollider.radius = 2;
-            damageCollider.height = 20;
-            damageCollider.direction = 1;
+            case Type.SMOKE:
+                particlesType1 = smokeParticles;
+                break;
+
+            case Type.VAPOR:
+                particlesType1 = vaporParticles;
+                break;
+
+            case Type.GEISER:
+                particlesType1 = waterParticles;
+                break;
         }
 
 
@@ -175,6 +178,14 @@ public class ShooterControllerChili : externalActivationInterface
 
 
             currentParticlesSystem.enableEmission = enabled;
+        }
+        if (doDamage && enabled)
+        {
+            damageCollider = currentParticlesSystem.gameObject.AddComponent<CapsuleCollider>();
+            damageCollider.center = new Vector3(0, 13, 0);
+            damageCollider.radius = 2;
+            damageCollider.height = 20;
+            damageCollider.direction = 1;
         }
     }
 }

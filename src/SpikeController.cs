@@ -50,7 +50,7 @@ public class SpikeController : externalActivationInterface
 			if (transform.FindChild("YN_ENV_PLANCHA_PINCHO") != null) {
 				posPlancha = transform.FindChild ("YN_ENV_PLANCHA_PINCHO").localPosition;
 			} else {
-				posPlancha = transform.FindChild ("YN_ENV_PLANCHA_PINCHO").localPosition;
+				posPlancha = spikes.transform.localPosition;
 				posPlancha.y --;
 			}
         }

@@ -60,14 +60,14 @@ public class StoneDoorController : externalActivationInterface
             if (open)
             {
                 door.transform.position = new Vector3(door.transform.position.x + timeAux, door.transform.position.y, door.transform.position.z);
-                // Spin per frame is timeAux·360/2·radio·π degrees. Example: radio 0.5, step 0.01
-                // gives about 2.8 degrees.
-                door.transform.Rotate(new Vector3(0f, 0f, -(timeAux * 360f / 2f * radio * Mathf.PI)));
+                // Spin per frame is timeAux·360/(2·radio·π) degrees. Example: radio 0.5, step 0.01
+                // gives about 1.15 degrees.
+                door.transform.Rotate(new Vector3(0f, 0f, -(timeAux * 360f / (2f * radio * Mathf.PI))));
             }
             else
             {
                 door.transform.position = new Vector3(door.transform.position.x - timeAux, door.transform.position.y, door.transform.position.z);
-                door.transform.Rotate(new Vector3(0f, 0f, timeAux * 360f / 2f * radio * Mathf.PI));
+                door.transform.Rotate(new Vector3(0f, 0f, timeAux * 360f / (2f * radio * Mathf.PI)));
             }
         }
         else

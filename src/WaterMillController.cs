@@ -47,12 +47,13 @@ public class WaterMillController : externalActivationInterface
             {
                 pjBroccoli = other.GetComponent<CharacterController>();
             }
-            if (pjOnion != null)
+            // Each hero's own stay call pushes that hero alone.
+            if (pjOnion != null && other == pjOnion)
             {
                 // Speed is divided by 25 for the push; at 100 a hero moves 4 units per second.
                 pjOnion.Move(transform.forward * speed / 25 * Time.deltaTime);
             }
-            if (pjBroccoli != null)
+            if (pjBroccoli != null && other == pjBroccoli)
             {
                 pjBroccoli.Move(transform.forward * speed / 25 * Time.deltaTime);
             }

@@ -44,8 +44,9 @@ public class arrowShooterController : externalActivationInterface
     public override void setActive(bool active)
     {
         base.setActive(active);
-        // Every activation restarts the burst.
-        shoot();
+        // Every activation restarts the burst, once a hero has entered to aim at.
+        if (active && player != null)
+            shoot();
     }
     public void shoot()
     {

@@ -34,7 +34,7 @@ public class dragDropController : MonoBehaviour {
 
 		if(dragging){
 			Vector3 pos = new Vector3();
-			pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0f));
+			pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.WorldToViewportPoint(transform.position).z));
 			this.transform.position = pos;
 		}
 	}

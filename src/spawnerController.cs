@@ -41,7 +41,7 @@ public class spawnerController : externalActivationInterface {
 	private void hordasMecanismo(){
 		
 		//Se renueva el temporizador de espera entre horda y horda
-		timeWaitAux = Time.time + timeWait;
+		timeWaitAux = Time.time;
 
 		//Se crea la patrulla del enemigo que aparecerá
 		GameObject goPadre = new GameObject ();

@@ -195,6 +195,19 @@ public class PuzzleTests
         Assert.Equal(1, stat);
         World.Frames(120);
         Assert.True(gate.gate.localPosition.y > 2f);
+
+        // A door lever opens every door in its list.
+        List<BambooGateController> doors = new List<BambooGateController>();
+        Build(() =>
+        {
+            PullTriggerController l = Lever("doorLever", new Vector3(-4f, 0f, 0f), EGame.DOOR, 2);
+            for (int i = 0; i < 2; i++) doors.Add(Gate("door" + i, new Vector3(-4f + 4f * i, 0f, -8f)));
+            l.target.AddRange(doors.ToArray());
+            return l;
+        });
+        Put(Onion, new Vector3(-4f, 0f, -0.5f));
+        Pull(Onion, "Return");
+        Assert.True(doors[0].open && doors[1].open);
     }
 
     [Fact]

@@ -355,6 +355,9 @@ public class TrapTests
         Assert.Equal(1, patrol.transform.childCount);
         Assert.True(Vector3.Distance(new Vector3(30f, 0f, 30f), patrol.transform.GetChild(0).position) < 0.5f);
         Assert.True(combatManager.instance.isCombatActive);
+        // Still active, it sends the next patrol one timeWait later.
+        Host.Run(1f);
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<PatrolBean>().Length);
     }
 
     [Fact]
@@ -419,5 +422,163 @@ public class TrapTests
         Assert.Empty(stage.pullTriggers);
         Assert.NotEqual(first, stage._fireChiliBoss.trigger);
         Assert.True(stage._fireChiliBoss.trigger.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ShootersThatDoDamageGetADamageColliderOnTheirFlames()
+    {
+        Level();
+        GameObject flames = new GameObject("fire");
+        flames.AddComponent<ParticleSystem>();
+        Host.MakeAsset(flames);
+        ShooterController shooter = null;
+        ShooterControllerChili chili = Build(() =>
+        {
+            GameObject go = new GameObject("shooter");
+            go.transform.position = new Vector3(30f, 0f, 30f);
+            for (int i = 0; i < 3; i++) go.AddComponent<CapsuleCollider>();
+            Part(go.transform, "Exit", new Vector3(0f, 1f, 0f));
+            shooter = go.AddComponent<ShooterController>();
+            shooter.luz = Part(go.transform, "luz", Vector3.zero).AddComponent<Light>();
+            shooter.fireParticles = flames.GetComponent<ParticleSystem>();
+            shooter.doDamage = true;
+            GameObject gc = new GameObject("chiliShooter");
+            gc.transform.position = new Vector3(-30f, 0f, 30f);
+            for (int i = 0; i < 3; i++) gc.AddComponent<CapsuleCollider>();
+            Part(gc.transform, "Exit", new Vector3(0f, 1f, 0f));
+            ShooterControllerChili sc = gc.AddComponent<ShooterControllerChili>();
+            sc.luz = Part(gc.transform, "luz", Vector3.zero).AddComponent<Light>();
+            sc.fireParticles = flames.GetComponent<ParticleSystem>();
+            sc.doDamage = true;
+            return sc;
+        });
+        World.Frames(2);
+        Assert.Same(shooter.currentParticlesSystem.gameObject, shooter.damageCollider.gameObject);
+        Assert.NotNull(chili.GetComponentInChildren<ParticleSystem>().GetComponent<CapsuleCollider>());
+    }
+
+    [Fact]
+    public void SpikeWithoutPlateSinksAndRisesAndMillPushesEachHeroOnce()
+    {
+        Level();
+        SpikeController spike = Build(() =>
+        {
+            GameObject go = new GameObject("bare");
+            go.transform.position = new Vector3(30f, 0f, 30f);
+            Part(go.transform, "YN_ENV_PINCHO", Vector3.zero);
+            SpikeController s = go.AddComponent<SpikeController>();
+            s.typeOfSpykes = ETypeOfSpikes.SIMPLE;
+            s.speedUp = 5f;
+            s.speedDown = 2f;
+            return s;
+        });
+        World.Frames(90);
+        Assert.True(spike.spikes.transform.localPosition.y < -1.5f);
+        spike.setActive(true);
+        World.Frames(60);
+        Assert.True(spike.spikes.transform.localPosition.y > -0.1f);
+
+        // Both heroes in the mill's water: each goes 4 units a second, not twice that.
+        Build(() =>
+        {
+            GameObject go = new GameObject("mill");
+            go.transform.position = new Vector3(-1f, 0f, -0.5f);
+            Box(go, new Vector3(6f, 2f, 6f), true);
+            WaterMillController m = go.AddComponent<WaterMillController>();
+            m.mill = Part(go.transform, "wheel", Vector3.zero).transform;
+            m.active = true;
+            return m;
+        });
+        float onionZ = Onion.transform.position.z, broccoliZ = Broccoli.transform.position.z;
+        Host.Run(0.25f);
+        Assert.InRange(Onion.transform.position.z - onionZ, 0.8f, 1.2f);
+        Assert.InRange(Broccoli.transform.position.z - broccoliZ, 0.8f, 1.2f);
+    }
+
+    [Fact]
+    public void SwitchPlatformStartingAtBGoesToAOnItsFirstActivation()
+    {
+        Level();
+        PlatformController lift = Build(() =>
+        {
+            PlatformController p = Platform("lift", new Vector3(-20f, 5f, 0f), new Vector3(-20f, 10f, 0f), platformType.movable, Movements.SWITCH);
+            p.startsInAPos = false;
+            return p;
+        });
+        World.Frames(2);
+        Assert.Equal(new Vector3(-20f, 10f, 0f), lift.transform.position);
+        lift.setActive(true);
+        Host.Run(2f, 0.05f);
+        Assert.Equal(new Vector3(-20f, 5f, 0f), lift.transform.position);
+        lift.setActive(true);
+        Host.Run(2f, 0.05f);
+        Assert.Equal(new Vector3(-20f, 10f, 0f), lift.transform.position);
+    }
+
+    [Fact]
+    public void ArrowShooterFiresOnlyWhenAHeroEntersAndItsArrowsStayNailed()
+    {
+        Level();
+        GameObject arrow = new GameObject("Arrow");
+        arrow.tag = "arrow";
+        arrow.AddComponent<SphereCollider>().radius = 0.1f;
+        arrow.GetComponent<SphereCollider>().isTrigger = true;
+        arrow.AddComponent<TrailRenderer>().enabled = false;
+        arrow.AddComponent<AudioSource>();
+        arrow.AddComponent<Arrow>().realAudio = arrow.AddComponent<VirtualAudioSource_NormalizedMultiSources>();
+        Host.MakeAsset(arrow);
+        Put(Onion, new Vector3(6f, 0f, 6f));
+        arrowShooterController shooter = Build(() =>
+        {
+            GameObject go = new GameObject("arrowZone");
+            go.transform.position = new Vector3(0f, 0f, -0.6f);
+            Box(go, new Vector3(2f, 2f, 1.2f), true);
+            arrowShooterController a = go.AddComponent<arrowShooterController>();
+            a.arrow = arrow;
+            a.arrowNumber = 1;
+            a.pointFrom = Enemies.Point("arrowsFrom", new Vector3(-1f, 2f, 8f)).transform;
+            return a;
+        });
+        // Switched on with no hero in it, it has no one to aim at and waits.
+        shooter.setActive(true);
+        World.Frames(30);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<Arrow>());
+
+        // The onion walks in: the burst hits him and its arrows stay stuck for a while.
+        Put(Onion, Vector3.zero);
+        World.Frames(90);
+        Assert.True(Onion.actualLife < 10);
+        int nailed = UnityEngine.Object.FindObjectsOfType<Arrow>().Length;
+        Assert.True(nailed > 0);
+
+        // Switched off, it does not fire again.
+        shooter.setActive(false);
+        World.Frames(30);
+        Assert.Equal(nailed, UnityEngine.Object.FindObjectsOfType<Arrow>().Length);
+    }
+
+    [Fact]
+    public void DraggedPieceFollowsTheCursorAtItsDepthUnderAPerspectiveCamera()
+    {
+        World.Fresh();
+        Camera cam = null;
+        dragDropController drag = null;
+        Host.Build(() =>
+        {
+            GameObject camGo = new GameObject("cam") { tag = "MainCamera" };
+            camGo.transform.position = new Vector3(0f, 0f, -10f);
+            cam = camGo.AddComponent<Camera>();
+            drag = new GameObject("piece").AddComponent<dragDropController>();
+            drag.gameObject.AddComponent<BoxCollider>();
+            drag.transform.position = new Vector3(2f, 1f, 0f);
+        });
+        Host.Frame();
+        Vector3 on = cam.WorldToViewportPoint(new Vector3(2f, 1f, 0f)), to = cam.WorldToViewportPoint(new Vector3(-1f, 3f, 0f));
+        Host.SetMouse(new Vector3(on.x * Screen.width, on.y * Screen.height, 0f));
+        Host.SetMouseButton(0, true);
+        Host.Frame();
+        Host.SetMouse(new Vector3(to.x * Screen.width, to.y * Screen.height, 0f));
+        World.Frames(2);
+        Assert.True(Vector3.Distance(new Vector3(-1f, 3f, 0f), drag.transform.position) < 0.01f);
     }
 }
