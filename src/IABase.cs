@@ -199,9 +199,11 @@ public class IABase : interfaceLife {
 
 	// Update is called once per frame
 	public virtual void Update () {
+#if UNITY_EDITOR
 		if(Input.GetKey(KeyCode.N)) {
 			Die();
 		}
+#endif
 		// The order of checks matters: sleeping, cinematic and stopped enemies do nothing, and a
 		// handler may switch to STOPPED mid frame, so that is checked again.
 		if (!active) {

@@ -259,9 +259,7 @@ public class IAChili : IABase
         {
             LayerMask layerMask = 1 << 23;
             layerMask = ~layerMask;
-            // This ray passes no layer mask, so unlike the onion check it can be blocked by layer
-            // 23.
-            if (Physics.Raycast(eyes.transform.position, eyes.transform.forward, out hit, viewDistance))
+            if (Physics.Raycast(eyes.transform.position, eyes.transform.forward, out hit, viewDistance,layerMask))
             {
                 if ((hit.collider.tag == "player") && (hit.transform.gameObject.layer == 11))
                 {
@@ -321,7 +319,7 @@ public class IAChili : IABase
                     gameManager.instance.activeSlowMode();
                 }
             }
-            else{
+            else if (d.parent != null){
 
 
             // In two-player mode, the first branch handles a hero hitting this foe and the second
@@ -336,7 +334,8 @@ public class IAChili : IABase
             }
             
             }
-            target = d.parent;
+            if (d.parent != null)
+                target = d.parent;
             // A hit that leaves at least 1 life cancels every pending attack trigger, disables the
             // mace, and adds 0.5 s to the cooldown so the stagger is not cut short by an immediate
             // attack.
@@ -370,8 +369,8 @@ public class IAChili : IABase
             {
                 combatManager.deleteEnemy(this);
                 //Si IA soy el ultimo matado, le digo al player que me persiga.
-                basePlayerController bpc = d.parent.GetComponent<basePlayerController>();
-                if (bpc.mode== controllingMode.IA)
+                basePlayerController bpc = d.parent != null ? d.parent.GetComponent<basePlayerController>() : null;
+                if (bpc != null && bpc.mode== controllingMode.IA)
                 {
                     bpc.targetEnemie = null;
                     if (combatManager.cuentaEnemigos() == 0)
@@ -391,8 +390,8 @@ public class IAChili : IABase
             // their target.
             if (actualLife == 0)
             {
-                basePlayerController bpc = d.parent.GetComponent<basePlayerController>();
-                if (bpc.mode == controllingMode.IA)
+                basePlayerController bpc = d.parent != null ? d.parent.GetComponent<basePlayerController>() : null;
+                if (bpc != null && bpc.mode == controllingMode.IA)
                 {
                     bpc.targetEnemie = null;
                     if (combatManager.cuentaEnemigos() == 0)

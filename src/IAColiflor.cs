@@ -350,8 +350,7 @@ public class IAColiflor : IABase
     void rodar(){
         setCanDamageRodar(1);
         transform.LookAt(target.transform);
-        // This is a direction offset, not a world position, yet it is passed to SetDestination.
-        Vector3 destino = target.transform.position - this.transform.position;
+        Vector3 destino = target.transform.position;
         nav.Stop();
         nav.ResetPath();
         bool part = nav.SetDestination(destino);

@@ -200,9 +200,6 @@ public class IAGarlicGroupOld : IABase {
 		int attackType0 = 0, attackType1 = 0;
 		foreach(GameObject item in this.bulbGarlic){
 			InfoGarlic garlic = 	this.garlics[item];
-			// Reseeds the global generator on every loop pass, which affects every other caller of
-			// Random.
-			Random.seed = Random.Range (1,100);
 			// A weakened bulb is forced to melee while another melee slot is free; at most three
 			// of either type are chosen before the rest are forced to the other type.
 			if(this.bulbGarlic.Length == 1) garlic.attackType = 1;
@@ -300,8 +297,7 @@ public class IAGarlicGroupOld : IABase {
 	public override void setActive(bool active){
 		base.setActive(active);
 		foreach(GameObject garlic in this.bulbGarlic){
-			// Always activates children with true, whatever value was passed in.
-			garlic.GetComponent<externalActivationInterface>().setActive(true);
+			garlic.GetComponent<externalActivationInterface>().setActive(active);
 		}
 	}
 }

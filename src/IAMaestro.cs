@@ -41,6 +41,7 @@ public class IAMaestro : externalActivationInterface {
 			nav.speed		= 0f ;
 			anim.SetFloat ("speed", 0f);
 			nav.ResetPath();
+			return;
 		}
 		
 		if(!this.active) return;

@@ -289,9 +289,11 @@ public class IANabo : IABase
         else if (side)
         {
             fleeing = true;
-            // Side dodge is carried out as a short flee 3 units behind the eyes.
-            pointToGo = transform.position + eyes.transform.forward * -3f;
+            // Side dodge is carried out as a short flee 3 units to the right, or to the left when the
+            // right is blocked.
+            pointToGo = transform.position + eyes.transform.right * (Physics.Raycast(eyes.transform.position, eyes.transform.right, out hit, 3f, myBlockingLayers) ? -3f : 3f);
             nav.SetDestination(pointToGo);
+            tiempoFleeingAux = Time.time;
         }
     }
 

@@ -76,7 +76,7 @@ public class IAPepinoAcorazado : IABase
 
     public override void Update()
     {
-        Debug.DrawLine(eyes.transform.position, eyes.transform.forward * -attackStoppingDistance, Color.blue);
+        Debug.DrawLine(eyes.transform.position, eyes.transform.position + eyes.transform.forward * -attackStoppingDistance, Color.blue);
         
         base.Update();
     }

@@ -301,8 +301,8 @@ public class IAPepinoArcher : IABase {
 				if (hit.collider.tag == "player" && hit.collider.gameObject == onionTarget) {
 					lookingFor = false;
 					timeVisiblePlayer = Time.time;
-					dist1 = Vector3.Distance (this.transform.position, onionTarget.transform.position);
 					if (onionBaseController.state != playerStates.DYING && onionBaseController.state != playerStates.DIE) {
+						dist1 = Vector3.Distance (this.transform.position, onionTarget.transform.position);
 						target = onionTarget;
 					}
 				}

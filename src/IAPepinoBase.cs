@@ -208,7 +208,6 @@ public class IAPepinoBase : IABase {
 		if (isInAttack) {
 			return;
 		}
-		this.dodge ();
 		int rnd = Random.Range (0, 10);
 		if (rnd + level >= 8) {
 			this.dodge ();

@@ -31,9 +31,9 @@ public class PatrolBean: externalActivationInterface
             lvlManagerController.addActivePatrol(this);
         }
 
-        // Enemies are collected on demand when the list is empty; addEnemiesPatrol calls setActive
-        // again, so this path runs twice.
-        if (listadoEnemigos == null || listadoEnemigos.Count == 0)
+        // Enemies are collected on demand when the list is empty and there are children to collect;
+        // addEnemiesPatrol calls setActive again, so this path runs twice.
+        if ((listadoEnemigos == null || listadoEnemigos.Count == 0) && transform.childCount > 0)
         {
             addEnemiesPatrol();
         }

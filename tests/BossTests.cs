@@ -105,6 +105,19 @@ public class BossTests
     }
 
     [Fact]
+    public void TheCauliflowerRollsAtTheOnionWhereverHeStands()
+    {
+        Enemies.StartLevel();
+        basePlayerController onion = Enemies.Onion;
+        onion.transform.position = new Vector3(6f, 0f, 0f);
+        IAColiflor boss = Coliflor(new Vector3(6f, 0f, 8f));
+        boss.setActive(true, 0, 0);
+        World.Until(() => boss.isRodando, 300);
+        Assert.Same(onion.gameObject, boss.target);
+        Assert.True(Vector3.Distance(boss.GetComponent<NavMeshAgent>().destination, onion.transform.position) < 0.5f);
+    }
+
+    [Fact]
     public void TheLeekBlocksStrikesWithHardAndAreaBlowsAndItsDefeatEndsTheCombat()
     {
         Enemies.StartLevel();
