@@ -149,8 +149,8 @@ public class MenuOpcionesController : MenuBaseController {
                         break;
                 }
 
-                posMenu = ((posMenu > opcionesMenu.Count - 1) ? 0 : posMenu);
-                posMenu = ((posMenu < 0) ? opcionesMenu.Count - 1 : posMenu);
+                _posMenu = ((posMenu > opcionesMenu.Count - 1) ? 0 : posMenu);
+                _posMenu = ((posMenu < 0) ? opcionesMenu.Count - 1 : posMenu);
 
                 selector.transform.position = new Vector3(
         opcionesMenu[posMenu].transform.position.x, opcionesMenu[posMenu].transform.position.y,
