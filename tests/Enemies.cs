@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -139,6 +140,24 @@ public static class Enemies
             patrol.active = true;
         });
         return patrol;
+    }
+
+    /// <summary>The friendly master at (3, 0, 3): an idle step, a walk through the points, then any further steps.</summary>
+    public static IAMaestro Maestro(Transform[] walk, params transformList[] more)
+    {
+        IAMaestro maestro = null;
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject("maestro");
+            go.transform.position = new Vector3(3f, 0f, 3f);
+            go.AddComponent<NavMeshAgent>().stoppingDistance = 0.2f;
+            go.AddComponent<Animator>();
+            maestro = go.AddComponent<IAMaestro>();
+            maestro.steps.Add(new transformList { stepStatus = maestroState.IDLE, stepList = new List<Transform>() });
+            maestro.steps.Add(new transformList { stepStatus = maestroState.WALKING, stepList = new List<Transform>(walk) });
+            maestro.steps.AddRange(more);
+        });
+        return maestro;
     }
 
     public static GameObject Point(string name, Vector3 position)

@@ -1,9 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 21: enemies against keys that are no part of the game, blows with no striker, walls behind them, empty
+/// Enemies against keys that are no part of the game, blows with no striker, walls behind them, empty
 /// patrols and cinematics.
 /// </summary>
 public class EnemyFindsTests
@@ -65,18 +64,8 @@ public class EnemyFindsTests
     public void TheFriendlyMasterStandsStillThroughACinematicAndWalksOnAfterIt()
     {
         Enemies.StartLevel();
-        IAMaestro maestro = null;
         Transform[] points = { Enemies.Point("m0", new Vector3(3f, 0f, 5f)).transform, Enemies.Point("m1", new Vector3(3f, 0f, 6f)).transform };
-        Host.Build(() =>
-        {
-            GameObject go = new GameObject("maestro");
-            go.transform.position = new Vector3(3f, 0f, 3f);
-            go.AddComponent<NavMeshAgent>().stoppingDistance = 0.2f;
-            go.AddComponent<Animator>();
-            maestro = go.AddComponent<IAMaestro>();
-            maestro.steps.Add(new transformList { stepStatus = maestroState.IDLE, stepList = new List<Transform>() });
-            maestro.steps.Add(new transformList { stepStatus = maestroState.WALKING, stepList = new List<Transform>(points) });
-        });
+        IAMaestro maestro = Enemies.Maestro(points);
         externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
         lvlManagerController.instance.activationLinks.Add(new lvlManagerController.activationLink { source = maestro.gameObject, targets = { door } });
         World.Frames(2);

@@ -231,19 +231,8 @@ public class EnemyTests
     public void TheFriendlyMasterWalksEachStepThenActivatesItsLinksAndTheFakeLeekThanks()
     {
         Enemies.StartLevel();
-        IAMaestro maestro = null;
         Transform[] points = { Enemies.Point("m0", new Vector3(3f, 0f, 4f)).transform, Enemies.Point("m1", new Vector3(4f, 0f, 5f)).transform };
-        Host.Build(() =>
-        {
-            GameObject go = new GameObject("maestro");
-            go.transform.position = new Vector3(3f, 0f, 3f);
-            go.AddComponent<NavMeshAgent>().stoppingDistance = 0.2f;
-            go.AddComponent<Animator>();
-            maestro = go.AddComponent<IAMaestro>();
-            maestro.steps.Add(new transformList { stepStatus = maestroState.IDLE, stepList = new List<Transform>() });
-            maestro.steps.Add(new transformList { stepStatus = maestroState.WALKING, stepList = new List<Transform>(points) });
-            maestro.steps.Add(new transformList { stepStatus = maestroState.ATTACKING, stepList = new List<Transform>(), attackTarget = Enemies.Onion.gameObject });
-        });
+        IAMaestro maestro = Enemies.Maestro(points, new transformList { stepStatus = maestroState.ATTACKING, stepList = new List<Transform>(), attackTarget = Enemies.Onion.gameObject });
         externalActivationInterface door = new GameObject("door").AddComponent<externalActivationInterface>();
         lvlManagerController.instance.activationLinks.Add(new lvlManagerController.activationLink { source = maestro.gameObject, targets = { door } });
         World.Frames(30);

@@ -51,6 +51,20 @@ public class TrapTests
         Host.Build(() => Host.RegisterResource("prefabs/enemies/" + name, Enemies.Build<T>(name, new Vector3(0f, -50f, 0f)).gameObject));
     }
 
+    /// <summary>The arrow that arrow shooters copy: a small trigger with its trail and sound.</summary>
+    static GameObject ArrowAsset()
+    {
+        GameObject arrow = new GameObject("Arrow");
+        arrow.tag = "arrow";
+        arrow.AddComponent<SphereCollider>().radius = 0.1f;
+        arrow.GetComponent<SphereCollider>().isTrigger = true;
+        arrow.AddComponent<TrailRenderer>().enabled = false;
+        arrow.AddComponent<AudioSource>();
+        arrow.AddComponent<Arrow>().realAudio = arrow.AddComponent<VirtualAudioSource_NormalizedMultiSources>();
+        Host.MakeAsset(arrow);
+        return arrow;
+    }
+
     [Fact]
     public void SpikesRiseWithTheirFlagOrOnTheirCycleAndHurtHumanHeroes()
     {
@@ -256,14 +270,7 @@ public class TrapTests
     public void ArrowAndFireballShootersFireAtTheHeroInTheirTriggerAndHurtHim()
     {
         Level();
-        GameObject arrow = new GameObject("Arrow");
-        arrow.tag = "arrow";
-        arrow.AddComponent<SphereCollider>().radius = 0.1f;
-        arrow.GetComponent<SphereCollider>().isTrigger = true;
-        arrow.AddComponent<TrailRenderer>().enabled = false;
-        arrow.AddComponent<AudioSource>();
-        arrow.AddComponent<Arrow>().realAudio = arrow.AddComponent<VirtualAudioSource_NormalizedMultiSources>();
-        Host.MakeAsset(arrow);
+        GameObject arrow = ArrowAsset();
         GameObject ball = new GameObject("bolaFuego");
         ball.AddComponent<ParticleSystem>();
         ball.AddComponent<SphereCollider>().radius = 0.2f;
@@ -519,14 +526,7 @@ public class TrapTests
     public void ArrowShooterFiresOnlyWhenAHeroEntersAndItsArrowsStayNailed()
     {
         Level();
-        GameObject arrow = new GameObject("Arrow");
-        arrow.tag = "arrow";
-        arrow.AddComponent<SphereCollider>().radius = 0.1f;
-        arrow.GetComponent<SphereCollider>().isTrigger = true;
-        arrow.AddComponent<TrailRenderer>().enabled = false;
-        arrow.AddComponent<AudioSource>();
-        arrow.AddComponent<Arrow>().realAudio = arrow.AddComponent<VirtualAudioSource_NormalizedMultiSources>();
-        Host.MakeAsset(arrow);
+        GameObject arrow = ArrowAsset();
         Put(Onion, new Vector3(6f, 0f, 6f));
         arrowShooterController shooter = Build(() =>
         {
