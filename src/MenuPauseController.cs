@@ -96,13 +96,13 @@ public class MenuPauseController : MonoBehaviour {
 
 	public void navegacionMenu(){
 		if (isActive) {
-			// Despite the names, hor holds UP and ver holds DOWN; UP wins when both are held.
-			float hor = jInput.GetAxisRaw (Mapper.InputArray [jKeys.UP]) + jInput.GetAxisRaw (Mapper.InputArray2p [jKeys.UP]);
-			float ver = jInput.GetAxisRaw (Mapper.InputArray [jKeys.DOWN]) + jInput.GetAxisRaw (Mapper.InputArray2p [jKeys.DOWN]);
-			if (hor != 0 || ver != 0) {
-				if (hor > 0) {
+			// UP wins when both are held.
+			float arriba = jInput.GetAxisRaw (Mapper.InputArray [jKeys.UP]) + jInput.GetAxisRaw (Mapper.InputArray2p [jKeys.UP]);
+			float abajo = jInput.GetAxisRaw (Mapper.InputArray [jKeys.DOWN]) + jInput.GetAxisRaw (Mapper.InputArray2p [jKeys.DOWN]);
+			if (arriba != 0 || abajo != 0) {
+				if (arriba > 0) {
 					posMenu--;
-				} else if (ver > 0) {
+				} else if (abajo > 0) {
 					posMenu++;
 				}
 

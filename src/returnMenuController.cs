@@ -65,12 +65,12 @@ public class returnMenuController : MonoBehaviour {
 		if (isActive) {
 			
 			// LEFT steps back and RIGHT steps forward, with wrap-around.
-			float hor = jInput.GetAxisRaw (Mapper.InputArray [jKeys.LEFT]) + jInput.GetAxisRaw (Mapper.InputArray2p [jKeys.LEFT]);
-			float ver = jInput.GetAxisRaw (Mapper.InputArray [jKeys.RIGHT]) + jInput.GetAxisRaw (Mapper.InputArray2p [jKeys.RIGHT]);
-			if (hor != 0 || ver != 0) {
-				if (hor > 0) {
+			float izquierda = jInput.GetAxisRaw (Mapper.InputArray [jKeys.LEFT]) + jInput.GetAxisRaw (Mapper.InputArray2p [jKeys.LEFT]);
+			float derecha = jInput.GetAxisRaw (Mapper.InputArray [jKeys.RIGHT]) + jInput.GetAxisRaw (Mapper.InputArray2p [jKeys.RIGHT]);
+			if (izquierda != 0 || derecha != 0) {
+				if (izquierda > 0) {
 					posMenu--;
-				} else if (ver > 0) {
+				} else if (derecha > 0) {
 					posMenu++;
 				}
 				
