@@ -51,7 +51,7 @@ public class MenuCapitulosController : MenuBaseController
             }
         }
 
-        opcionesMenu[10].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuVolver");
+        opcionesMenu[(int)menuCapitulosEnum.VOLVER].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuVolver");
     }
 
     void OnEnable()
@@ -76,7 +76,7 @@ public class MenuCapitulosController : MenuBaseController
             }
         }
 
-        opcionesMenu[10].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuVolver");
+        opcionesMenu[(int)menuCapitulosEnum.VOLVER].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuVolver");
     }
 
     void Update()

@@ -48,10 +48,10 @@ public class MenuJuegoController : MenuBaseController
 
         source = GetComponent<AudioSource>();
 
-        opcionesMenu[0].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuJuegoJugar");
-        opcionesMenu[1].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuJuegoCapitulos");
-        opcionesMenu[2].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuJuegoOpciones");
-        opcionesMenu[3].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuJuegoSalir");
+        opcionesMenu[(int)menuJuegoEnum.JUGAR].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuJuegoJugar");
+        opcionesMenu[(int)menuJuegoEnum.CAPITULOS].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuJuegoCapitulos");
+        opcionesMenu[(int)menuJuegoEnum.OPCIONES].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuJuegoOpciones");
+        opcionesMenu[(int)menuJuegoEnum.SALIR].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuJuegoSalir");
     }
 
     void Update()
@@ -126,7 +126,7 @@ public class MenuJuegoController : MenuBaseController
             timeWaitMenuAux = Time.time;
 
             // Leaving Play closes the player-count submenu and requires a new confirmation.
-            if (posMenu != 0)
+            if (posMenu != (int)menuJuegoEnum.JUGAR)
             {
                 subMenuPlayers.activate(false, 1, selector.transform.localPosition.y);
                 menuActive = false;

@@ -36,15 +36,15 @@ public class MenuOpcionesController : MenuBaseController {
     void Start()
     {
 
-        opcionesMenu[0].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesControles");
-        opcionesMenu[1].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesMusica");
-        opcionesMenu[2].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesEfectosSonido");
-        opcionesMenu[3].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesContraste");
-        opcionesMenu[4].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesSaturacion");
-        opcionesMenu[5].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesBrillo");
-        opcionesMenu[6].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesIdioma");
-        opcionesMenu[7].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesCreditos");
-        opcionesMenu[8].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuVolver");
+        opcionesMenu[(int)menuOpcionesEnum.CONTROLES].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesControles");
+        opcionesMenu[(int)menuOpcionesEnum.MUSICA].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesMusica");
+        opcionesMenu[(int)menuOpcionesEnum.EFECTOS_SONIDO].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesEfectosSonido");
+        opcionesMenu[(int)menuOpcionesEnum.CONTRASTE].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesContraste");
+        opcionesMenu[(int)menuOpcionesEnum.SATURACION].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesSaturacion");
+        opcionesMenu[(int)menuOpcionesEnum.BRILLO].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesBrillo");
+        opcionesMenu[(int)menuOpcionesEnum.IDIOMA].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesIdioma");
+        opcionesMenu[(int)menuOpcionesEnum.CREDITOS].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesCreditos");
+        opcionesMenu[(int)menuOpcionesEnum.VOLVER].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuVolver");
         s = Loader.currentSettings;
         valores = new Dictionary<int,float>();
         valores.Add((int)menuOpcionesEnum.CONTROLES,-1);
@@ -59,15 +59,15 @@ public class MenuOpcionesController : MenuBaseController {
     void Update()
     {
         // Labels are refreshed every frame so a language change shows immediately.
-        opcionesMenu[0].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesControles");
-        opcionesMenu[1].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesMusica");
-        opcionesMenu[2].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesEfectosSonido");
-        opcionesMenu[3].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesContraste");
-        opcionesMenu[4].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesSaturacion");
-        opcionesMenu[5].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesBrillo");
-        opcionesMenu[6].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesIdioma");
-        opcionesMenu[7].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesCreditos");
-        opcionesMenu[8].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuVolver");
+        opcionesMenu[(int)menuOpcionesEnum.CONTROLES].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesControles");
+        opcionesMenu[(int)menuOpcionesEnum.MUSICA].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesMusica");
+        opcionesMenu[(int)menuOpcionesEnum.EFECTOS_SONIDO].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesEfectosSonido");
+        opcionesMenu[(int)menuOpcionesEnum.CONTRASTE].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesContraste");
+        opcionesMenu[(int)menuOpcionesEnum.SATURACION].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesSaturacion");
+        opcionesMenu[(int)menuOpcionesEnum.BRILLO].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesBrillo");
+        opcionesMenu[(int)menuOpcionesEnum.IDIOMA].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesIdioma");
+        opcionesMenu[(int)menuOpcionesEnum.CREDITOS].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuOpcionesCreditos");
+        opcionesMenu[(int)menuOpcionesEnum.VOLVER].transform.GetChild(0).GetComponent<TextMesh>().text = LocalizationManager.getText("txtMenuVolver");
 
         for (int i = 0; i < transform.childCount; i++)
         {

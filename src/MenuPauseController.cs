@@ -49,11 +49,11 @@ public class MenuPauseController : MonoBehaviour {
 		selector.transform.position = new Vector3(opcionesMenu[posMenu].transform.position.x, opcionesMenu[posMenu].transform.position.y, opcionesMenu[posMenu].transform.position.z);
 		timeWaitMenuAux = Time.realtimeSinceStartup;
 
-		opcionesMenu [0].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuContinue");
-		opcionesMenu [1].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuAttacks");
-		opcionesMenu [2].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuOpcionesControles");
-		opcionesMenu [3].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuJuegoOpciones");
-		opcionesMenu [4].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuJuegoSalir");
+		opcionesMenu [(int)menuPauseOptions.RESUME].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuContinue");
+		opcionesMenu [(int)menuPauseOptions.ATTACKS].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuAttacks");
+		opcionesMenu [(int)menuPauseOptions.CONTROLS].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuOpcionesControles");
+		opcionesMenu [(int)menuPauseOptions.OPTIONS].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuJuegoOpciones");
+		opcionesMenu [(int)menuPauseOptions.EXIT].transform.GetChild (0).GetComponent<TextMesh> ().text = LocalizationManager.getText ("txtMenuJuegoSalir");
 	}
 	
 	// Update is called once per frame
