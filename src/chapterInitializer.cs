@@ -17,14 +17,14 @@ public class chapterInitializer : externalActivationInterface {
     private Color transpFactorTitle;
     public int step;
     private TextMesh title;
-    private TextMesh text;
+    private TextMesh nameText;
     private bool callDone;
 
     //recogemos en los On_Enable los parámetros necesarios del plano, textos, etc
     void OnEnable() {
         //recogemos algunas cosillas útiles
         title = transform.FindChild("text").GetComponent<TextMesh>();
-        text = transform.FindChild("name").GetComponent<TextMesh>();
+        nameText = transform.FindChild("name").GetComponent<TextMesh>();
 
         callDone = false;
 
@@ -39,7 +39,7 @@ public class chapterInitializer : externalActivationInterface {
 
         //asignamos dicho valor de transparencia
         title.GetComponent<Renderer>().material.color = transpFactorText;
-        text.GetComponent<Renderer>().material.color = transpFactorText;
+        nameText.GetComponent<Renderer>().material.color = transpFactorText;
         GetComponent<Renderer>().material.color = transpFactorPlane;
         //initialize variables
         step = 0;
@@ -78,7 +78,7 @@ public class chapterInitializer : externalActivationInterface {
                     // being applied, so one frame may draw it slightly above 1.
                     transpFactorText.a += Time.deltaTime / waitForText;
                     title.GetComponent<Renderer>().material.color = transpFactorText;
-                    text.GetComponent<Renderer>().material.color = transpFactorText;
+                    nameText.GetComponent<Renderer>().material.color = transpFactorText;
                     if (transpFactorText.a > 1) {
                         transpFactorText.a = 1;
                     }
@@ -87,11 +87,11 @@ public class chapterInitializer : externalActivationInterface {
                     transpFactorPlane.a -= Time.deltaTime / fadeDuration;
                     GetComponent<Renderer>().material.color = transpFactorPlane;
                     title.GetComponent<Renderer>().material.color = transpFactorPlane;
-                    text.GetComponent<Renderer>().material.color = transpFactorPlane;
+                    nameText.GetComponent<Renderer>().material.color = transpFactorPlane;
                     // Below 0.1 alpha the texts are hidden outright instead of fading to zero.
                     if (transpFactorPlane.a < 0.1f) {
                         title.gameObject.SetActive(false);
-                        text.gameObject.SetActive(false);
+                        nameText.gameObject.SetActive(false);
                     }
                 }
             }
@@ -104,7 +104,7 @@ public class chapterInitializer : externalActivationInterface {
         // Characters 5 and 6 of the scene name choose the localization keys, so scene names need
         // at least 7 characters.
         title.text = LocalizationManager.getText("txtL" + Application.loadedLevelName.Substring(5, 2) + "title");
-        text.text = LocalizationManager.getText("txtL" + Application.loadedLevelName.Substring(5, 2) + "name");
+        nameText.text = LocalizationManager.getText("txtL" + Application.loadedLevelName.Substring(5, 2) + "name");
         step = 0;
         GetComponent<AudioSource>().Play();
     }
