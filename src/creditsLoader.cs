@@ -39,11 +39,11 @@ public class creditsLoader : externalActivationInterface {
 			
 			// Each opened level counts 6.8 and each collectible 2; for example 10 levels and 16
 			// collectibles give 68 + 32 = 100.
-			float aux = Loader.currentSettings.maxLevelOpen * 6.8f;
+			float completion = Loader.currentSettings.maxLevelOpen * 6.8f;
 			for (int i = 0; i < Loader.currentSettings.collectibles.Count; i++) {
-				aux += Loader.currentSettings.collectibles[i] ? 2 : 0;
+				completion += Loader.currentSettings.collectibles[i] ? 2 : 0;
 			}
-			if(aux >= 100){
+			if(completion >= 100){
 				SteamManager.UnlockAchievement(SteamManager.NameAchievements.ACH_COMPLETIONIST);
 			}
 			

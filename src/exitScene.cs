@@ -55,10 +55,10 @@ public class exitScene : externalActivationInterface {
                         int actInt = 0;
                         int.TryParse(act, out actInt);
 
-                        int aux = actInt + 1;
-                        Loader.currentSettings.actualLevelOpen = aux;
+                        int nextLevel = actInt + 1;
+                        Loader.currentSettings.actualLevelOpen = nextLevel;
                         // maxLevelOpen only grows, e.g. finishing level 3 with max 5 keeps 5.
-                        Loader.currentSettings.maxLevelOpen = Loader.currentSettings.maxLevelOpen >= aux ? Loader.currentSettings.maxLevelOpen : aux;
+                        Loader.currentSettings.maxLevelOpen = Loader.currentSettings.maxLevelOpen >= nextLevel ? Loader.currentSettings.maxLevelOpen : nextLevel;
 
                         //Logros con un nivel
                         if (actInt == 1 && lvlManagerController.pacifista)
