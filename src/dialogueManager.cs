@@ -68,14 +68,14 @@ public class dialogueManager : externalActivationInterface
 			// Key is "txtD" + characters 8-9 of the object name + "L" + characters 5-6 of the
 			// level name + "S" + a two-digit step, so both names must be long enough or Substring
 			// throws.
-			string prefix = string.Empty + "txtD" + name.Substring(8, 2) + "L" + Application.loadedLevelName.Substring(5, 2) + "S" + step.ToString("00"); ;
+			string key = string.Empty + "txtD" + name.Substring(8, 2) + "L" + Application.loadedLevelName.Substring(5, 2) + "S" + step.ToString("00");
 		
 
-			if (lvlManagerController.existsKey(prefix))
+			if (lvlManagerController.existsKey(key))
 			{
 				realBubble = Instantiate(Resources.Load("prefabs/bubbles/dialogue") as GameObject) as GameObject;
 				
-				int player = lvlManagerController.getPlayerFromDialogue(prefix);
+				int player = lvlManagerController.getPlayerFromDialogue(key);
 				if(!gameManager.instance.isOnePlayerMode){
 					realBubble.GetComponent<floatingBubbleController>().cam = player==0?gameManager.instance.playerOne.usingCamera:gameManager.instance.playerTwo.usingCamera;
 				}else{
@@ -87,7 +87,7 @@ public class dialogueManager : externalActivationInterface
 				if(!gameManager.instance.isOnePlayerMode)
 					realBubble.GetComponent<floatingBubbleController>().playerRender = player;
 				
-				realBubble.GetComponent<floatingBubbleController>().setText(prefix);									
+				realBubble.GetComponent<floatingBubbleController>().setText(key);									
 				
 				if(!gameManager.instance.isOnePlayerMode)
 					realBubble.GetComponent<floatingBubbleController>().setRenderCam2P();
@@ -96,7 +96,7 @@ public class dialogueManager : externalActivationInterface
 					realBubble.GetComponent<floatingBubbleController>().cam = gameManager.instance.usingCamera.GetComponent<Camera>();
 			
 			}else{
-				Debug.Log("DIALOGUE '"+prefix+"' NOT FOUND");
+				Debug.Log("DIALOGUE '"+key+"' NOT FOUND");
 				// A missing key disables this object, which ends the dialogue after its last line.
 				gameObject.SetActive(false);
 			}

@@ -54,12 +54,12 @@ public class textBubbleController : MonoBehaviour {
     /// Example: "Level03", "Cinematic_2", "Text_5" give "txtL03C2T5".
     /// </summary>
     public string getConstructedStringKey() {
-        string val = string.Empty;
+        string key = string.Empty;
 
-        val += "txtL" + Application.loadedLevelName.Substring(5, 2);
-        val += "C" + transform.parent.parent.name.Split('_')[1];
-        val += "T" + transform.parent.name.Split('_')[1];
-        return val;
+        key += "txtL" + Application.loadedLevelName.Substring(5, 2);
+        key += "C" + transform.parent.parent.name.Split('_')[1];
+        key += "T" + transform.parent.name.Split('_')[1];
+        return key;
     }
 
     public void formatText() {
