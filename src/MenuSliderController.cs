@@ -21,7 +21,7 @@ public class MenuSliderController : MonoBehaviour {
 	void Start () {
 		anim = GetComponent<Animator> ();
 		auxDeltaTime = Time.realtimeSinceStartup;
-		moc = FindObjectOfType<MenuOpcionesController>() as MenuOpcionesController;
+		moc = FindObjectOfType<MenuOpcionesController>();
 	}
 	
 	// Update is called once per frame

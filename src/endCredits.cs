@@ -24,7 +24,7 @@ public class endCredits : MonoBehaviour {
 	public Animator onion;
 
 	/// <summary>
-	/// The loadin plane.
+	/// The loading plane.
 	/// </summary>
 	public GameObject loadingPlane;
 
