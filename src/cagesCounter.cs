@@ -40,9 +40,9 @@ public class cagesCounter : externalActivationInterface {
 			// The count is recomputed from scratch each time it is shown. Once all cages report
 			// active, the counter's linked objects fire.
 			activeObjects = 0;
-			foreach(externalActivationInterface E in objects) 
+			foreach(externalActivationInterface cage in objects) 
 			{
-				if(E.active){
+				if(cage.active){
 					activeObjects++;
 				}
 			}

@@ -79,9 +79,9 @@ public class floatingBubbleController : externalActivationInterface {
 		pointer.transform.rotation = transform.rotation;
 		pointer.transform.rotation = Quaternion.LookRotation(t.transform.position - transform.position, -transform.forward);
 		
-		float an = 0f;
+		float angle = 0f;
 		Vector3 axis = Vector3.zero;
-		pointer.transform.localRotation.ToAngleAxis (out an, out axis);
+		pointer.transform.localRotation.ToAngleAxis (out angle, out axis);
 		
 		transform.parent = cam.transform;
 		
