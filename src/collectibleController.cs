@@ -22,59 +22,59 @@ public class collectibleController : MonoBehaviour {
 	}
 	
 	public void pickItem() {
-        int n = 0;
+        int collectedCount = 0;
 		particlesShow ();
 		GetComponent<Animator>().SetTrigger ("pickUp");
         lvlManagerController.picked(collectibleNumber);
         Loader.currentSettings.collectibles[collectibleNumber] = true;
         // Completion score: 6.8 per open level plus 2 per collectible. Example: 10 levels and 16
         // items give 68 + 32 = 100.
-        float audi = Loader.currentSettings.maxLevelOpen * 6.8f;
-        for (int n2 = 0; n2 < Loader.currentSettings.collectibles.Count; n2++)
+        float completionScore = Loader.currentSettings.maxLevelOpen * 6.8f;
+        for (int i = 0; i < Loader.currentSettings.collectibles.Count; i++)
         {
-            audi=audi+(Loader.currentSettings.collectibles[n2] ? 2 : 0);
+            completionScore=completionScore+(Loader.currentSettings.collectibles[i] ? 2 : 0);
         }
         
-        if (audi >= 100 && Loader.currentSettings.gameCompleted == true)
+        if (completionScore >= 100 && Loader.currentSettings.gameCompleted == true)
         {
             SteamManager.UnlockAchievement(SteamManager.NameAchievements.ACH_COMPLETIONIST);
         }
-        bool flag = true;
-        for (int i3 = 0; i3 < Loader.currentSettings.collectibles.Count; i3++)
+        bool allCollected = true;
+        for (int i = 0; i < Loader.currentSettings.collectibles.Count; i++)
         {
-            if (!Loader.currentSettings.collectibles[i3])
+            if (!Loader.currentSettings.collectibles[i])
             {
-                flag = false;
+                allCollected = false;
             }
             else
             {
-                n++;
+                collectedCount++;
             }
         }
         
-        if (flag)
+        if (allCollected)
         {
             Loader.currentSettings.allCollectibles = true;
             SteamManager.UnlockAchievement(SteamManager.NameAchievements.ACH_VENERABLE);
         }
         else
         {
-            int i3 = 0;
+            int tier = 0;
             // Integer math tiers. With 20 collectibles, more than 15 gives tier 3, more than 10
             // tier 2, and more than 5 tier 1.
-            if (n > Loader.currentSettings.collectibles.Count * 3 / 4)
+            if (collectedCount > Loader.currentSettings.collectibles.Count * 3 / 4)
             {
-                i3 = 3;
+                tier = 3;
             }
-            else if (n > Loader.currentSettings.collectibles.Count * 2 / 4)
+            else if (collectedCount > Loader.currentSettings.collectibles.Count * 2 / 4)
             {
-                i3 = 2;
+                tier = 2;
             }
-            else if (n > Loader.currentSettings.collectibles.Count * 1 / 4)
+            else if (collectedCount > Loader.currentSettings.collectibles.Count * 1 / 4)
             {
-                i3 = 1;
+                tier = 1;
             }
-            switch (i3)
+            switch (tier)
             {
                 case 1:
                     SteamManager.UnlockAchievement(SteamManager.NameAchievements.ACH_APRENTTICE);
