@@ -114,7 +114,7 @@ public class SimonGameScript : MonoBehaviour
 
 		//Cuento cuantas veces se ha tocado un pull trigger.
 		numberOfPulls++;
-		int reset = 0;
+		int pulledIndex = 0;
 
 		//Si no hacen falta las veces que tengo que tocar...
 		if(numberOfPulls < arrayPullTriggerController.Count)
@@ -122,17 +122,17 @@ public class SimonGameScript : MonoBehaviour
 			//Me busco que pull trigger es el que me han tocado a través del número en el array
 			for(int i = 0; i < arrayPullTriggerController.Count; i ++)
 			{
-				// If no trigger has number n, reset stays 0 and the first trigger's position is
+				// If no trigger has number n, pulledIndex stays 0 and the first trigger's position is
 				// compared.
 				if(arrayPullTriggerController[i].number == n)
 				{
-					reset = i;
+					pulledIndex = i;
 				}
 			}
 
 			//una vez me he buscado quien es, compruebo que la posición del pull trigger en la secuencia 
 			//coincida con el número de veces que he tocado
-			if(arrayPullTriggerController[reset].GetNumberInSimon() == numberOfPulls)
+			if(arrayPullTriggerController[pulledIndex].GetNumberInSimon() == numberOfPulls)
 			{
 				//Si es asi de momento no me muevo, no hay cambio de estado
 				stateOfGame = EnumStateOfGame.PLAYING;
