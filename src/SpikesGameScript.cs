@@ -46,15 +46,15 @@ public class SpikesGameScript : MonoBehaviour
 	public bool IsGameFinished()
 	{
 		// An empty spike list counts as finished.
-		bool aux = true;
+		bool allDown = true;
 		for(int i = 0; i < listOfSpikeController.Count; i ++)
 		{
 			if(listOfSpikeController[i].active == true)
 			{
-				aux = false;
+				allDown = false;
 			}
 		}
 		
-		return aux;
+		return allDown;
 	}
 }
