@@ -12,13 +12,13 @@ public class SpikeControllerColliders : MonoBehaviour
         if (other.tag=="player")
         {
             // 0 in 2D and 1 in 3D, passed as the second damageStruct argument.
-            int d=gameManager.is2D ? 0 : 1;
+            int dmg=gameManager.is2D ? 0 : 1;
             // Heroes run by AI are ignored entirely.
             if(other.GetComponent<basePlayerController>().mode==controllingMode.IA)
                 return;
 
 			// Knockback is a small push opposite the hero's facing, 0.1 units long.
-			damageStruct damage=new damageStruct(this.gameObject,d,-other.transform.forward.normalized*0.1f,true,true,true);
+			damageStruct damage=new damageStruct(this.gameObject,dmg,-other.transform.forward.normalized*0.1f,true,true,true);
                 if(other.gameObject.GetComponent<onionController>()!=null)other.gameObject.GetComponent<onionController>().hardDamaged(damage);if(other.gameObject.GetComponent<broccoliController>()!=null)other.gameObject.GetComponent<broccoliController>().hardDamaged(damage);
 
             if (gameManager.is2D)
