@@ -241,27 +241,27 @@ public class ShooterController : externalActivationInterface
 
     private void InstantiateParticleSystem(bool enabled)
     {
-        ParticleSystem particlesType1 = fireParticles;
+        ParticleSystem particlesPrefab = fireParticles;
 
         switch (particlesType)
         {
             case Type.FIRE:
-                particlesType1 = fireParticles;
+                particlesPrefab = fireParticles;
 
 
                 luz.gameObject.SetActive(enabled);
                 break;
 
             case Type.SMOKE:
-                particlesType1 = smokeParticles;
+                particlesPrefab = smokeParticles;
                 break;
 
             case Type.VAPOR:
-                particlesType1 = vaporParticles;
+                particlesPrefab = vaporParticles;
                 break;
 
             case Type.GEISER:
-                particlesType1 = waterParticles;
+                particlesPrefab = waterParticles;
                 break;
         }
         activeColliders(enabled);
@@ -272,7 +272,7 @@ public class ShooterController : externalActivationInterface
             Destroy(currentParticlesSystem);
         if (enabled)
         {
-            currentParticlesSystem = (ParticleSystem)Instantiate(particlesType1, exit.position, exit.rotation);
+            currentParticlesSystem = (ParticleSystem)Instantiate(particlesPrefab, exit.position, exit.rotation);
             // Simulates in world space, so particles already emitted stay put when the shooter
             // moves.
             currentParticlesSystem.simulationSpace = ParticleSystemSimulationSpace.World;

@@ -135,12 +135,12 @@ public class ShooterControllerChili : externalActivationInterface
 
     private void InstantiateParticleSystem(bool enabled)
     {
-        ParticleSystem particlesType1 = fireParticles;
+        ParticleSystem particlesPrefab = fireParticles;
 
         switch (particlesType)
         {
             case Type.FIRE:
-                particlesType1 = fireParticles;
+                particlesPrefab = fireParticles;
                 // Only FIRE sets up colliders and light; colliders 0 and 2 follow enabled and
                 // collider 1 does the opposite.
                 luz.gameObject.SetActive(enabled);
@@ -154,15 +154,15 @@ public class ShooterControllerChili : externalActivationInterface
                 break;
 
             case Type.SMOKE:
-                particlesType1 = smokeParticles;
+                particlesPrefab = smokeParticles;
                 break;
 
             case Type.VAPOR:
-                particlesType1 = vaporParticles;
+                particlesPrefab = vaporParticles;
                 break;
 
             case Type.GEISER:
-                particlesType1 = waterParticles;
+                particlesPrefab = waterParticles;
                 break;
         }
 
@@ -172,7 +172,7 @@ public class ShooterControllerChili : externalActivationInterface
             Destroy(currentParticlesSystem.gameObject);
         if (enabled)
         {
-            currentParticlesSystem = (ParticleSystem)Instantiate(particlesType1, exit.position, exit.rotation);
+            currentParticlesSystem = (ParticleSystem)Instantiate(particlesPrefab, exit.position, exit.rotation);
             currentParticlesSystem.simulationSpace = ParticleSystemSimulationSpace.World;
             currentParticlesSystem.transform.parent = transform;
 
