@@ -134,7 +134,7 @@ public class externalActivationInterface : MonoBehaviour {
 	{
 		if(o != null)
 		{
-			GameObject h = o as GameObject;
+			GameObject prefab = o as GameObject;
 			
 			Vector3 pos = transform.position;			
 			Quaternion rotation = this.transform.rotation;
@@ -144,8 +144,8 @@ public class externalActivationInterface : MonoBehaviour {
 			
 			// Adds the prefab's own local offset and rotation on top of this object's pose after
 			// parenting.
-			go.transform.localPosition += h.transform.localPosition;
-			go.transform.localRotation *= h.transform.localRotation;
+			go.transform.localPosition += prefab.transform.localPosition;
+			go.transform.localRotation *= prefab.transform.localRotation;
 			
 			return go;
 		}
@@ -159,9 +159,9 @@ public class externalActivationInterface : MonoBehaviour {
 			// At 100, Random.Range(0,100) is always below, so a particle is always spawned.
 			int porcentajeFuego = 100; //de 0 a 100 porcentaje de lanzar Texto o fuego
 			
-			int child =  Random.Range(0, 100);
+			int roll =  Random.Range(0, 100);
 			
-			if(child < porcentajeFuego) // lo lanzo
+			if(roll < porcentajeFuego) // lo lanzo
 			{
 				bool isEnemieFire = tag == "enemie" ? true : false;
 				GameObject go = createParticle(o);
