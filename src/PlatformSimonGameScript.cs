@@ -10,7 +10,7 @@ public class PlatformSimonGameScript : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		sim = gameObject.transform.parent.GetComponent<SimonGameScript>() as SimonGameScript;
+		sim = gameObject.transform.parent.GetComponent<SimonGameScript>();
 		
 	}
 	
