@@ -11,6 +11,6 @@ public class destroyAtEnd : MonoBehaviour {
     {
         // Removes the parent object, so this component must sit on a child; it throws when there
         // is no parent.
-        Destroy(base.transform.parent.gameObject);
+        Destroy(transform.parent.gameObject);
     }
 }
