@@ -109,18 +109,18 @@ public class PlatformController : externalActivationInterface {
 			// Breaks timeOn seconds after the last player entry; each entry restarts the timer.
 			if (entered && Time.time > timeOn + timeOnAux) {
 
-				Transform a = sonForScale.transform.Find ("ONION");
-				Transform b = sonForScale.transform.Find ("BROCCOLI");
+				Transform onion = sonForScale.transform.Find ("ONION");
+				Transform broccoli = sonForScale.transform.Find ("BROCCOLI");
 
-				if (a != null) { 
+				if (onion != null) { 
 					// Players are unparented and their scale reset before the collider goes off,
 					// so they stop following the platform.
-					a.parent = null;
-					a.localScale = Vector3.one;
+					onion.parent = null;
+					onion.localScale = Vector3.one;
 				}
-				if (b != null) { 
-					b.parent = null;
-					b.localScale = Vector3.one;
+				if (broccoli != null) { 
+					broccoli.parent = null;
+					broccoli.localScale = Vector3.one;
 				}
 
 				this.GetComponent<Collider> ().enabled = false;
