@@ -32,7 +32,7 @@ public class Arrow : MonoBehaviour {
 	protected bool hit;
 
 	protected bool shoot;
-	protected GameObject aux;
+	protected GameObject nailHolder;
 
 
 	public GameObject padre;
@@ -62,7 +62,7 @@ public class Arrow : MonoBehaviour {
 		// Once stopped for timeNailed seconds, the helper parent is destroyed, which takes the
 		// stuck arrow with it.
 		if (stopped && Time.time > timeNailedAux + timeNailed) {
-			DestroyImmediate (aux);
+			DestroyImmediate (nailHolder);
 		}
 	}
 
@@ -83,18 +83,18 @@ public class Arrow : MonoBehaviour {
 					Destroy(GetComponent<TrailRenderer>());
 					// A helper parent is made so the arrow follows what it struck without taking
 					// on its scale directly.
-					aux = new GameObject("aux");
-					aux.transform.parent = other.gameObject.transform;
+					nailHolder = new GameObject("aux");
+					nailHolder.transform.parent = other.gameObject.transform;
 
 					if(other.gameObject.tag == "player") {
 						// On a hero the arrow follows the pelvis bone so it moves with the
 						// animation.
-						aux.transform.parent = other.transform.FindChild ("Bip001/Bip001 Pelvis");
+						nailHolder.transform.parent = other.transform.FindChild ("Bip001/Bip001 Pelvis");
 						other.gameObject.SendMessage("damage",new damageStruct(padre, 1, -transform.right.normalized*0.1f, false, false, false),SendMessageOptions.DontRequireReceiver);
 						
 						hit = true;
 						timeNailedAux = Time.time;
-						aux.transform.localPosition = Vector3.zero;
+						nailHolder.transform.localPosition = Vector3.zero;
 						
 					}
 
@@ -103,7 +103,7 @@ public class Arrow : MonoBehaviour {
 						timeNailedAux = Time.time;
 						stopped = true;
 					}
-					transform.parent = aux.transform;
+					transform.parent = nailHolder.transform;
 			}
 		}
 	}
