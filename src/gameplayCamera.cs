@@ -491,11 +491,11 @@ public class gameplayCamera : MonoBehaviour {
     /// </summary>
     bool GetVisiblePoint()
     {
-        bool Sum = false;
+        bool addNext = false;
         int rot = (int)posRot;
         for (int i = 0; i < totalPuntosRot; i++)
         {
-            if (Sum == true)
+            if (addNext == true)
             {
                 // rot is cumulative, so adding i after subtracting i-1 lands on the opposite side.
                 // For example, starting at 5 the sequence is 5, 4, 6, 3, 7, and so on.
@@ -509,7 +509,7 @@ public class gameplayCamera : MonoBehaviour {
                 if (rot < 0)
                     rot = totalPuntosRot + rot;
             }
-            Sum = !Sum;
+            addNext = !addNext;
 
             int zoom = -1;
             // j starts at 1, so at most three zoom levels are tried per rotation. CLOSER is folded
