@@ -52,22 +52,22 @@ public class StoneDoorController : externalActivationInterface
     }
     void AnimatedDoor()
     {
-        float timeAux = Time.deltaTime * speed;
+        float step = Time.deltaTime * speed;
         // distance counts units moved this run; movement per frame is deltaTime times speed.
-        distance += timeAux;
+        distance += step;
         if (distance <= distanceMovement)
         {
             if (open)
             {
-                door.transform.position = new Vector3(door.transform.position.x + timeAux, door.transform.position.y, door.transform.position.z);
-                // Spin per frame is timeAux·360/(2·radio·π) degrees. Example: radio 0.5, step 0.01
+                door.transform.position = new Vector3(door.transform.position.x + step, door.transform.position.y, door.transform.position.z);
+                // Spin per frame is step·360/(2·radio·π) degrees. Example: radio 0.5, step 0.01
                 // gives about 1.15 degrees.
-                door.transform.Rotate(new Vector3(0f, 0f, -(timeAux * 360f / (2f * radio * Mathf.PI))));
+                door.transform.Rotate(new Vector3(0f, 0f, -(step * 360f / (2f * radio * Mathf.PI))));
             }
             else
             {
-                door.transform.position = new Vector3(door.transform.position.x - timeAux, door.transform.position.y, door.transform.position.z);
-                door.transform.Rotate(new Vector3(0f, 0f, timeAux * 360f / (2f * radio * Mathf.PI)));
+                door.transform.position = new Vector3(door.transform.position.x - step, door.transform.position.y, door.transform.position.z);
+                door.transform.Rotate(new Vector3(0f, 0f, step * 360f / (2f * radio * Mathf.PI)));
             }
         }
         else
