@@ -160,9 +160,9 @@ public class PumpkinTriggerController : MonoBehaviour
         // turned towards the pumpkin on the same height, so only the yaw changes.
         player.transform.position = transform.position;
 
-        Vector3 v = transform.parent.parent.transform.position;
-        v.y = player.transform.position.y;
-        player.transform.LookAt(v);
+        Vector3 lookPoint = transform.parent.parent.transform.position;
+        lookPoint.y = player.transform.position.y;
+        player.transform.LookAt(lookPoint);
 
 
         // Parents the pumpkin group to the player so it is carried along; the blocking collider
