@@ -425,11 +425,11 @@ public class gameplayCamera : MonoBehaviour {
                 lerpingValue = Mathf.Clamp(lerpingValue, 0, 1);
                 // The first child is detached while the camera is moved so it keeps its world
                 // pose, then reattached.
-                GameObject g = this.transform.GetChild(0).gameObject;
-                g.transform.parent = null;
+                GameObject firstChild = this.transform.GetChild(0).gameObject;
+                firstChild.transform.parent = null;
                 this.transform.position = Vector3.Lerp(this.transform.position, pjViewFrom.transform.position, lerpingValue);
                 this.transform.rotation = Quaternion.Lerp(this.transform.rotation, pjViewFrom.transform.rotation, lerpingValue);
-                g.transform.parent = this.transform;
+                firstChild.transform.parent = this.transform;
             }
             else
                 lerpingValue = 1;
