@@ -450,7 +450,7 @@ public class IAChili : IABase
     public void shoot(){
         transform.LookAt(target.transform.position);
         timeAttackAux = Time.time + delayFuego;
-        bolaFuego = (GameObject)Instantiate(bolaFuegoSource, bolaFuegoPosition.transform.position, Quaternion.identity);
+        bolaFuego = Instantiate(bolaFuegoSource, bolaFuegoPosition.transform.position, Quaternion.identity);
         bolaFuego.transform.rotation = transform.rotation;
         bolaFuego.GetComponent<bolaFuegoChiliBehaviour>().padre = this.gameObject;
         actualSpeed = 0;

@@ -100,7 +100,7 @@ public class IAColiflor : IABase
         onionTarget = gameManager.instance.playerOne.gameObject;
         broccoliTarget = gameManager.instance.playerTwo.gameObject;
         nav = GetComponent<NavMeshAgent>();
-        anim = GetComponent<Animator>() as Animator;
+        anim = GetComponent<Animator>();
         nav.stoppingDistance = 0.5f;
         colliders = GetComponents<Collider>();
     }
@@ -143,7 +143,7 @@ public class IAColiflor : IABase
             // attack capsule lives on child index 3.
             colliderCuerpoTrigger = GetComponents<CapsuleCollider>()[0];
             colliderCuerpo = GetComponents<CapsuleCollider>()[1];
-            colliderAtaques = this.transform.GetChild(3).GetComponent<CapsuleCollider>() as CapsuleCollider;
+            colliderAtaques = this.transform.GetChild(3).GetComponent<CapsuleCollider>();
 
             stunCollider = GetComponents<SphereCollider>()[0];
             stunTrigger = GetComponents<SphereCollider>()[1];
@@ -530,7 +530,7 @@ public class IAColiflor : IABase
         Time.timeScale = 0.1f;
         // Requires a killer carrying basePlayerController; a killer that isn't player one counts
         // as player two.
-        basePlayerController player = killer.GetComponent<basePlayerController>() as basePlayerController;
+        basePlayerController player = killer.GetComponent<basePlayerController>();
         playerNumber player_type = player == gameManager.instance.playerOne ? playerNumber.PLAYER_ONE : playerNumber.PLAYER_TWO;
         enemiesCount.add(this.type, player_type, player.mode);
 
@@ -577,7 +577,7 @@ public class IAColiflor : IABase
 
             colliderCuerpoTrigger = GetComponents<CapsuleCollider>()[0];
             colliderCuerpo = GetComponents<CapsuleCollider>()[1];
-            colliderAtaques = this.transform.GetChild(3).GetComponent<CapsuleCollider>() as CapsuleCollider;
+            colliderAtaques = this.transform.GetChild(3).GetComponent<CapsuleCollider>();
 
             colliderCuerpoTrigger.enabled = true;
             colliderCuerpo.enabled = true;

@@ -43,7 +43,7 @@ public class IAGarlicDummy : MonoBehaviour {
         humoSpawn.simulationSpace = ParticleSystemSimulationSpace.World;
         humoSpawn.enableEmission = false;
         humoSpawn.Clear();
-        anim = GetComponent<Animator>() as Animator;
+        anim = GetComponent<Animator>();
         // Clears leftover triggers so the spin pose always restarts cleanly.
         anim.ResetTrigger("separar");
         anim.ResetTrigger("irQuietos");

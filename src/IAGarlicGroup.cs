@@ -49,7 +49,7 @@ public class IAGarlicGroup : MonoBehaviour {
         // Ten kunai are instantiated up front.
         for (int i = 0; i < 10; i++)
         {
-            GameObject k = (GameObject)Object.Instantiate((GameObject)Resources.Load("prefabs/player/kunai"));
+            GameObject k = Object.Instantiate((GameObject)Resources.Load("prefabs/player/kunai"));
             kunaiPool.Add(k);
         }
     }
@@ -136,7 +136,7 @@ public class IAGarlicGroup : MonoBehaviour {
         // Only adds an animator when none is present, starting paused at speed 0.
         if (this.GetComponent<Animator>() == null)
         {
-            anim = (Animator)this.gameObject.AddComponent<Animator>();
+            anim = this.gameObject.AddComponent<Animator>();
             anim.runtimeAnimatorController = (RuntimeAnimatorController)Instantiate(Resources.Load("GARLICs"));
             anim.speed = 0;
         }

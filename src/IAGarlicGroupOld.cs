@@ -281,7 +281,7 @@ public class IAGarlicGroupOld : IABase {
 	public void PrepareKunai(){
 		// The knife is created at kunaiPosition but not parented, so it stays put while the group
 		// spins.
-		this.kunai				= (GameObject) Instantiate(this.kunaiSource, this.kunaiPosition.position, this.kunaiPosition.rotation);
+		this.kunai				= Instantiate(this.kunaiSource, this.kunaiPosition.position, this.kunaiPosition.rotation);
 		this.shootKunai			= false;
 		this.ready				= true;
 		

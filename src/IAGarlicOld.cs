@@ -115,7 +115,7 @@ public class IAGarlicOld : IABase {
 					this.anim.SetBool("inShoot", false);
 					if(this.visible){
 						this.anim.SetTrigger("teletransport");
-						ParticleSystem tele				=  Instantiate(teletransport, transform.position, Quaternion.identity) as ParticleSystem;
+						ParticleSystem tele				=  Instantiate(teletransport, transform.position, Quaternion.identity);
 						tele.Play();
 						Destroy(tele.gameObject, 3f);
 					}
@@ -139,7 +139,7 @@ public class IAGarlicOld : IABase {
 		if(!visible){
 			// timeTeletransport counts from the moment the bulb hid, set in wait.
 			if(Time.time > this.timeTeletransportAux + timeTeletransport && timeTeletransport < Time.time){
-				ParticleSystem tele				=  Instantiate(teletransport, this.attackPosition, Quaternion.identity) as ParticleSystem;
+				ParticleSystem tele				=  Instantiate(teletransport, this.attackPosition, Quaternion.identity);
 				tele.Play();
 				Destroy(tele.gameObject, 3f);
 				
@@ -177,7 +177,7 @@ public class IAGarlicOld : IABase {
 				if(Vector3.Distance(transform.position, target.transform.position) < this.changePositionDistance){
 					this.anim.SetBool("inShoot", false);
 					this.anim.SetTrigger("teletransport");
-					ParticleSystem tele				=  Instantiate(teletransport, transform.position, Quaternion.identity) as ParticleSystem;
+					ParticleSystem tele				=  Instantiate(teletransport, transform.position, Quaternion.identity);
 					tele.Play();
 					Destroy(tele.gameObject, 3f);
 					
@@ -191,7 +191,7 @@ public class IAGarlicOld : IABase {
                         // it relocates.
                         if (Time.time > this.timeChangePosition + this.timeShoot)
                         {
-							ParticleSystem tele				=  Instantiate(teletransport, transform.position, transform.rotation) as ParticleSystem;
+							ParticleSystem tele				=  Instantiate(teletransport, transform.position, transform.rotation);
 							tele.Play();
 							Destroy(tele.gameObject, 3f);
 							
@@ -261,7 +261,7 @@ public class IAGarlicOld : IABase {
 		this.anim.SetBool("inShoot", false);
 		if(this.visible){
 			this.anim.SetTrigger("teletransport");
-			ParticleSystem tele				=  Instantiate(teletransport, transform.position, Quaternion.identity) as ParticleSystem;
+			ParticleSystem tele				=  Instantiate(teletransport, transform.position, Quaternion.identity);
 			tele.Play();
 			Destroy(tele.gameObject, 3f);
 		}
@@ -291,7 +291,7 @@ public class IAGarlicOld : IABase {
 			this.transform.localRotation = Quaternion.identity;
 		}
 
-		ParticleSystem tele				=  Instantiate(teletransport, transform.position, Quaternion.identity) as ParticleSystem;
+		ParticleSystem tele				=  Instantiate(teletransport, transform.position, Quaternion.identity);
 		tele.Play();
 		Destroy(tele.gameObject, 3f);
 		

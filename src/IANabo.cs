@@ -358,7 +358,7 @@ public class IANabo : IABase
     public override void Die(GameObject killer = null)
     {
         // Corpse effect is spawned at the foe's pose and removed after 6 seconds.
-        GameObject.Destroy(GameObject.Instantiate((GameObject)targetDeath, transform.position, transform.rotation), 6f);
+        GameObject.Destroy(GameObject.Instantiate(targetDeath, transform.position, transform.rotation), 6f);
         base.Die(killer);
     }
 

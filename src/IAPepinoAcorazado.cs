@@ -412,7 +412,7 @@ public class IAPepinoAcorazado : IABase
     {
         // Any kill of this foe type clears the pacifist flag for the level.
         lvlManagerController.pacifista = false;
-        GameObject.Destroy(GameObject.Instantiate((GameObject)targetDeath, transform.position, transform.rotation), 6f);
+        GameObject.Destroy(GameObject.Instantiate(targetDeath, transform.position, transform.rotation), 6f);
         base.Die(killer);
 
         // Runs after base.Die so the katana is released from the body once the foe is dead.

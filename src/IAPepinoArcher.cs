@@ -244,7 +244,7 @@ public class IAPepinoArcher : IABase {
 			// Layer 23 is removed from the mask, so the ray ignores that layer.
 			int layerMask = 1 << 23;
 			// Bit shift the index of the layer (23) to get a bit mask
-			layerMask = (int)~layerMask;
+			layerMask = ~layerMask;
 			// Does the ray intersect any objects excluding the player layer
 			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out hit, viewDistance, layerMask)) {
 				// An arrow blocking the ray ends the whole check, and timeLookTargetAux is not
@@ -292,7 +292,7 @@ public class IAPepinoArcher : IABase {
 			Debug.DrawLine (eyes.transform.position, eyes.transform.position + (eyes.transform.forward * this.viewDistance), Color.red);
 			int layerMask = 1 << 23;
 			// Bit shift the index of the layer (23) to get a bit mask
-			layerMask = (int)~layerMask;
+			layerMask = ~layerMask;
 			// Does the ray intersect any objects excluding the player layer
 			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out hit, viewDistance, layerMask)) {
 				if (hit.transform.name.Contains ("Arrow")) {
@@ -397,7 +397,7 @@ public class IAPepinoArcher : IABase {
 	/// ShootArrow detaches it.
 	/// </summary>
 	public void TakeArrow(){
-		arrow = (GameObject)Instantiate (arrowSource, arrowPosition.position, Quaternion.identity);
+		arrow = Instantiate (arrowSource, arrowPosition.position, Quaternion.identity);
 		arrow.GetComponent<Arrow>().padre = gameObject;
 		arrow.GetComponent<Arrow> ().transform.parent = transform;
 		shootArrow = false;

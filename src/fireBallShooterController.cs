@@ -24,7 +24,7 @@ public class fireBallShooterController : externalActivationInterface
         if (Time.time > timeShootingAux && shooting)
         {
             timeShootingAux += Random.Range(0f, 0.1f);
-            GameObject bolaF = (GameObject)Instantiate(bolaFuegoSource, pointFrom.transform.position, Quaternion.identity);
+            GameObject bolaF = Instantiate(bolaFuegoSource, pointFrom.transform.position, Quaternion.identity);
             bolaF.transform.LookAt(player.transform.position);
             count++;
             // Tested after incrementing, so fireBallNumber + 1 fireballs are fired.
