@@ -149,8 +149,7 @@ public class IANabo : IABase
             if (canJumpAttack())
             {
                 canJumpAttack();
-                int a = 1;
-                attack(a);
+                attack(1);
             }
             else
             {
@@ -160,8 +159,7 @@ public class IANabo : IABase
                     // 10; each level adds one chance in 10 and at level 5 or more it always fires.
                     if (UnityEngine.Random.Range(0, 10) + level > 5)
                     {
-                        int i = 2;
-                        attack(i);
+                        attack(2);
                     }
                     else
                     {
@@ -180,9 +178,9 @@ public class IANabo : IABase
                         }
                         else
                         {
-                            float ray;
-                            float d;
-                            Vector3 p;
+                            float backDistance;
+                            float sideOffset;
+                            Vector3 fleePoint;
                             RaycastHit hit;
                             // Every layer except 23 blocks the flee path check.
                             LayerMask myBlockingLayers = 1 << 23;
@@ -193,28 +191,28 @@ public class IANabo : IABase
                             // five are blocked the foe does nothing this frame.
                             for (int i = 0; i < 5; i++)
                             {
-                                ray = UnityEngine.Random.Range(jumpAttackDistance + 1, jumpAttackDistance + 3);
-                                d = UnityEngine.Random.Range(-6, 6);
-                                p = eyes.transform.position + (eyes.transform.forward * -ray) + (eyes.transform.right * d);
+                                backDistance = UnityEngine.Random.Range(jumpAttackDistance + 1, jumpAttackDistance + 3);
+                                sideOffset = UnityEngine.Random.Range(-6, 6);
+                                fleePoint = eyes.transform.position + (eyes.transform.forward * -backDistance) + (eyes.transform.right * sideOffset);
                                 
                                 NavMeshHit myNavHit;
                                 // Snaps the candidate to the walkable navmesh within 6 units; if
                                 // sampling fails the raw point is used.
-                                if (UnityEngine.NavMesh.SamplePosition(p, out myNavHit, 6, 1 << UnityEngine.NavMesh.GetNavMeshLayerFromName("Walkable")))
+                                if (UnityEngine.NavMesh.SamplePosition(fleePoint, out myNavHit, 6, 1 << UnityEngine.NavMesh.GetNavMeshLayerFromName("Walkable")))
                                 {
-                                    p = myNavHit.position;
+                                    fleePoint = myNavHit.position;
                                 }
 
                                 // The ray starts at the eyes but its length is measured from the
                                 // body position, so the two distances differ slightly.
-                                if (Physics.Raycast(eyes.transform.position, p - eyes.transform.position, out hit, Vector3.Distance(transform.position, p), myBlockingLayers))
+                                if (Physics.Raycast(eyes.transform.position, fleePoint - eyes.transform.position, out hit, Vector3.Distance(transform.position, fleePoint), myBlockingLayers))
                                 {
                                     Debug.Log(hit.collider);
                                 }
                                 else
                                 {
                                     fleeing = true;
-                                    pointToGo = p;
+                                    pointToGo = fleePoint;
                                     nav.SetDestination(pointToGo);
                                     tiempoFleeingAux = Time.time;
                                     break;
