@@ -167,14 +167,14 @@ public class IAChili : IABase
         // Beyond rangoDistancia the roll is out of 100: 0 to 2 (3%) self-destructs, 3 to 52 (50%)
         // spits, and the rest commits to closing in until attackDistance clears isAcercandose.
         if(distanceToTarget() > rangoDistancia &&Time.time > timeAttackAux + timeAttack && !isAcercandose){
-            int isCarrot = Random.Range(0,100);
-            if(isCarrot <3){
+            int attackRoll = Random.Range(0,100);
+            if(attackRoll <3){
             attack(0);
             return;
-            }else if(isCarrot <53){
+            }else if(attackRoll <53){
                 attack(1);
                 return;
-            }else if(isCarrot <100) {
+            }else if(attackRoll <100) {
 
                 isAcercandose = true;
                 

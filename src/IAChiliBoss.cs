@@ -443,8 +443,8 @@ public class IAChiliBoss : IABase {
     {
         // The integer Random.Range excludes its upper bound, so the result is 0 or 1 with equal
         // chance.
-        int valor = Random.Range(0, 2);
-        if (valor == 0)
+        int targetIndex = Random.Range(0, 2);
+        if (targetIndex == 0)
         {
             target = onionTarget;
         }
@@ -622,13 +622,13 @@ public class IAChiliBoss : IABase {
             return;
         }
 
-        int a = Random.Range(0, 10);
+        int roll = Random.Range(0, 10);
 
 
 
-        // a is 0 to 9, so a higher level lowers the chance of a counterattack. At level 0 the
+        // roll is 0 to 9, so a higher level lowers the chance of a counterattack. At level 0 the
         // chance is 9 in 10.
-        if ((a - level) >= 1)
+        if ((roll - level) >= 1)
         {
             attack(0);
         }
