@@ -134,17 +134,17 @@ public class IAPepinoArcher : IABase {
 			}
 			
 		} else if(Time.time > timeElegirPunto + timeElegirPuntoAux){
-			float dist = 0;
-			int pos = 0;
+			float farthestDistance = 0;
+			int farthestIndex = 0;
 			for(int i=0; i<patrolPoints.Count; i++){
-				if(dist < Vector3.Distance(patrolPoints[i].transform.position, target.transform.position)){
-					dist = Vector3.Distance(patrolPoints[i].transform.position, target.transform.position);
-					pos=i;
+				if(farthestDistance < Vector3.Distance(patrolPoints[i].transform.position, target.transform.position)){
+					farthestDistance = Vector3.Distance(patrolPoints[i].transform.position, target.transform.position);
+					farthestIndex=i;
 				}
 			}
 			nav.Stop();
 			nav.ResetPath ();
-			nav.SetDestination(patrolPoints[pos].transform.position);
+			nav.SetDestination(patrolPoints[farthestIndex].transform.position);
 			timeElegirPuntoAux = Time.time;
 		}
 	}
@@ -237,8 +237,8 @@ public class IAPepinoArcher : IABase {
 
 		if (Time.time > timeLookTargetAux + timeLookTarget) {
 			lookingFor = true;
-			RaycastHit hit, hit2;
-			float dist1 = 0;
+			RaycastHit onionHit, broccoliHit;
+			float onionDistance = 0;
 			eyes.transform.LookAt (onionTarget.transform.position + correction);
 			Debug.DrawLine (eyes.transform.position, eyes.transform.position + (eyes.transform.forward * this.viewDistance), Color.red);
 			// Layer 23 is removed from the mask, so the ray ignores that layer.
@@ -246,16 +246,16 @@ public class IAPepinoArcher : IABase {
 			// Bit shift the index of the layer (23) to get a bit mask
 			layerMask = ~layerMask;
 			// Does the ray intersect any objects excluding the player layer
-			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out hit, viewDistance, layerMask)) {
+			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out onionHit, viewDistance, layerMask)) {
 				// An arrow blocking the ray ends the whole check, and timeLookTargetAux is not
 				// refreshed, so the check runs again next frame.
-				if (hit.transform.name.Contains ("Arrow")) {
+				if (onionHit.transform.name.Contains ("Arrow")) {
 					return;
 				}
-				if (hit.collider.tag == "player" && hit.collider.gameObject == onionTarget) {
+				if (onionHit.collider.tag == "player" && onionHit.collider.gameObject == onionTarget) {
 					timeVisiblePlayer = Time.time;
 					lookingFor = false;
-					dist1 = Vector3.Distance (this.transform.position, onionTarget.transform.position);
+					onionDistance = Vector3.Distance (this.transform.position, onionTarget.transform.position);
 					if (onionBaseController.state != playerStates.DYING && onionBaseController.state != playerStates.DIE) {
 						target = onionTarget;
 					}
@@ -263,14 +263,14 @@ public class IAPepinoArcher : IABase {
 			}
 			eyes.transform.LookAt (broccoliTarget.transform.position + correction);
 			Debug.DrawLine (eyes.transform.position, eyes.transform.position + (eyes.transform.forward * this.viewDistance), Color.red);
-			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out hit2, viewDistance, layerMask)) {
-				if (hit2.collider.tag == "player" && hit2.collider.gameObject == broccoliTarget) {
+			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out broccoliHit, viewDistance, layerMask)) {
+				if (broccoliHit.collider.tag == "player" && broccoliHit.collider.gameObject == broccoliTarget) {
 					timeVisiblePlayer = Time.time;
 					lookingFor = false;
-					float dist2 = Vector3.Distance (this.transform.position, broccoliTarget.transform.position);
-					// Here broccoliTarget wins only if it is farther than onionTarget. dist1 stays
+					float broccoliDistance = Vector3.Distance (this.transform.position, broccoliTarget.transform.position);
+					// Here broccoliTarget wins only if it is farther than onionTarget. onionDistance stays
 					// 0 when onion is unseen, so a visible broccoli then always wins.
-					if (dist2 > dist1 && broccoliBaseController.state != playerStates.DYING && broccoliBaseController.state != playerStates.DIE) {
+					if (broccoliDistance > onionDistance && broccoliBaseController.state != playerStates.DYING && broccoliBaseController.state != playerStates.DIE) {
 						target = broccoliTarget;
 					}
 				}
@@ -280,41 +280,41 @@ public class IAPepinoArcher : IABase {
 	}
 
 	/// <summary>
-	/// Same as lookingForTarget, but it picks the nearer visible living player. dist1 starts at
+	/// Same as lookingForTarget, but it picks the nearer visible living player. onionDistance starts at
 	/// 1000, so a visible broccoli wins when onion is unseen.
 	/// </summary>
 	private void lookingForTargetFromMinDistance(){
 		if (Time.time > timeLookTargetAux + timeLookTarget) {
 			lookingFor = true;
-			RaycastHit hit, hit2;
-			float dist1 = 1000;
+			RaycastHit onionHit, broccoliHit;
+			float onionDistance = 1000;
 			eyes.transform.LookAt (onionTarget.transform.position + correction);
 			Debug.DrawLine (eyes.transform.position, eyes.transform.position + (eyes.transform.forward * this.viewDistance), Color.red);
 			int layerMask = 1 << 23;
 			// Bit shift the index of the layer (23) to get a bit mask
 			layerMask = ~layerMask;
 			// Does the ray intersect any objects excluding the player layer
-			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out hit, viewDistance, layerMask)) {
-				if (hit.transform.name.Contains ("Arrow")) {
+			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out onionHit, viewDistance, layerMask)) {
+				if (onionHit.transform.name.Contains ("Arrow")) {
 					return;
 				}
-				if (hit.collider.tag == "player" && hit.collider.gameObject == onionTarget) {
+				if (onionHit.collider.tag == "player" && onionHit.collider.gameObject == onionTarget) {
 					lookingFor = false;
 					timeVisiblePlayer = Time.time;
 					if (onionBaseController.state != playerStates.DYING && onionBaseController.state != playerStates.DIE) {
-						dist1 = Vector3.Distance (this.transform.position, onionTarget.transform.position);
+						onionDistance = Vector3.Distance (this.transform.position, onionTarget.transform.position);
 						target = onionTarget;
 					}
 				}
 			}
 			eyes.transform.LookAt (broccoliTarget.transform.position + correction);
 			Debug.DrawLine (eyes.transform.position, eyes.transform.position + (eyes.transform.forward * this.viewDistance), Color.red);
-			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out hit2, viewDistance, layerMask)) {
-				if (hit2.collider.tag == "player" && hit2.collider.gameObject == broccoliTarget) {
+			if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out broccoliHit, viewDistance, layerMask)) {
+				if (broccoliHit.collider.tag == "player" && broccoliHit.collider.gameObject == broccoliTarget) {
 					lookingFor = false;
 					timeVisiblePlayer = Time.time;
-					float dist2 = Vector3.Distance (this.transform.position, broccoliTarget.transform.position);
-					if (dist2 < dist1 && broccoliBaseController.state != playerStates.DYING && broccoliBaseController.state != playerStates.DIE) {
+					float broccoliDistance = Vector3.Distance (this.transform.position, broccoliTarget.transform.position);
+					if (broccoliDistance < onionDistance && broccoliBaseController.state != playerStates.DYING && broccoliBaseController.state != playerStates.DIE) {
 						target = broccoliTarget;
 					}
 				}
