@@ -64,7 +64,7 @@ public class IAShogun : IABase {
 
 	public bool blocking = false;
 
-	protected List<PatrolBean> aux;
+	protected List<PatrolBean> patrols;
 	public float timeInvincibleAux;
 	public bool invincible = false;
 
@@ -103,11 +103,11 @@ public class IAShogun : IABase {
 		// During a cinematic, every PatrolBean whose name lacks "Group" is destroyed each frame,
 		// which also removes the "Patrol_delete" waves spawned by shouting.
 		if (lvlManagerController.isInCinematic) {
-			aux = new List<PatrolBean>();
-			aux.AddRange(GameObject.FindObjectsOfType<PatrolBean>());
-			for(int i=0;i<aux.Count;i++) {
-				if(!aux[i].name.Contains("Group")) {
-					Destroy(aux[i].gameObject);
+			patrols = new List<PatrolBean>();
+			patrols.AddRange(GameObject.FindObjectsOfType<PatrolBean>());
+			for(int i=0;i<patrols.Count;i++) {
+				if(!patrols[i].name.Contains("Group")) {
+					Destroy(patrols[i].gameObject);
 				}
 			}
 
@@ -211,20 +211,20 @@ public class IAShogun : IABase {
 			behavState++;
 		}
 		
-		int state = (int)behavState;
-		lifes = lifesAux[state];
-		timeToShout = timeToShoutAux[state];
-		timeToShout2 = timeToShout2Aux[state];
-		decisionSpeed = decisionSpeedAux[state];
-		defenseProbab = defenseProbabAux[state];
-		rageProbab = rageProbabAux[state];
-		minAttacks = minAttacksAux[state];
-		maxAttacks = maxAttacksAux[state];
-		totalEnemiesToSpawn = totalEnemiesToSpawnAux[state];
-		percSpawnPepino1 = percSpawnPepino1Aux[state];
-		percSpawnArquero = percSpawnArqueroAux[state];
-		percSpawnAcorazado = percSpawnAcorazadoAux[state];
-		percSpawnNabo = percSpawnNaboAux[state];
+		int phase = (int)behavState;
+		lifes = lifesAux[phase];
+		timeToShout = timeToShoutAux[phase];
+		timeToShout2 = timeToShout2Aux[phase];
+		decisionSpeed = decisionSpeedAux[phase];
+		defenseProbab = defenseProbabAux[phase];
+		rageProbab = rageProbabAux[phase];
+		minAttacks = minAttacksAux[phase];
+		maxAttacks = maxAttacksAux[phase];
+		totalEnemiesToSpawn = totalEnemiesToSpawnAux[phase];
+		percSpawnPepino1 = percSpawnPepino1Aux[phase];
+		percSpawnArquero = percSpawnArqueroAux[phase];
+		percSpawnAcorazado = percSpawnAcorazadoAux[phase];
+		percSpawnNabo = percSpawnNaboAux[phase];
 
 		// actualLife is set to 0 so the recover animation can refill it through Recover. For
 		// example, with lifes = 75, each Recover call adds 25.
@@ -275,9 +275,9 @@ public class IAShogun : IABase {
 		// attempt an attack and the rest do nothing.
 		if(actualTimeToDecide <= 0) {
 			actualTimeToDecide = decisionSpeed;
-			int x = 100 - rageProbab;
-			int number = Random.Range(0,100);
-			if( number < x )
+			int attackChance = 100 - rageProbab;
+			int roll = Random.Range(0,100);
+			if( roll < attackChance )
 			{
 				if(target == null)
 				{
@@ -433,15 +433,15 @@ public class IAShogun : IABase {
 		// or above the sum of the four percentages spawns nothing.
 		for(int i=0; i<totalEnemiesToSpawn; i++)
 		{
-			int number = Random.Range(0, 100);
-			if(number < percSpawnPepino1) {
+			int roll = Random.Range(0, 100);
+			if(roll < percSpawnPepino1) {
 				AddEnemyToPatrol("PEPINO1", goPadreProvisional, script, pointsEnemies[Random.Range(0, pointsEnemies.Count)].transform.position);
 			}
-			else if(number < (percSpawnPepino1 + percSpawnArquero))
+			else if(roll < (percSpawnPepino1 + percSpawnArquero))
 				AddEnemyToPatrol("ARQUERO", goPadreProvisional, script, pointsEnemies[Random.Range(0, pointsEnemies.Count)].transform.position);
-			else if(number < (percSpawnPepino1 + percSpawnArquero + percSpawnAcorazado))
+			else if(roll < (percSpawnPepino1 + percSpawnArquero + percSpawnAcorazado))
 				AddEnemyToPatrol("ACORAZADO", goPadreProvisional, script, pointsEnemies[Random.Range(0, pointsEnemies.Count)].transform.position);
-			else if(number < (percSpawnPepino1 + percSpawnArquero + percSpawnAcorazado + percSpawnNabo))
+			else if(roll < (percSpawnPepino1 + percSpawnArquero + percSpawnAcorazado + percSpawnNabo))
 				AddEnemyToPatrol("NABO", goPadreProvisional, script, pointsEnemies[Random.Range(0, pointsEnemies.Count)].transform.position);
 		}
 		// addEnemiesPatrol is also called again after activation, and the archers are switched to
@@ -530,10 +530,10 @@ public class IAShogun : IABase {
 		if (shogState == ShogunState.RECOVERING)
 			return;
 
-		int x = Random.Range(0,100);
+		int roll = Random.Range(0,100);
 		if(gameManager.instance.isOnePlayerMode)
 		{
-			if( x < percActivePJ)
+			if( roll < percActivePJ)
 			{
 				if(gameManager.instance.activePlayer.name == gameManager.instance.playerOne.transform.name)
 				{
@@ -558,7 +558,7 @@ public class IAShogun : IABase {
 		}
 		else
 		{
-			if( x < percGetAnyPJ )
+			if( roll < percGetAnyPJ )
 			{
 				target = gameManager.instance.playerOne.gameObject;
 			}
@@ -750,12 +750,12 @@ public class IAShogun : IABase {
 			anim.SetInteger("nextAttack", 0);
 		}else{
 			int next = anim.GetInteger("nextAttack");
-			int temp = next;
+			int newAttack = next;
 			// This always picks a different attack from the previous one.
-			while (temp == next) {
-				temp = Random.Range (1, 4);
+			while (newAttack == next) {
+				newAttack = Random.Range (1, 4);
 			}
-			anim.SetInteger ("nextAttack", temp);
+			anim.SetInteger ("nextAttack", newAttack);
 		}
 	}
 
