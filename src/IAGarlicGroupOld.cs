@@ -197,33 +197,33 @@ public class IAGarlicGroupOld : IABase {
 	}
 	
 	public void Separation(){
-		int attackType0 = 0, attackType1 = 0;
+		int meleeCount = 0, rangedCount = 0;
 		foreach(GameObject item in this.bulbGarlic){
 			InfoGarlic garlic = 	this.garlics[item];
 			// A weakened bulb is forced to melee while another melee slot is free; at most three
 			// of either type are chosen before the rest are forced to the other type.
 			if(this.bulbGarlic.Length == 1) garlic.attackType = 1;
-			else if(this.garlics[item].lowerAttack && this.bulbGarlic.Length > attackType0 + 1) garlic.attackType = 0;
-			else if(attackType1 > 2) garlic.attackType = 0;
-			else if(attackType0 > 2) garlic.attackType = 1;
+			else if(this.garlics[item].lowerAttack && this.bulbGarlic.Length > meleeCount + 1) garlic.attackType = 0;
+			else if(rangedCount > 2) garlic.attackType = 0;
+			else if(meleeCount > 2) garlic.attackType = 1;
 			else garlic.attackType = Random.Range(0,2);
 			
-			if(garlic.attackType == 1) attackType1++;
-			else if(garlic.attackType == 0) attackType0++;
+			if(garlic.attackType == 1) rangedCount++;
+			else if(garlic.attackType == 0) meleeCount++;
 			
 			int index;
-			bool findIndex;
+			bool indexTaken;
 			// Repeats until the index differs from the slot held by all four bulbs, including this
 			// one's previous slot, so patrolPoints needs more than four entries or this never
 			// ends.
 			do{
 				index = Random.Range(0, this.patrolPoints.Count);
-				if(index == this.garlics[this.bulbGarlic[0]].positionAttack) findIndex = true;
-				else if(index == this.garlics[this.bulbGarlic[1]].positionAttack) findIndex = true;
-				else if(index == this.garlics[this.bulbGarlic[2]].positionAttack) findIndex = true;
-				else if(index == this.garlics[this.bulbGarlic[3]].positionAttack) findIndex = true;
-				else findIndex = false;
-			}while(findIndex);
+				if(index == this.garlics[this.bulbGarlic[0]].positionAttack) indexTaken = true;
+				else if(index == this.garlics[this.bulbGarlic[1]].positionAttack) indexTaken = true;
+				else if(index == this.garlics[this.bulbGarlic[2]].positionAttack) indexTaken = true;
+				else if(index == this.garlics[this.bulbGarlic[3]].positionAttack) indexTaken = true;
+				else indexTaken = false;
+			}while(indexTaken);
 			
 			
 			garlic.positionAttack = index;
@@ -246,16 +246,16 @@ public class IAGarlicGroupOld : IABase {
 		InfoGarlic garlic = this.garlics[go];
 		
 		int index;
-		bool findIndex;
+		bool indexTaken;
 		
 		do{
 			index = Random.Range(0, this.patrolPoints.Count);
-			if(index == this.garlics[this.bulbGarlic[0]].positionAttack) findIndex = true;
-			else if(index == this.garlics[this.bulbGarlic[1]].positionAttack) findIndex = true;
-			else if(index == this.garlics[this.bulbGarlic[2]].positionAttack) findIndex = true;
-			else if(index == this.garlics[this.bulbGarlic[3]].positionAttack) findIndex = true;
-			else findIndex = false;
-		}while(findIndex);
+			if(index == this.garlics[this.bulbGarlic[0]].positionAttack) indexTaken = true;
+			else if(index == this.garlics[this.bulbGarlic[1]].positionAttack) indexTaken = true;
+			else if(index == this.garlics[this.bulbGarlic[2]].positionAttack) indexTaken = true;
+			else if(index == this.garlics[this.bulbGarlic[3]].positionAttack) indexTaken = true;
+			else indexTaken = false;
+		}while(indexTaken);
 		
 		garlic.positionAttack = index;
 		go.GetComponent<IAGarlicOld>().ActiveFreeMovement(garlic.attackType, patrolPoints[garlic.positionAttack].transform.position, Random.Range(timeMinTeletransport, timeMaxTeletransport));
