@@ -238,8 +238,8 @@ public class IAGarlicOld : IABase {
 		if (Physics.Raycast (eyes.transform.position, eyes.transform.forward, out hitInfo, viewDistance)) {
 			if(hitInfo.collider.tag == "player" && hitInfo.collider.gameObject == broccoliTarget.gameObject){
 				this.seen = true;
-				float broocoliDistance = Vector3.Distance(this.transform.position, broccoliTarget.transform.position);
-				if(broocoliDistance < minDistance){
+				float broccoliDistance = Vector3.Distance(this.transform.position, broccoliTarget.transform.position);
+				if(broccoliDistance < minDistance){
 					this.target = this.broccoliTarget;
 				}
 			}
