@@ -51,7 +51,7 @@ public class IAGarlicDummy : MonoBehaviour {
         anim.Play("posturaGiro");
         anim.SetTrigger("irGiro");
         anim.speed = 1;
-		navObstacle= GetComponent<NavMeshObstacle>() as NavMeshObstacle;
+		navObstacle= GetComponent<NavMeshObstacle>();
 		navObstacle.enabled=false;		
     }
 	

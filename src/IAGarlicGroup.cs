@@ -49,8 +49,7 @@ public class IAGarlicGroup : MonoBehaviour {
         // Ten kunai are instantiated up front.
         for (int i = 0; i < 10; i++)
         {
-            GameObject k = Object.Instantiate((GameObject)Resources.Load("prefabs/player/kunai"));
-            kunaiPool.Add(k);
+            kunaiPool.Add(Object.Instantiate((GameObject)Resources.Load("prefabs/player/kunai")));
         }
     }
 
