@@ -64,8 +64,8 @@ public class IAMaestro : externalActivationInterface {
 	
 	public void attack(){
 		if(this.canAttack){
-			Vector3 _LookAt = new Vector3(steps[currentStep].attackTarget.transform.position.x, this.transform.position.y, steps[currentStep].attackTarget.transform.position.z);
-			this.transform.LookAt(_LookAt);	
+			Vector3 lookPos = new Vector3(steps[currentStep].attackTarget.transform.position.x, this.transform.position.y, steps[currentStep].attackTarget.transform.position.z);
+			this.transform.LookAt(lookPos);	
 		}
 	}
 	public void walk(){
