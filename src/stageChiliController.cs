@@ -188,14 +188,14 @@ public class stageChiliController : externalActivationInterface {
         // Chilis spawn at fixed height 31 above the chosen point's x and z, and drop from the air.
         posicionsSpawnEnAire.y = 31f;
 
-        IABase o = ((IABase)Instantiate(Resources.Load("prefabs/enemies/" + prefabName, typeof(IABase)), posicionsSpawnEnAire, Quaternion.identity));
-        o.transform.parent = goRef.transform;
-        o.GetComponent<IABase>().patrolPadre = script;
+        IABase chili = ((IABase)Instantiate(Resources.Load("prefabs/enemies/" + prefabName, typeof(IABase)), posicionsSpawnEnAire, Quaternion.identity));
+        chili.transform.parent = goRef.transform;
+        chili.GetComponent<IABase>().patrolPadre = script;
         // Left inactive; the patrol's setActive and setEnemiesAttacking calls that follow are what
         // wake them.
-        o.gameObject.SetActive(false);
-        o.debeMorir = true;
-        listaChilis.Add(o);
+        chili.gameObject.SetActive(false);
+        chili.debeMorir = true;
+        listaChilis.Add(chili);
     }
 
     /// <summary>
