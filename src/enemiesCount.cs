@@ -22,11 +22,11 @@ public class enemiesCount : MonoBehaviour
 
 	public static void add(enemieType _type, playerNumber _jugador, controllingMode _mode)
 	{
-		infoMuerte i = new infoMuerte();
-		i.type = _type;
-		i.mode = _mode;
-		i.jugador = _jugador;
-		add(i);
+		infoMuerte info = new infoMuerte();
+		info.type = _type;
+		info.mode = _mode;
+		info.jugador = _jugador;
+		add(info);
 	}
 
 	/// <summary>
