@@ -20,9 +20,9 @@ public class coliflorColisionPared : MonoBehaviour
 				Debug.Log("NAME -> "+hit.transform.name);
 				// This angle is measured between the reversed facing and the wall normal: 0 means
 				// a head-on hit, and only angles below anguloChoque cause a bounce.
-				float dist = Vector3.Angle(-transform.forward, hit.normal);
-				Debug.Log("Angulo -> "+dist);
-				if(dist < coliflor.anguloChoque )
+				float angle = Vector3.Angle(-transform.forward, hit.normal);
+				Debug.Log("Angulo -> "+angle);
+				if(angle < coliflor.anguloChoque )
 				{
 					coliflor.pushDirection = hit.normal * 10f;
 					coliflor.timePushAux = Time.time + 1f;
