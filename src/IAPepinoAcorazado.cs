@@ -312,7 +312,7 @@ public class IAPepinoAcorazado : IABase
                     // a heavy one the heavy branch is always taken.
                     if (!hardAttack && UnityEngine.Random.Range(0, 10) < 6)
                     {
-                        int hitActual = 1;
+                        int hitIndex = 1;
 
                         int rnd = UnityEngine.Random.Range(0, 10);
 
@@ -320,7 +320,7 @@ public class IAPepinoAcorazado : IABase
                         // combo, but only when none was queued, and 5 or more makes it hit 3.
                         if (rnd + level >= 8)
                         {
-                            hitActual = 2;
+                            hitIndex = 2;
                         }
                         else
                         {
@@ -328,11 +328,11 @@ public class IAPepinoAcorazado : IABase
 
                             if (rnd + level >= 5)
                             {
-                                hitActual = 3;
+                                hitIndex = 3;
                             }
                         }
 
-                        attack(hitActual);
+                        attack(hitIndex);
                     }
                     else
                     {
