@@ -50,9 +50,9 @@ public class spawnerController : externalActivationInterface {
 
 		// Loads the prefab by enum name, so a file named exactly as the enemieType value must
 		// exist under Resources/prefabs/enemies.
-		GameObject obj = ((GameObject)Instantiate (Resources.Load ("prefabs/enemies/"+ prefabName), transform.position, Quaternion.identity));
+		GameObject enemy = ((GameObject)Instantiate (Resources.Load ("prefabs/enemies/"+ prefabName), transform.position, Quaternion.identity));
 		
-		obj.transform.parent = goPadre.transform;
+		enemy.transform.parent = goPadre.transform;
 		script.setActive (true);
 		script.addEnemiesPatrol ();
 		script.setEnemiesAttacking ();
