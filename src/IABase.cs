@@ -385,7 +385,7 @@ public class IABase : interfaceLife {
 		if (patrolPadre != null && patrolPadre.state != patrolState.attacking) {			
 			audioManager.startCombat();
 			NavMeshPath path = new NavMeshPath();
-			bool pathCalculated = nav.CalculatePath(target.transform.position, path);
+			nav.CalculatePath(target.transform.position, path);
 			if(path.status == NavMeshPathStatus.PathComplete) {
 				enemieSeen = true;
 				patrolPadre.setEnemiesAttacking(target);
