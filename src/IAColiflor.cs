@@ -353,8 +353,8 @@ public class IAColiflor : IABase
         Vector3 destino = target.transform.position;
         nav.Stop();
         nav.ResetPath();
-        bool part = nav.SetDestination(destino);
-        print("Llego? -> " + part );
+        bool destinationSet = nav.SetDestination(destino);
+        print("Llego? -> " + destinationSet );
         anim.SetTrigger("roll");
         isRodando = true;
         canDamage = true;
