@@ -382,7 +382,7 @@ public class basePlayerController : interfaceLife
             case playerStates.FOLLOWING:
                 {
                     RaycastHit hitInfo;
-                    Vector3 vector = Vector3.zero;
+                    Vector3 destination = Vector3.zero;
                     if (!agent.isActiveAndEnabled)
                     {
                         return;
@@ -399,7 +399,7 @@ public class basePlayerController : interfaceLife
                                 -combatManager.instance.rayPositionBroccoli.transform.up * 50f, out hitInfo,
                                 float.PositiveInfinity))
                         {
-                            vector = hitInfo.point;
+                            destination = hitInfo.point;
                             Debug.DrawLine(
                                 combatManager.instance.rayPositionBroccoli.transform.up +
                                 combatManager.instance.rayPositionBroccoli.transform.position,
@@ -416,7 +416,7 @@ public class basePlayerController : interfaceLife
                                 -combatManager.instance.rayPositionOnion.transform.up * 50f, out hitInfo,
                                 float.PositiveInfinity))
                         {
-                            vector = hitInfo.point;
+                            destination = hitInfo.point;
                             Debug.DrawLine(
                                 combatManager.instance.rayPositionOnion.transform.up +
                                 combatManager.instance.rayPositionOnion.transform.position,
@@ -427,15 +427,15 @@ public class basePlayerController : interfaceLife
                     NavMeshHit hit;
                     // Snaps the target onto the navmesh within 1 unit; if none is found, the raw
                     // point is used unchanged.
-                    if (NavMesh.SamplePosition(vector, out hit, 1f, NavMesh.AllAreas))
+                    if (NavMesh.SamplePosition(destination, out hit, 1f, NavMesh.AllAreas))
                     {
-                        vector = hit.position;
+                        destination = hit.position;
                     }
                     // A partial or invalid path stops following and drops to IDLE instead of
                     // walking toward an unreachable spot.
                     if (agent.path.status == NavMeshPathStatus.PathComplete)
                     {
-                        agent.SetDestination(vector);
+                        agent.SetDestination(destination);
                         if (!agent.pathPending)
                         {
                             if (agent.hasPath)
@@ -1027,7 +1027,7 @@ public class basePlayerController : interfaceLife
     {
         Vector3 position = otherPlayer.transform.position;
         RaycastHit hitInfo;
-        Vector3 vector = Vector3.zero;
+        Vector3 groundPoint = Vector3.zero;
         // Follow point: the ground below the other hero's rayTarget, one unit behind the other
         // hero. If the ray misses, the other hero's own position is used.
         if (
@@ -1035,12 +1035,12 @@ public class basePlayerController : interfaceLife
                 otherPlayer.rayTarget.transform.up + otherPlayer.rayTarget.transform.position,
                 -otherPlayer.rayTarget.transform.up * 50f, out hitInfo, float.PositiveInfinity))
         {
-            vector = hitInfo.point;
+            groundPoint = hitInfo.point;
             if (esfera != null)
             {
-                esfera.transform.position = vector - otherPlayer.transform.forward;
+                esfera.transform.position = groundPoint - otherPlayer.transform.forward;
             }
-            position = vector - otherPlayer.transform.forward;
+            position = groundPoint - otherPlayer.transform.forward;
         }
         return position;
     }
