@@ -636,17 +636,17 @@ public class basePlayerController : interfaceLife
     }
     protected void CheckButtonQuads()
     {
-        bool flag = false;
+        bool showPrompt = false;
         // The revive prompt appears over the fallen hero when the partner can help. In one-player
         // mode it is hidden for the active hero.
         if (!(gameManager.instance.isOnePlayerMode && gameManager.getActivePlayer() == gameObject) && state == playerStates.DYING &&
             otherPlayer.state != playerStates.DYING && otherPlayer.state != playerStates.DIE &&
             getDistanceToPlayer() <= distanceToHelp && otherPlayer.allowHelpAnim)
         {
-            flag = true;
+            showPrompt = true;
         }
-        buttonQuad.enabled = flag;
-        if (flag)
+        buttonQuad.enabled = showPrompt;
+        if (showPrompt)
         {
             // Turns the prompt to face the helper's camera.
             buttonQuad.transform.LookAt(otherPlayer.usingCamera.transform.position);
@@ -734,8 +734,8 @@ public class basePlayerController : interfaceLife
     {
         // Range(1,101) yields 1..100, so values above porcATK (85) mean defend, about a 15%
         // chance.
-        int num = UnityEngine.Random.Range(1, 101);
-        if (num > porcATK)
+        int attackRoll = UnityEngine.Random.Range(1, 101);
+        if (attackRoll > porcATK)
         {
             proxDec = "DEF";
             combos[0] = string.Empty;
@@ -743,10 +743,10 @@ public class basePlayerController : interfaceLife
         }
         else
         {
-            int num2 = UnityEngine.Random.Range(1, 101);
+            int comboRoll = UnityEngine.Random.Range(1, 101);
             // Above the threshold, the IA tries to continue its current combo, or starts with a
             // single hit when none is in progress.
-            if (num2 > porcSigCombo)
+            if (comboRoll > porcSigCombo)
             {
                 if (combos[0].Length == 0)
                 {
@@ -786,9 +786,9 @@ public class basePlayerController : interfaceLife
             {
                 // BROCCOLI picks X with porcXSobreY percent (70%), otherwise Y; the other hero
                 // always starts with X.
-                string text = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
-                proxDec += text;
-                combos[0] = text;
+                string button = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
+                proxDec += button;
+                combos[0] = button;
                 enCombo = false;
             }
             else
@@ -802,59 +802,59 @@ public class basePlayerController : interfaceLife
         {
             if (proxDec == "CMB")
             {
-                bool flag = false;
-                bool flag2 = false;
+                bool canFollowX = false;
+                bool canFollowY = false;
                 // Scans every known sequence that starts with the current input and records
                 // whether X or Y can follow it.
                 for (int i = 1; i < combos.Length; i++)
                 {
-                    bool flag3 = true;
-                    for (int j = 0; j < combos[0].Length && flag3; j++)
+                    bool isPrefix = true;
+                    for (int j = 0; j < combos[0].Length && isPrefix; j++)
                     {
                         if (combos[0].Length <= combos[i].Length)
                         {
                             if (combos[0][j] != combos[i][j])
                             {
-                                flag3 = false;
+                                isPrefix = false;
                             }
                         }
                         else
                         {
-                            flag3 = false;
+                            isPrefix = false;
                         }
                     }
-                    if (flag3)
+                    if (isPrefix)
                     {
-                        string text2 = string.Empty;
+                        string nextButton = string.Empty;
                         if (combos[i].Length > combos[0].Length)
                         {
                             // The '-' in "YY-" matches neither X nor Y, so it ends that sequence.
-                            text2 = string.Empty + combos[i][combos[0].Length];
+                            nextButton = string.Empty + combos[i][combos[0].Length];
                         }
-                        if (text2 == "X")
+                        if (nextButton == "X")
                         {
-                            flag = true;
+                            canFollowX = true;
                         }
                         else
                         {
-                            if (text2 == "Y")
+                            if (nextButton == "Y")
                             {
-                                flag2 = true;
+                                canFollowY = true;
                             }
                         }
                     }
                 }
                 // When both buttons can continue, X is picked 70% of the time.
-                if (flag && flag2)
+                if (canFollowX && canFollowY)
                 {
-                    string text3 = UnityEngine.Random.Range(1, 101) <= 70 ? "X" : "Y";
-                    proxDec += text3;
-                    combos[0] += text3;
+                    string button = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
+                    proxDec += button;
+                    combos[0] += button;
                     enCombo = true;
                 }
                 else
                 {
-                    if (flag)
+                    if (canFollowX)
                     {
                         proxDec += "X";
                         combos[0] += "X";
@@ -862,7 +862,7 @@ public class basePlayerController : interfaceLife
                     }
                     else
                     {
-                        if (flag2)
+                        if (canFollowY)
                         {
                             proxDec += "Y";
                             combos[0] += "Y";
@@ -872,9 +872,9 @@ public class basePlayerController : interfaceLife
                         {
                             // No sequence continues from here, so the IA restarts with a fresh
                             // single attack.
-                            string text4 = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
-                            proxDec = "ATK" + text4;
-                            combos[0] = text4;
+                            string button = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
+                            proxDec = "ATK" + button;
+                            combos[0] = button;
                             enCombo = false;
                         }
                     }
