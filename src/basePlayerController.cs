@@ -330,8 +330,8 @@ public class basePlayerController : interfaceLife
     }
     public override void resetAnimator()
     {
-        Animator component = GetComponent<Animator>();
-        AnimatorControllerParameter[] parameters = component.parameters;
+        Animator animator = GetComponent<Animator>();
+        AnimatorControllerParameter[] parameters = animator.parameters;
         foreach (AnimatorControllerParameter animatorControllerParameter in parameters)
         {
             // pjLevel is kept so that resetting animator parameters does not lose the character
@@ -341,25 +341,25 @@ public class basePlayerController : interfaceLife
                 switch (animatorControllerParameter.type)
                 {
                     case AnimatorControllerParameterType.Int:
-                        component.SetInteger(animatorControllerParameter.name, animatorControllerParameter.defaultInt);
+                        animator.SetInteger(animatorControllerParameter.name, animatorControllerParameter.defaultInt);
                         break;
                     case AnimatorControllerParameterType.Float:
-                        component.SetFloat(animatorControllerParameter.name, animatorControllerParameter.defaultFloat);
+                        animator.SetFloat(animatorControllerParameter.name, animatorControllerParameter.defaultFloat);
                         break;
                     case AnimatorControllerParameterType.Bool:
-                        component.SetBool(animatorControllerParameter.name, animatorControllerParameter.defaultBool);
+                        animator.SetBool(animatorControllerParameter.name, animatorControllerParameter.defaultBool);
                         break;
                     case AnimatorControllerParameterType.Trigger:
-                        component.ResetTrigger(animatorControllerParameter.name);
+                        animator.ResetTrigger(animatorControllerParameter.name);
                         break;
                 }
             }
         }
-        component.applyRootMotion = true;
+        animator.applyRootMotion = true;
         // After the reset, inCinematic is reapplied from the level manager so the animator matches
         // the current cinematic state.
-        component.SetBool("inCinematic", lvlManagerController.isInCinematic);
-        component.Play("IDLE");
+        animator.SetBool("inCinematic", lvlManagerController.isInCinematic);
+        animator.Play("IDLE");
     }
     protected void SetDestination()
     {
@@ -559,11 +559,11 @@ public class basePlayerController : interfaceLife
                     {
                         // Restores the original material on the enemy's outlined parts so the
                         // highlight does not stay after this hero falls.
-                        foreach (Transform transform in enemigoMaterial.gameObject.transform)
+                        foreach (Transform part in enemigoMaterial.gameObject.transform)
                         {
-                            if (transform.tag == "PintarOutline")
+                            if (part.tag == "PintarOutline")
                             {
-                                transform.GetComponent<Renderer>().material = enemigoMaterial.materialOriginal;
+                                part.GetComponent<Renderer>().material = enemigoMaterial.materialOriginal;
                             }
                         }
                         enemigoMaterial.isSeleccionado = false;
@@ -1116,10 +1116,10 @@ public class basePlayerController : interfaceLife
                 // frame in MyOnTriggerStay.
                 if (other.tag == "2DRotationPoint")
                 {
-                    Route2D component = other.transform.parent.GetComponent<Route2D>();
-                    if (component.isCheckpoint(other.gameObject))
+                    Route2D route = other.transform.parent.GetComponent<Route2D>();
+                    if (route.isCheckpoint(other.gameObject))
                     {
-                        component.enableCheckpoint(other.gameObject);
+                        route.enableCheckpoint(other.gameObject);
                     }
                 }
             }
@@ -1133,8 +1133,8 @@ public class basePlayerController : interfaceLife
             {
                 if (other.tag == "2DRotationPoint")
                 {
-                    Route2D component = other.transform.parent.GetComponent<Route2D>();
-                    if (component.isCheckpoint(other.gameObject))
+                    Route2D route = other.transform.parent.GetComponent<Route2D>();
+                    if (route.isCheckpoint(other.gameObject))
                     {
                         checkpoint2D = other.gameObject;
                         // In two-player mode both heroes share the latest checkpoint, so they
@@ -1144,9 +1144,9 @@ public class basePlayerController : interfaceLife
                             otherPlayer.checkpoint2D = other.gameObject;
                         }
                     }
-                    GameObject prevPoint = component.getPrevPoint(other.gameObject);
-                    GameObject nextPoint = component.getNextPoint(other.gameObject);
-                    camera2D component2 = usingCamera.transform.parent.GetComponent<camera2D>();
+                    GameObject prevPoint = route.getPrevPoint(other.gameObject);
+                    GameObject nextPoint = route.getNextPoint(other.gameObject);
+                    camera2D cam2D = usingCamera.transform.parent.GetComponent<camera2D>();
                     // Moving forward applies this point's death height and camera bounds. Moving
                     // backward uses the previous point's data, because the hero is in that point's
                     // segment.
@@ -1159,10 +1159,10 @@ public class basePlayerController : interfaceLife
                         try
                         {
                             limiteYMuerte = other.transform.Find("DeathPoint").transform.position.y;
-                            component2.limitDownY = other.transform.Find("CameraMinPoint").transform.position.y;
-                            component2.ChangePosZoom(component.getPointDataPos(other.gameObject),
-                                component.getPointDataZoom(other.gameObject));
-                            component2.pointY = other.transform.position.y;
+                            cam2D.limitDownY = other.transform.Find("CameraMinPoint").transform.position.y;
+                            cam2D.ChangePosZoom(route.getPointDataPos(other.gameObject),
+                                route.getPointDataZoom(other.gameObject));
+                            cam2D.pointY = other.transform.position.y;
                         }
                         catch (Exception e)
                         {
@@ -1177,17 +1177,17 @@ public class basePlayerController : interfaceLife
                         if (prevPoint != null)
                         {
                             limiteYMuerte = prevPoint.transform.Find("DeathPoint").transform.position.y;
-                            component2.limitDownY = prevPoint.transform.Find("CameraMinPoint").transform.position.y;
-                            component2.ChangePosZoom(component.getPointDataPos(prevPoint),
-                                component.getPointDataZoom(prevPoint));
-                            component2.pointY = prevPoint.transform.position.y;
+                            cam2D.limitDownY = prevPoint.transform.Find("CameraMinPoint").transform.position.y;
+                            cam2D.ChangePosZoom(route.getPointDataPos(prevPoint),
+                                route.getPointDataZoom(prevPoint));
+                            cam2D.pointY = prevPoint.transform.position.y;
                         }
                         else
                         {
                             limiteYMuerte = other.transform.Find("DeathPoint").transform.position.y;
-                            component2.limitDownY = other.transform.Find("CameraMinPoint").transform.position.y;
-                            component2.ChangePosZoom(component.getPointDataPos(other.gameObject),
-                                component.getPointDataZoom(other.gameObject));
+                            cam2D.limitDownY = other.transform.Find("CameraMinPoint").transform.position.y;
+                            cam2D.ChangePosZoom(route.getPointDataPos(other.gameObject),
+                                route.getPointDataZoom(other.gameObject));
                         }
                     }
                 }
@@ -1570,13 +1570,13 @@ public class basePlayerController : interfaceLife
             // removed.
             if (!flag && enemigoTarget != null)
             {
-                foreach (Transform transform in enemigoTarget.transform)
+                foreach (Transform part in enemigoTarget.transform)
                 {
-                    if (transform.tag == "PintarOutline" && transform.parent.GetComponent<IABase>().pjSelecciona == this)
+                    if (part.tag == "PintarOutline" && part.parent.GetComponent<IABase>().pjSelecciona == this)
                     {
-                        transform.GetComponent<Renderer>().material = transform.parent.GetComponent<IABase>().materialOriginal;
-                        transform.parent.GetComponent<IABase>().isSeleccionado = false;
-                        transform.parent.GetComponent<IABase>().pjSelecciona = null;
+                        part.GetComponent<Renderer>().material = part.parent.GetComponent<IABase>().materialOriginal;
+                        part.parent.GetComponent<IABase>().isSeleccionado = false;
+                        part.parent.GetComponent<IABase>().pjSelecciona = null;
                         enemigoMaterial = null;
                     }
                 }
@@ -1589,29 +1589,29 @@ public class basePlayerController : interfaceLife
                 {
                     if (enemigoTarget == collider2.gameObject)
                     {
-                        foreach (Transform transform2 in collider2.gameObject.transform)
+                        foreach (Transform part in collider2.gameObject.transform)
                         {
                             // An enemy is outlined only if this hero has no highlight yet; other
                             // enemies lose an outline this hero placed.
-                            if (transform2.tag == "PintarOutline" && enemigoMaterial == null && !entrarGoingtoPoint)
+                            if (part.tag == "PintarOutline" && enemigoMaterial == null && !entrarGoingtoPoint)
                             {
-                                materialSelector.SetTexture("_MainTex", transform2.parent.GetComponent<IABase>().materialOriginal.mainTexture);
-                                transform2.GetComponent<Renderer>().material = materialSelector;
-                                transform2.parent.GetComponent<IABase>().isSeleccionado = true;
-                                transform2.parent.GetComponent<IABase>().pjSelecciona = this;
-                                enemigoMaterial = transform2.parent.GetComponent<IABase>();
+                                materialSelector.SetTexture("_MainTex", part.parent.GetComponent<IABase>().materialOriginal.mainTexture);
+                                part.GetComponent<Renderer>().material = materialSelector;
+                                part.parent.GetComponent<IABase>().isSeleccionado = true;
+                                part.parent.GetComponent<IABase>().pjSelecciona = this;
+                                enemigoMaterial = part.parent.GetComponent<IABase>();
                             }
                         }
                     }
                     else
                     {
-                        foreach (Transform transform3 in collider2.gameObject.transform)
+                        foreach (Transform part in collider2.gameObject.transform)
                         {
-                            if (transform3.tag == "PintarOutline" && transform3.parent.GetComponent<IABase>().pjSelecciona == this)
+                            if (part.tag == "PintarOutline" && part.parent.GetComponent<IABase>().pjSelecciona == this)
                             {
-                                transform3.GetComponent<Renderer>().material = transform3.parent.GetComponent<IABase>().materialOriginal;
-                                transform3.parent.GetComponent<IABase>().isSeleccionado = false;
-                                transform3.parent.GetComponent<IABase>().pjSelecciona = null;
+                                part.GetComponent<Renderer>().material = part.parent.GetComponent<IABase>().materialOriginal;
+                                part.parent.GetComponent<IABase>().isSeleccionado = false;
+                                part.parent.GetComponent<IABase>().pjSelecciona = null;
                                 enemigoMaterial = null;
                             }
                         }
@@ -1733,8 +1733,8 @@ public class basePlayerController : interfaceLife
         {
             case EGame.SIMON:
                 {
-                    SimonGameScript component = pullObject.transform.parent.GetComponent<SimonGameScript>();
-                    if (component.stateOfGame == EnumStateOfGame.FINISHED)
+                    SimonGameScript simon = pullObject.transform.parent.GetComponent<SimonGameScript>();
+                    if (simon.stateOfGame == EnumStateOfGame.FINISHED)
                     {
                         pullObject.setActive(false);
                     }
