@@ -1215,15 +1215,15 @@ public class basePlayerController : interfaceLife
     }
     public GameObject selectEnemieTarget(bool byDistance = true)
     {
-        Collider[] array = Physics.OverlapSphere(transform.position, sphereRadius);
-        GameObject gameObject = null;
+        Collider[] colliders = Physics.OverlapSphere(transform.position, sphereRadius);
+        GameObject closest = null;
         // By distance, the nearest enemy within 15 units wins. By angle, the one closest to facing
         // wins, starting from FoV. Only layer 9 counts.
-        float num = 15f;
-        float num2 = FoV;
-        float num3 = 0f;
-        float num4 = 0f;
-        foreach (Collider collider in array)
+        float nearestDistance = 15f;
+        float smallestAngle = FoV;
+        float angle = 0f;
+        float distance = 0f;
+        foreach (Collider collider in colliders)
         {
             if (collider.tag == "enemie" || collider.tag == "boss")
             {
@@ -1231,34 +1231,34 @@ public class basePlayerController : interfaceLife
                 {
                     if (byDistance)
                     {
-                        num4 = Vector3.Distance(transform.position, collider.transform.position);
-                        if (num4 < num)
+                        distance = Vector3.Distance(transform.position, collider.transform.position);
+                        if (distance < nearestDistance)
                         {
-                            num = num4;
-                            gameObject = collider.gameObject;
+                            nearestDistance = distance;
+                            closest = collider.gameObject;
                         }
                     }
                     else
                     {
                         pointer.transform.LookAt(collider.transform.position);
                         Debug.DrawLine(pointer.transform.position, pointer.transform.position + pointer.transform.forward * 8f, Color.red);
-                        num3 = Vector3.Angle(pointer.transform.forward, transform.forward);
-                        if (num3 < num2)
+                        angle = Vector3.Angle(pointer.transform.forward, transform.forward);
+                        if (angle < smallestAngle)
                         {
-                            num2 = num3;
-                            gameObject = collider.gameObject;
+                            smallestAngle = angle;
+                            closest = collider.gameObject;
                         }
                     }
                 }
             }
         }
         // With no enemy found, an IA hero goes back to following.
-        if (gameObject == null)
+        if (closest == null)
         {
             state = playerStates.FOLLOWING;
         }
-        targetEnemie = gameObject;
-        return gameObject;
+        targetEnemie = closest;
+        return closest;
     }
     public void Jump(Vector3 v)
     {
@@ -1545,30 +1545,29 @@ public class basePlayerController : interfaceLife
         if (Time.time > delayMarcadorAux)
         {
             layerMask = 1 << 9;
-            Collider[] array = Physics.OverlapSphere(transform.position, reachDistance, layerMask);
-            float num = 30f;
-            GameObject gameObject = null;
-            bool flag = false;
-            Collider[] array2 = array;
-            foreach (Collider collider in array2)
+            Collider[] colliders = Physics.OverlapSphere(transform.position, reachDistance, layerMask);
+            float smallestAngle = 30f;
+            GameObject closest = null;
+            bool found = false;
+            foreach (Collider collider in colliders)
             {
                 pointer.transform.LookAt(collider.transform.position);
                 if (collider.gameObject.layer == 9)
                 {
-                    float num2 = Vector3.Angle(pointer.transform.forward, rayTarget.transform.forward);
-                    if (num2 < num && collider.GetComponent<interfaceLife>() != null && collider.GetComponent<interfaceLife>().actualLife > 0)
+                    float angle = Vector3.Angle(pointer.transform.forward, rayTarget.transform.forward);
+                    if (angle < smallestAngle && collider.GetComponent<interfaceLife>() != null && collider.GetComponent<interfaceLife>().actualLife > 0)
                     {
                         pointer.transform.LookAt(collider.transform.position);
-                        num = num2;
-                        gameObject = collider.gameObject;
+                        smallestAngle = angle;
+                        closest = collider.gameObject;
                         enemigoTarget = collider.gameObject;
-                        flag = true;
+                        found = true;
                     }
                 }
             }
             // Nothing valid is in reach, so the outline this hero placed on its last target is
             // removed.
-            if (!flag && enemigoTarget != null)
+            if (!found && enemigoTarget != null)
             {
                 foreach (Transform part in enemigoTarget.transform)
                 {
@@ -1582,14 +1581,13 @@ public class basePlayerController : interfaceLife
                 }
                 return null;
             }
-            Collider[] array3 = array;
-            foreach (Collider collider2 in array3)
+            foreach (Collider collider in colliders)
             {
-                if (collider2.gameObject.layer == 9)
+                if (collider.gameObject.layer == 9)
                 {
-                    if (enemigoTarget == collider2.gameObject)
+                    if (enemigoTarget == collider.gameObject)
                     {
-                        foreach (Transform part in collider2.gameObject.transform)
+                        foreach (Transform part in collider.gameObject.transform)
                         {
                             // An enemy is outlined only if this hero has no highlight yet; other
                             // enemies lose an outline this hero placed.
@@ -1605,7 +1603,7 @@ public class basePlayerController : interfaceLife
                     }
                     else
                     {
-                        foreach (Transform part in collider2.gameObject.transform)
+                        foreach (Transform part in collider.gameObject.transform)
                         {
                             if (part.tag == "PintarOutline" && part.parent.GetComponent<IABase>().pjSelecciona == this)
                             {
@@ -1618,7 +1616,7 @@ public class basePlayerController : interfaceLife
                     }
                 }
             }
-            return gameObject;
+            return closest;
         }
         return null;
     }
