@@ -1503,8 +1503,8 @@ public class basePlayerController : interfaceLife
     {
         // Converts a downward speed into an air-jump strength with a floor of 6. Example: -4.9
         // gives 4.9*10/9.8 = 5, raised to 6; -9.8 gives 10, which is kept.
-        float num = Mathf.Abs(_contrarrestarSalto * 10f) / 9.8f;
-        return (num > 6f) ? num : 6f;
+        float strength = Mathf.Abs(_contrarrestarSalto * 10f) / 9.8f;
+        return (strength > 6f) ? strength : 6f;
     }
     protected void UpdateLevel()
     {
@@ -1805,13 +1805,13 @@ public class basePlayerController : interfaceLife
     {
         // ONION reads the first input map and the other hero reads the second; any nonzero
         // direction counts as movement.
-        bool result = ((!(transform.name == "ONION")) ? true : false);
-        float num = 0f;
-        num += Mathf.Abs(jInput.GetAxis((!result) ? Mapper.InputArray[jKeys.UP] : Mapper.InputArray2p[jKeys.UP]));
-        num += Mathf.Abs(jInput.GetAxis((!result) ? Mapper.InputArray[jKeys.DOWN] : Mapper.InputArray2p[jKeys.DOWN]));
-        num += Mathf.Abs(jInput.GetAxis((!result) ? Mapper.InputArray[jKeys.LEFT] : Mapper.InputArray2p[jKeys.LEFT]));
-        num += Mathf.Abs(jInput.GetAxis((!result) ? Mapper.InputArray[jKeys.RIGHT] : Mapper.InputArray2p[jKeys.RIGHT]));
-        if (num > 0f)
+        bool usesSecondMap = transform.name != "ONION";
+        float axisTotal = 0f;
+        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.UP] : Mapper.InputArray2p[jKeys.UP]));
+        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.DOWN] : Mapper.InputArray2p[jKeys.DOWN]));
+        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.LEFT] : Mapper.InputArray2p[jKeys.LEFT]));
+        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.RIGHT] : Mapper.InputArray2p[jKeys.RIGHT]));
+        if (axisTotal > 0f)
         {
             return true;
         }
@@ -1822,10 +1822,10 @@ public class basePlayerController : interfaceLife
         // Range(0,100) gives 0..99, so the chance of a step sound is (porcentajePasos+1)%.
         if (UnityEngine.Random.Range(0, 100) <= porcentajePasos)
         {
-            UnityEngine.Object @object = audioPasos[UnityEngine.Random.Range(0, audioPasos.Length)];
-            if (@object != null)
+            UnityEngine.Object stepSound = audioPasos[UnityEngine.Random.Range(0, audioPasos.Length)];
+            if (stepSound != null)
             {
-                playFx(@object);
+                playFx(stepSound);
             }
         }
     }
@@ -1856,11 +1856,11 @@ public class basePlayerController : interfaceLife
         {
             string text = string.Empty;
             text += "txtDieText";
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
-            bubble = gameObject.GetComponent("floatingBubbleController") as floatingBubbleController;
+            GameObject bubbleObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
+            bubble = bubbleObject.GetComponent("floatingBubbleController") as floatingBubbleController;
             // The bubble removes itself after dyingTime. In split screen a second copy is drawn
             // for the other camera.
-            UnityEngine.Object.Destroy(gameObject, dyingTime);
+            UnityEngine.Object.Destroy(bubbleObject, dyingTime);
             if (!gameManager.instance.isOnePlayerMode)
             {
                 if (!gameManager.is2D)
@@ -1870,17 +1870,17 @@ public class basePlayerController : interfaceLife
                     bubble.cam = gameManager.instance.playerOne.usingCamera;
                     bubble.setText(text);
                     bubble.setRenderCam2P();
-                    gameObject.name = "BUBBLE" + bubble.player;
-                    GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
-                    bubble2 = gameObject2.GetComponent("floatingBubbleController") as floatingBubbleController;
+                    bubbleObject.name = "BUBBLE" + bubble.player;
+                    GameObject bubbleObject2 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
+                    bubble2 = bubbleObject2.GetComponent("floatingBubbleController") as floatingBubbleController;
                     bubble2.cam = gameManager.instance.playerTwo.usingCamera;
                     bubble2.player = ((!(gameManager.instance.playerOne.gameObject == base.gameObject)) ? 1 : 0);
                     bubble2.playerRender = 1;
                     bubble2.setText(text);
                     bubble2.setRenderCam2P();
                     bubble2.setActive(true);
-                    gameObject2.name = "BUBBLE" + bubble2.player;
-                    UnityEngine.Object.Destroy(gameObject2, dyingTime);
+                    bubbleObject2.name = "BUBBLE" + bubble2.player;
+                    UnityEngine.Object.Destroy(bubbleObject2, dyingTime);
                 }
             }
             else
@@ -1896,11 +1896,11 @@ public class basePlayerController : interfaceLife
     {
         if (bubble == null)
         {
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
-            bubble = gameObject.GetComponent("floatingBubbleController") as floatingBubbleController;
+            GameObject bubbleObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
+            bubble = bubbleObject.GetComponent("floatingBubbleController") as floatingBubbleController;
             // The refusal bubble lasts 3 s and reuses the bubble slot, so it is not shown if a
             // bubble is already present.
-            UnityEngine.Object.Destroy(gameObject, 3f);
+            UnityEngine.Object.Destroy(bubbleObject, 3f);
             if (!gameManager.instance.isOnePlayerMode)
             {
                 if (!gameManager.is2D)
@@ -1910,7 +1910,7 @@ public class basePlayerController : interfaceLife
                     bubble.cam = ((player != 0) ? gameManager.instance.playerTwo.usingCamera : gameManager.instance.playerOne.usingCamera);
                     bubble.setText("txtcantdothat");
                     bubble.setRenderCam2P();
-                    gameObject.name = "CAGONDIOS" + bubble.player;
+                    bubbleObject.name = "CAGONDIOS" + bubble.player;
                 }
             }
             else
