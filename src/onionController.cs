@@ -1101,9 +1101,9 @@ public class onionController : basePlayerController
                 transform.LookAt(new Vector3(enemigoMaterial.transform.position.x, transform.position.y, enemigoMaterial.transform.position.z));
                 controller.Move(goToPointRay * 20 * Time.deltaTime);
 
-                Vector3 otherPlayerPositionWithoutY = new Vector3(enemigoMaterial.transform.position.x, 0, enemigoMaterial.transform.position.z);
+                Vector3 enemyPositionWithoutY = new Vector3(enemigoMaterial.transform.position.x, 0, enemigoMaterial.transform.position.z);
                 Vector3 playerPositionWithoutY = new Vector3(transform.position.x, 0, transform.position.z);
-                if (Vector3.Distance(otherPlayerPositionWithoutY, playerPositionWithoutY) < 0.5f)
+                if (Vector3.Distance(enemyPositionWithoutY, playerPositionWithoutY) < 0.5f)
                 {
                     movingToHit = false;
                     entrarGoingtoPoint = false;
@@ -1151,10 +1151,10 @@ public class onionController : basePlayerController
                 // 1.5 units.
                 controller.Move(transform.forward * 10 * Time.deltaTime);
 
-                Vector3 otherPlayerPositionWithoutY = new Vector3(enemigoMaterial.transform.position.x, 0, enemigoMaterial.transform.position.z);
+                Vector3 enemyPositionWithoutY = new Vector3(enemigoMaterial.transform.position.x, 0, enemigoMaterial.transform.position.z);
                 Vector3 playerPositionWithoutY = new Vector3(transform.position.x, 0, transform.position.z);
                 {
-                    if (Vector3.Distance(otherPlayerPositionWithoutY, playerPositionWithoutY) < 1.5f)
+                    if (Vector3.Distance(enemyPositionWithoutY, playerPositionWithoutY) < 1.5f)
                     {
                         movingToHit = false;
                         entrarGoingtoPointSelect = false;
