@@ -1680,7 +1680,7 @@ public class basePlayerController : interfaceLife
     {
         if (kunaiEnabled)
         {
-            realKunai = ((GameObject)UnityEngine.Object.Instantiate(kunai)).GetComponent("kunaiController") as kunaiController;
+            realKunai = UnityEngine.Object.Instantiate(kunai).GetComponent("kunaiController") as kunaiController;
             realKunai.parent = base.gameObject;
             realKunai.transform.parent = dummyKunai.transform;
             realKunai.transform.localPosition = Vector3.zero;

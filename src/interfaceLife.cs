@@ -44,7 +44,7 @@ public class interfaceLife : externalActivationInterface {
 			if (particlesDamage == null)
 				particlesDamage = (GameObject)Resources.Load("prefabs/particles");
 			if (particlesDamage != null) {
-				GameObject p = (GameObject)Instantiate(particlesDamage, transform.position + new Vector3(0, 1, 0), Quaternion.identity);
+				GameObject p = Instantiate(particlesDamage, transform.position + new Vector3(0, 1, 0), Quaternion.identity);
 				Destroy(p, 3f);
 			}
 		}
@@ -88,8 +88,8 @@ public class interfaceLife : externalActivationInterface {
 		if (enemy != null && killer != null) {
 			basePlayerController player = killer.GetComponent<basePlayerController>();
 			if (player != null) {
-				playerNumber num = (gameManager.instance != null && player == gameManager.instance.playerTwo) ? playerNumber.PLAYER_TWO : playerNumber.PLAYER_ONE;
-				enemiesCount.add(enemy.type, num, player.mode);
+				playerNumber slot = (gameManager.instance != null && player == gameManager.instance.playerTwo) ? playerNumber.PLAYER_TWO : playerNumber.PLAYER_ONE;
+				enemiesCount.add(enemy.type, slot, player.mode);
 			}
 		}
 	}
