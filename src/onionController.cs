@@ -838,11 +838,11 @@ public class onionController : basePlayerController
                                     {
                                         this.setCanChangeTarget(0);
                                         this.setCanRotate(0);
-                                        AnimatorStateInfo state = anim.GetCurrentAnimatorStateInfo(0);
+                                        AnimatorStateInfo stateInfo = anim.GetCurrentAnimatorStateInfo(0);
                                         // A heavy attack dashes only from the middle of an attack
                                         // animation, never from idle or moving, toward an enemy
                                         // more than 2 units away.
-                                        if (enemigoTarget != null && !state.IsName("IDLE") && !state.IsName("MOVING") && Vector3.Distance(enemigoTarget.transform.position, transform.position) > 2)
+                                        if (enemigoTarget != null && !stateInfo.IsName("IDLE") && !stateInfo.IsName("MOVING") && Vector3.Distance(enemigoTarget.transform.position, transform.position) > 2)
                                         {
                                             if (vr != 0 || hr != 0)//player fuerza input
                                             {
@@ -946,22 +946,22 @@ public class onionController : basePlayerController
         }
         // Bit 9 matches layer 9 alone.
         layerMask = 1 << 9;//Asigna el layer para que solo detecte a los enemigos.
-        Collider[] a = Physics.OverlapSphere(gameObject.transform.position, 2, layerMask);//detecta los enemigos cercanos a el jugador mediante un "sensor" que solo detecta los collider en los que esta contenido layerMask
+        Collider[] hitColliders = Physics.OverlapSphere(gameObject.transform.position, 2, layerMask);//detecta los enemigos cercanos a el jugador mediante un "sensor" que solo detecta los collider en los que esta contenido layerMask
         float maxangle = 360;//probamos "con miras" a la esfera de deteccion a ver si tenemos un target muy orientado hacia aqui
         GameObject target = null;//MUY UTIL HACER DISTINCION. PARA EL SELECTOR.para saber a quien estas apuntando (MIRANDO)
         bool anyTarget = false;
-        foreach (Collider b in a)
+        foreach (Collider col in hitColliders)
         {
-            pointer.transform.LookAt(b.transform.position);
-            if (b.gameObject.layer == 9)//TODO LO QUE TENGA UN COLLIDER DENTRO DE EsferaDeteccion y pertenezca a un objeto denominado Enemigo.
+            pointer.transform.LookAt(col.transform.position);
+            if (col.gameObject.layer == 9)//TODO LO QUE TENGA UN COLLIDER DENTRO DE EsferaDeteccion y pertenezca a un objeto denominado Enemigo.
             {
                 float angle = Vector3.Angle(pointer.transform.forward, rayTarget.transform.forward);
                 if (angle < maxangle)
                 {
-                    pointer.transform.LookAt(b.transform.position);
+                    pointer.transform.LookAt(col.transform.position);
                     maxangle = angle;
-                    target = b.gameObject;
-                    enemigoTarget = b.gameObject;
+                    target = col.gameObject;
+                    enemigoTarget = col.gameObject;
                     anyTarget = true;
                 }
             }
@@ -1027,8 +1027,8 @@ public class onionController : basePlayerController
 			anim.ResetTrigger("cancelaFalling");
 			anim.ResetTrigger("cancelPush");
 			this.jumping = false;
-			AnimatorStateInfo state = anim.GetCurrentAnimatorStateInfo(0);
-			if(state.IsName("JUMP") || state.IsName("DOUBLEJUMP") || state.IsName("FALLING"))
+			AnimatorStateInfo stateInfo = anim.GetCurrentAnimatorStateInfo(0);
+			if(stateInfo.IsName("JUMP") || stateInfo.IsName("DOUBLEJUMP") || stateInfo.IsName("FALLING"))
 			{
 				anim.StopPlayback();
 				anim.SetBool("isGrounded",true);
