@@ -15,7 +15,7 @@ public class kunaiController : MonoBehaviour {
 	public bool launched;
 	protected float timeDestroyAux;
 	protected bool hitted;
-	protected GameObject aux;
+	protected GameObject anchor;
 	protected string targetTag;
 
 	private MeshRenderer rendererKunai;
@@ -40,7 +40,7 @@ public class kunaiController : MonoBehaviour {
 			transform.position+=(transform.forward*Time.deltaTime*speed);
 			// After timeFlying seconds, a knife that has not hit destroys itself.
 			if(Time.time>timeDestroyAux+timeFlying){
-				Destroy(aux);
+				Destroy(anchor);
 				if(!hitted)
 					Destroy(gameObject);
 			}
@@ -51,7 +51,7 @@ public class kunaiController : MonoBehaviour {
 		}
 		else if(hitted){
 			if(Time.time>(timeDestroy+timeDestroyAux))
-				Destroy(aux);
+				Destroy(anchor);
 			
 		}
 
@@ -82,17 +82,17 @@ public class kunaiController : MonoBehaviour {
 
 	public void impact(Collider other){
 		// The knife is parented to an empty anchor so it follows the hit object.
-		aux = new GameObject("aux");
-		aux.transform.parent=other.gameObject.transform;		
+		anchor = new GameObject("aux");
+		anchor.transform.parent=other.gameObject.transform;		
 		launched=false;
 		if(other.tag=="enemie"||other.tag=="boss"||other.tag=="player"){
 			// Characters are expected to have this pelvis bone; if it is missing, the anchor ends
 			// up unparented.
-			aux.transform.parent=other.transform.FindChild("Bip001/Bip001 Pelvis");
+			anchor.transform.parent=other.transform.FindChild("Bip001/Bip001 Pelvis");
 			other.SendMessage("damage", new damageStruct (parent,1,transform.forward), SendMessageOptions.DontRequireReceiver);
 		}
-		aux.transform.localPosition=Vector3.zero;
-		transform.parent = aux.transform;
+		anchor.transform.localPosition=Vector3.zero;
+		transform.parent = anchor.transform;
 		hitted=true;
 		timeDestroyAux=Time.time;
 		GetComponent<BoxCollider>().enabled=false;
