@@ -330,8 +330,8 @@ public class basePlayerController : interfaceLife
     }
     public override void resetAnimator()
     {
-        Animator component = GetComponent<Animator>();
-        AnimatorControllerParameter[] parameters = component.parameters;
+        Animator animator = GetComponent<Animator>();
+        AnimatorControllerParameter[] parameters = animator.parameters;
         foreach (AnimatorControllerParameter animatorControllerParameter in parameters)
         {
             // pjLevel is kept so that resetting animator parameters does not lose the character
@@ -341,25 +341,25 @@ public class basePlayerController : interfaceLife
                 switch (animatorControllerParameter.type)
                 {
                     case AnimatorControllerParameterType.Int:
-                        component.SetInteger(animatorControllerParameter.name, animatorControllerParameter.defaultInt);
+                        animator.SetInteger(animatorControllerParameter.name, animatorControllerParameter.defaultInt);
                         break;
                     case AnimatorControllerParameterType.Float:
-                        component.SetFloat(animatorControllerParameter.name, animatorControllerParameter.defaultFloat);
+                        animator.SetFloat(animatorControllerParameter.name, animatorControllerParameter.defaultFloat);
                         break;
                     case AnimatorControllerParameterType.Bool:
-                        component.SetBool(animatorControllerParameter.name, animatorControllerParameter.defaultBool);
+                        animator.SetBool(animatorControllerParameter.name, animatorControllerParameter.defaultBool);
                         break;
                     case AnimatorControllerParameterType.Trigger:
-                        component.ResetTrigger(animatorControllerParameter.name);
+                        animator.ResetTrigger(animatorControllerParameter.name);
                         break;
                 }
             }
         }
-        component.applyRootMotion = true;
+        animator.applyRootMotion = true;
         // After the reset, inCinematic is reapplied from the level manager so the animator matches
         // the current cinematic state.
-        component.SetBool("inCinematic", lvlManagerController.isInCinematic);
-        component.Play("IDLE");
+        animator.SetBool("inCinematic", lvlManagerController.isInCinematic);
+        animator.Play("IDLE");
     }
     protected void SetDestination()
     {
@@ -382,7 +382,7 @@ public class basePlayerController : interfaceLife
             case playerStates.FOLLOWING:
                 {
                     RaycastHit hitInfo;
-                    Vector3 vector = Vector3.zero;
+                    Vector3 destination = Vector3.zero;
                     if (!agent.isActiveAndEnabled)
                     {
                         return;
@@ -399,7 +399,7 @@ public class basePlayerController : interfaceLife
                                 -combatManager.instance.rayPositionBroccoli.transform.up * 50f, out hitInfo,
                                 float.PositiveInfinity))
                         {
-                            vector = hitInfo.point;
+                            destination = hitInfo.point;
                             Debug.DrawLine(
                                 combatManager.instance.rayPositionBroccoli.transform.up +
                                 combatManager.instance.rayPositionBroccoli.transform.position,
@@ -416,7 +416,7 @@ public class basePlayerController : interfaceLife
                                 -combatManager.instance.rayPositionOnion.transform.up * 50f, out hitInfo,
                                 float.PositiveInfinity))
                         {
-                            vector = hitInfo.point;
+                            destination = hitInfo.point;
                             Debug.DrawLine(
                                 combatManager.instance.rayPositionOnion.transform.up +
                                 combatManager.instance.rayPositionOnion.transform.position,
@@ -427,15 +427,15 @@ public class basePlayerController : interfaceLife
                     NavMeshHit hit;
                     // Snaps the target onto the navmesh within 1 unit; if none is found, the raw
                     // point is used unchanged.
-                    if (NavMesh.SamplePosition(vector, out hit, 1f, NavMesh.AllAreas))
+                    if (NavMesh.SamplePosition(destination, out hit, 1f, NavMesh.AllAreas))
                     {
-                        vector = hit.position;
+                        destination = hit.position;
                     }
                     // A partial or invalid path stops following and drops to IDLE instead of
                     // walking toward an unreachable spot.
                     if (agent.path.status == NavMeshPathStatus.PathComplete)
                     {
-                        agent.SetDestination(vector);
+                        agent.SetDestination(destination);
                         if (!agent.pathPending)
                         {
                             if (agent.hasPath)
@@ -559,11 +559,11 @@ public class basePlayerController : interfaceLife
                     {
                         // Restores the original material on the enemy's outlined parts so the
                         // highlight does not stay after this hero falls.
-                        foreach (Transform transform in enemigoMaterial.gameObject.transform)
+                        foreach (Transform part in enemigoMaterial.gameObject.transform)
                         {
-                            if (transform.tag == "PintarOutline")
+                            if (part.tag == "PintarOutline")
                             {
-                                transform.GetComponent<Renderer>().material = enemigoMaterial.materialOriginal;
+                                part.GetComponent<Renderer>().material = enemigoMaterial.materialOriginal;
                             }
                         }
                         enemigoMaterial.isSeleccionado = false;
@@ -636,17 +636,17 @@ public class basePlayerController : interfaceLife
     }
     protected void CheckButtonQuads()
     {
-        bool flag = false;
+        bool showPrompt = false;
         // The revive prompt appears over the fallen hero when the partner can help. In one-player
         // mode it is hidden for the active hero.
         if (!(gameManager.instance.isOnePlayerMode && gameManager.getActivePlayer() == gameObject) && state == playerStates.DYING &&
             otherPlayer.state != playerStates.DYING && otherPlayer.state != playerStates.DIE &&
             getDistanceToPlayer() <= distanceToHelp && otherPlayer.allowHelpAnim)
         {
-            flag = true;
+            showPrompt = true;
         }
-        buttonQuad.enabled = flag;
-        if (flag)
+        buttonQuad.enabled = showPrompt;
+        if (showPrompt)
         {
             // Turns the prompt to face the helper's camera.
             buttonQuad.transform.LookAt(otherPlayer.usingCamera.transform.position);
@@ -734,8 +734,8 @@ public class basePlayerController : interfaceLife
     {
         // Range(1,101) yields 1..100, so values above porcATK (85) mean defend, about a 15%
         // chance.
-        int num = UnityEngine.Random.Range(1, 101);
-        if (num > porcATK)
+        int attackRoll = UnityEngine.Random.Range(1, 101);
+        if (attackRoll > porcATK)
         {
             proxDec = "DEF";
             combos[0] = string.Empty;
@@ -743,10 +743,10 @@ public class basePlayerController : interfaceLife
         }
         else
         {
-            int num2 = UnityEngine.Random.Range(1, 101);
+            int comboRoll = UnityEngine.Random.Range(1, 101);
             // Above the threshold, the IA tries to continue its current combo, or starts with a
             // single hit when none is in progress.
-            if (num2 > porcSigCombo)
+            if (comboRoll > porcSigCombo)
             {
                 if (combos[0].Length == 0)
                 {
@@ -786,9 +786,9 @@ public class basePlayerController : interfaceLife
             {
                 // BROCCOLI picks X with porcXSobreY percent (70%), otherwise Y; the other hero
                 // always starts with X.
-                string text = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
-                proxDec += text;
-                combos[0] = text;
+                string button = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
+                proxDec += button;
+                combos[0] = button;
                 enCombo = false;
             }
             else
@@ -802,59 +802,59 @@ public class basePlayerController : interfaceLife
         {
             if (proxDec == "CMB")
             {
-                bool flag = false;
-                bool flag2 = false;
+                bool canFollowX = false;
+                bool canFollowY = false;
                 // Scans every known sequence that starts with the current input and records
                 // whether X or Y can follow it.
                 for (int i = 1; i < combos.Length; i++)
                 {
-                    bool flag3 = true;
-                    for (int j = 0; j < combos[0].Length && flag3; j++)
+                    bool isPrefix = true;
+                    for (int j = 0; j < combos[0].Length && isPrefix; j++)
                     {
                         if (combos[0].Length <= combos[i].Length)
                         {
                             if (combos[0][j] != combos[i][j])
                             {
-                                flag3 = false;
+                                isPrefix = false;
                             }
                         }
                         else
                         {
-                            flag3 = false;
+                            isPrefix = false;
                         }
                     }
-                    if (flag3)
+                    if (isPrefix)
                     {
-                        string text2 = string.Empty;
+                        string nextButton = string.Empty;
                         if (combos[i].Length > combos[0].Length)
                         {
                             // The '-' in "YY-" matches neither X nor Y, so it ends that sequence.
-                            text2 = string.Empty + combos[i][combos[0].Length];
+                            nextButton = string.Empty + combos[i][combos[0].Length];
                         }
-                        if (text2 == "X")
+                        if (nextButton == "X")
                         {
-                            flag = true;
+                            canFollowX = true;
                         }
                         else
                         {
-                            if (text2 == "Y")
+                            if (nextButton == "Y")
                             {
-                                flag2 = true;
+                                canFollowY = true;
                             }
                         }
                     }
                 }
                 // When both buttons can continue, X is picked 70% of the time.
-                if (flag && flag2)
+                if (canFollowX && canFollowY)
                 {
-                    string text3 = UnityEngine.Random.Range(1, 101) <= 70 ? "X" : "Y";
-                    proxDec += text3;
-                    combos[0] += text3;
+                    string button = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
+                    proxDec += button;
+                    combos[0] += button;
                     enCombo = true;
                 }
                 else
                 {
-                    if (flag)
+                    if (canFollowX)
                     {
                         proxDec += "X";
                         combos[0] += "X";
@@ -862,7 +862,7 @@ public class basePlayerController : interfaceLife
                     }
                     else
                     {
-                        if (flag2)
+                        if (canFollowY)
                         {
                             proxDec += "Y";
                             combos[0] += "Y";
@@ -872,9 +872,9 @@ public class basePlayerController : interfaceLife
                         {
                             // No sequence continues from here, so the IA restarts with a fresh
                             // single attack.
-                            string text4 = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
-                            proxDec = "ATK" + text4;
-                            combos[0] = text4;
+                            string button = UnityEngine.Random.Range(1, 101) <= porcXSobreY ? "X" : "Y";
+                            proxDec = "ATK" + button;
+                            combos[0] = button;
                             enCombo = false;
                         }
                     }
@@ -1027,7 +1027,7 @@ public class basePlayerController : interfaceLife
     {
         Vector3 position = otherPlayer.transform.position;
         RaycastHit hitInfo;
-        Vector3 vector = Vector3.zero;
+        Vector3 groundPoint = Vector3.zero;
         // Follow point: the ground below the other hero's rayTarget, one unit behind the other
         // hero. If the ray misses, the other hero's own position is used.
         if (
@@ -1035,12 +1035,12 @@ public class basePlayerController : interfaceLife
                 otherPlayer.rayTarget.transform.up + otherPlayer.rayTarget.transform.position,
                 -otherPlayer.rayTarget.transform.up * 50f, out hitInfo, float.PositiveInfinity))
         {
-            vector = hitInfo.point;
+            groundPoint = hitInfo.point;
             if (esfera != null)
             {
-                esfera.transform.position = vector - otherPlayer.transform.forward;
+                esfera.transform.position = groundPoint - otherPlayer.transform.forward;
             }
-            position = vector - otherPlayer.transform.forward;
+            position = groundPoint - otherPlayer.transform.forward;
         }
         return position;
     }
@@ -1116,10 +1116,10 @@ public class basePlayerController : interfaceLife
                 // frame in MyOnTriggerStay.
                 if (other.tag == "2DRotationPoint")
                 {
-                    Route2D component = other.transform.parent.GetComponent<Route2D>();
-                    if (component.isCheckpoint(other.gameObject))
+                    Route2D route = other.transform.parent.GetComponent<Route2D>();
+                    if (route.isCheckpoint(other.gameObject))
                     {
-                        component.enableCheckpoint(other.gameObject);
+                        route.enableCheckpoint(other.gameObject);
                     }
                 }
             }
@@ -1133,8 +1133,8 @@ public class basePlayerController : interfaceLife
             {
                 if (other.tag == "2DRotationPoint")
                 {
-                    Route2D component = other.transform.parent.GetComponent<Route2D>();
-                    if (component.isCheckpoint(other.gameObject))
+                    Route2D route = other.transform.parent.GetComponent<Route2D>();
+                    if (route.isCheckpoint(other.gameObject))
                     {
                         checkpoint2D = other.gameObject;
                         // In two-player mode both heroes share the latest checkpoint, so they
@@ -1144,9 +1144,9 @@ public class basePlayerController : interfaceLife
                             otherPlayer.checkpoint2D = other.gameObject;
                         }
                     }
-                    GameObject prevPoint = component.getPrevPoint(other.gameObject);
-                    GameObject nextPoint = component.getNextPoint(other.gameObject);
-                    camera2D component2 = usingCamera.transform.parent.GetComponent<camera2D>();
+                    GameObject prevPoint = route.getPrevPoint(other.gameObject);
+                    GameObject nextPoint = route.getNextPoint(other.gameObject);
+                    camera2D cam2D = usingCamera.transform.parent.GetComponent<camera2D>();
                     // Moving forward applies this point's death height and camera bounds. Moving
                     // backward uses the previous point's data, because the hero is in that point's
                     // segment.
@@ -1159,10 +1159,10 @@ public class basePlayerController : interfaceLife
                         try
                         {
                             limiteYMuerte = other.transform.Find("DeathPoint").transform.position.y;
-                            component2.limitDownY = other.transform.Find("CameraMinPoint").transform.position.y;
-                            component2.ChangePosZoom(component.getPointDataPos(other.gameObject),
-                                component.getPointDataZoom(other.gameObject));
-                            component2.pointY = other.transform.position.y;
+                            cam2D.limitDownY = other.transform.Find("CameraMinPoint").transform.position.y;
+                            cam2D.ChangePosZoom(route.getPointDataPos(other.gameObject),
+                                route.getPointDataZoom(other.gameObject));
+                            cam2D.pointY = other.transform.position.y;
                         }
                         catch (Exception e)
                         {
@@ -1177,17 +1177,17 @@ public class basePlayerController : interfaceLife
                         if (prevPoint != null)
                         {
                             limiteYMuerte = prevPoint.transform.Find("DeathPoint").transform.position.y;
-                            component2.limitDownY = prevPoint.transform.Find("CameraMinPoint").transform.position.y;
-                            component2.ChangePosZoom(component.getPointDataPos(prevPoint),
-                                component.getPointDataZoom(prevPoint));
-                            component2.pointY = prevPoint.transform.position.y;
+                            cam2D.limitDownY = prevPoint.transform.Find("CameraMinPoint").transform.position.y;
+                            cam2D.ChangePosZoom(route.getPointDataPos(prevPoint),
+                                route.getPointDataZoom(prevPoint));
+                            cam2D.pointY = prevPoint.transform.position.y;
                         }
                         else
                         {
                             limiteYMuerte = other.transform.Find("DeathPoint").transform.position.y;
-                            component2.limitDownY = other.transform.Find("CameraMinPoint").transform.position.y;
-                            component2.ChangePosZoom(component.getPointDataPos(other.gameObject),
-                                component.getPointDataZoom(other.gameObject));
+                            cam2D.limitDownY = other.transform.Find("CameraMinPoint").transform.position.y;
+                            cam2D.ChangePosZoom(route.getPointDataPos(other.gameObject),
+                                route.getPointDataZoom(other.gameObject));
                         }
                     }
                 }
@@ -1215,15 +1215,15 @@ public class basePlayerController : interfaceLife
     }
     public GameObject selectEnemieTarget(bool byDistance = true)
     {
-        Collider[] array = Physics.OverlapSphere(transform.position, sphereRadius);
-        GameObject gameObject = null;
+        Collider[] colliders = Physics.OverlapSphere(transform.position, sphereRadius);
+        GameObject closest = null;
         // By distance, the nearest enemy within 15 units wins. By angle, the one closest to facing
         // wins, starting from FoV. Only layer 9 counts.
-        float num = 15f;
-        float num2 = FoV;
-        float num3 = 0f;
-        float num4 = 0f;
-        foreach (Collider collider in array)
+        float nearestDistance = 15f;
+        float smallestAngle = FoV;
+        float angle = 0f;
+        float distance = 0f;
+        foreach (Collider collider in colliders)
         {
             if (collider.tag == "enemie" || collider.tag == "boss")
             {
@@ -1231,34 +1231,34 @@ public class basePlayerController : interfaceLife
                 {
                     if (byDistance)
                     {
-                        num4 = Vector3.Distance(transform.position, collider.transform.position);
-                        if (num4 < num)
+                        distance = Vector3.Distance(transform.position, collider.transform.position);
+                        if (distance < nearestDistance)
                         {
-                            num = num4;
-                            gameObject = collider.gameObject;
+                            nearestDistance = distance;
+                            closest = collider.gameObject;
                         }
                     }
                     else
                     {
                         pointer.transform.LookAt(collider.transform.position);
                         Debug.DrawLine(pointer.transform.position, pointer.transform.position + pointer.transform.forward * 8f, Color.red);
-                        num3 = Vector3.Angle(pointer.transform.forward, transform.forward);
-                        if (num3 < num2)
+                        angle = Vector3.Angle(pointer.transform.forward, transform.forward);
+                        if (angle < smallestAngle)
                         {
-                            num2 = num3;
-                            gameObject = collider.gameObject;
+                            smallestAngle = angle;
+                            closest = collider.gameObject;
                         }
                     }
                 }
             }
         }
         // With no enemy found, an IA hero goes back to following.
-        if (gameObject == null)
+        if (closest == null)
         {
             state = playerStates.FOLLOWING;
         }
-        targetEnemie = gameObject;
-        return gameObject;
+        targetEnemie = closest;
+        return closest;
     }
     public void Jump(Vector3 v)
     {
@@ -1503,8 +1503,8 @@ public class basePlayerController : interfaceLife
     {
         // Converts a downward speed into an air-jump strength with a floor of 6. Example: -4.9
         // gives 4.9*10/9.8 = 5, raised to 6; -9.8 gives 10, which is kept.
-        float num = Mathf.Abs(_contrarrestarSalto * 10f) / 9.8f;
-        return (num > 6f) ? num : 6f;
+        float strength = Mathf.Abs(_contrarrestarSalto * 10f) / 9.8f;
+        return (strength > 6f) ? strength : 6f;
     }
     protected void UpdateLevel()
     {
@@ -1545,80 +1545,78 @@ public class basePlayerController : interfaceLife
         if (Time.time > delayMarcadorAux)
         {
             layerMask = 1 << 9;
-            Collider[] array = Physics.OverlapSphere(transform.position, reachDistance, layerMask);
-            float num = 30f;
-            GameObject gameObject = null;
-            bool flag = false;
-            Collider[] array2 = array;
-            foreach (Collider collider in array2)
+            Collider[] colliders = Physics.OverlapSphere(transform.position, reachDistance, layerMask);
+            float smallestAngle = 30f;
+            GameObject closest = null;
+            bool found = false;
+            foreach (Collider collider in colliders)
             {
                 pointer.transform.LookAt(collider.transform.position);
                 if (collider.gameObject.layer == 9)
                 {
-                    float num2 = Vector3.Angle(pointer.transform.forward, rayTarget.transform.forward);
-                    if (num2 < num && collider.GetComponent<interfaceLife>() != null && collider.GetComponent<interfaceLife>().actualLife > 0)
+                    float angle = Vector3.Angle(pointer.transform.forward, rayTarget.transform.forward);
+                    if (angle < smallestAngle && collider.GetComponent<interfaceLife>() != null && collider.GetComponent<interfaceLife>().actualLife > 0)
                     {
                         pointer.transform.LookAt(collider.transform.position);
-                        num = num2;
-                        gameObject = collider.gameObject;
+                        smallestAngle = angle;
+                        closest = collider.gameObject;
                         enemigoTarget = collider.gameObject;
-                        flag = true;
+                        found = true;
                     }
                 }
             }
             // Nothing valid is in reach, so the outline this hero placed on its last target is
             // removed.
-            if (!flag && enemigoTarget != null)
+            if (!found && enemigoTarget != null)
             {
-                foreach (Transform transform in enemigoTarget.transform)
+                foreach (Transform part in enemigoTarget.transform)
                 {
-                    if (transform.tag == "PintarOutline" && transform.parent.GetComponent<IABase>().pjSelecciona == this)
+                    if (part.tag == "PintarOutline" && part.parent.GetComponent<IABase>().pjSelecciona == this)
                     {
-                        transform.GetComponent<Renderer>().material = transform.parent.GetComponent<IABase>().materialOriginal;
-                        transform.parent.GetComponent<IABase>().isSeleccionado = false;
-                        transform.parent.GetComponent<IABase>().pjSelecciona = null;
+                        part.GetComponent<Renderer>().material = part.parent.GetComponent<IABase>().materialOriginal;
+                        part.parent.GetComponent<IABase>().isSeleccionado = false;
+                        part.parent.GetComponent<IABase>().pjSelecciona = null;
                         enemigoMaterial = null;
                     }
                 }
                 return null;
             }
-            Collider[] array3 = array;
-            foreach (Collider collider2 in array3)
+            foreach (Collider collider in colliders)
             {
-                if (collider2.gameObject.layer == 9)
+                if (collider.gameObject.layer == 9)
                 {
-                    if (enemigoTarget == collider2.gameObject)
+                    if (enemigoTarget == collider.gameObject)
                     {
-                        foreach (Transform transform2 in collider2.gameObject.transform)
+                        foreach (Transform part in collider.gameObject.transform)
                         {
                             // An enemy is outlined only if this hero has no highlight yet; other
                             // enemies lose an outline this hero placed.
-                            if (transform2.tag == "PintarOutline" && enemigoMaterial == null && !entrarGoingtoPoint)
+                            if (part.tag == "PintarOutline" && enemigoMaterial == null && !entrarGoingtoPoint)
                             {
-                                materialSelector.SetTexture("_MainTex", transform2.parent.GetComponent<IABase>().materialOriginal.mainTexture);
-                                transform2.GetComponent<Renderer>().material = materialSelector;
-                                transform2.parent.GetComponent<IABase>().isSeleccionado = true;
-                                transform2.parent.GetComponent<IABase>().pjSelecciona = this;
-                                enemigoMaterial = transform2.parent.GetComponent<IABase>();
+                                materialSelector.SetTexture("_MainTex", part.parent.GetComponent<IABase>().materialOriginal.mainTexture);
+                                part.GetComponent<Renderer>().material = materialSelector;
+                                part.parent.GetComponent<IABase>().isSeleccionado = true;
+                                part.parent.GetComponent<IABase>().pjSelecciona = this;
+                                enemigoMaterial = part.parent.GetComponent<IABase>();
                             }
                         }
                     }
                     else
                     {
-                        foreach (Transform transform3 in collider2.gameObject.transform)
+                        foreach (Transform part in collider.gameObject.transform)
                         {
-                            if (transform3.tag == "PintarOutline" && transform3.parent.GetComponent<IABase>().pjSelecciona == this)
+                            if (part.tag == "PintarOutline" && part.parent.GetComponent<IABase>().pjSelecciona == this)
                             {
-                                transform3.GetComponent<Renderer>().material = transform3.parent.GetComponent<IABase>().materialOriginal;
-                                transform3.parent.GetComponent<IABase>().isSeleccionado = false;
-                                transform3.parent.GetComponent<IABase>().pjSelecciona = null;
+                                part.GetComponent<Renderer>().material = part.parent.GetComponent<IABase>().materialOriginal;
+                                part.parent.GetComponent<IABase>().isSeleccionado = false;
+                                part.parent.GetComponent<IABase>().pjSelecciona = null;
                                 enemigoMaterial = null;
                             }
                         }
                     }
                 }
             }
-            return gameObject;
+            return closest;
         }
         return null;
     }
@@ -1682,7 +1680,7 @@ public class basePlayerController : interfaceLife
     {
         if (kunaiEnabled)
         {
-            realKunai = ((GameObject)UnityEngine.Object.Instantiate(kunai)).GetComponent("kunaiController") as kunaiController;
+            realKunai = UnityEngine.Object.Instantiate(kunai).GetComponent("kunaiController") as kunaiController;
             realKunai.parent = base.gameObject;
             realKunai.transform.parent = dummyKunai.transform;
             realKunai.transform.localPosition = Vector3.zero;
@@ -1733,8 +1731,8 @@ public class basePlayerController : interfaceLife
         {
             case EGame.SIMON:
                 {
-                    SimonGameScript component = pullObject.transform.parent.GetComponent<SimonGameScript>();
-                    if (component.stateOfGame == EnumStateOfGame.FINISHED)
+                    SimonGameScript simon = pullObject.transform.parent.GetComponent<SimonGameScript>();
+                    if (simon.stateOfGame == EnumStateOfGame.FINISHED)
                     {
                         pullObject.setActive(false);
                     }
@@ -1807,13 +1805,13 @@ public class basePlayerController : interfaceLife
     {
         // ONION reads the first input map and the other hero reads the second; any nonzero
         // direction counts as movement.
-        bool result = ((!(transform.name == "ONION")) ? true : false);
-        float num = 0f;
-        num += Mathf.Abs(jInput.GetAxis((!result) ? Mapper.InputArray[jKeys.UP] : Mapper.InputArray2p[jKeys.UP]));
-        num += Mathf.Abs(jInput.GetAxis((!result) ? Mapper.InputArray[jKeys.DOWN] : Mapper.InputArray2p[jKeys.DOWN]));
-        num += Mathf.Abs(jInput.GetAxis((!result) ? Mapper.InputArray[jKeys.LEFT] : Mapper.InputArray2p[jKeys.LEFT]));
-        num += Mathf.Abs(jInput.GetAxis((!result) ? Mapper.InputArray[jKeys.RIGHT] : Mapper.InputArray2p[jKeys.RIGHT]));
-        if (num > 0f)
+        bool usesSecondMap = transform.name != "ONION";
+        float axisTotal = 0f;
+        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.UP] : Mapper.InputArray2p[jKeys.UP]));
+        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.DOWN] : Mapper.InputArray2p[jKeys.DOWN]));
+        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.LEFT] : Mapper.InputArray2p[jKeys.LEFT]));
+        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.RIGHT] : Mapper.InputArray2p[jKeys.RIGHT]));
+        if (axisTotal > 0f)
         {
             return true;
         }
@@ -1824,10 +1822,10 @@ public class basePlayerController : interfaceLife
         // Range(0,100) gives 0..99, so the chance of a step sound is (porcentajePasos+1)%.
         if (UnityEngine.Random.Range(0, 100) <= porcentajePasos)
         {
-            UnityEngine.Object @object = audioPasos[UnityEngine.Random.Range(0, audioPasos.Length)];
-            if (@object != null)
+            UnityEngine.Object stepSound = audioPasos[UnityEngine.Random.Range(0, audioPasos.Length)];
+            if (stepSound != null)
             {
-                playFx(@object);
+                playFx(stepSound);
             }
         }
     }
@@ -1858,11 +1856,11 @@ public class basePlayerController : interfaceLife
         {
             string text = string.Empty;
             text += "txtDieText";
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
-            bubble = gameObject.GetComponent("floatingBubbleController") as floatingBubbleController;
+            GameObject bubbleObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
+            bubble = bubbleObject.GetComponent("floatingBubbleController") as floatingBubbleController;
             // The bubble removes itself after dyingTime. In split screen a second copy is drawn
             // for the other camera.
-            UnityEngine.Object.Destroy(gameObject, dyingTime);
+            UnityEngine.Object.Destroy(bubbleObject, dyingTime);
             if (!gameManager.instance.isOnePlayerMode)
             {
                 if (!gameManager.is2D)
@@ -1872,17 +1870,17 @@ public class basePlayerController : interfaceLife
                     bubble.cam = gameManager.instance.playerOne.usingCamera;
                     bubble.setText(text);
                     bubble.setRenderCam2P();
-                    gameObject.name = "BUBBLE" + bubble.player;
-                    GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
-                    bubble2 = gameObject2.GetComponent("floatingBubbleController") as floatingBubbleController;
+                    bubbleObject.name = "BUBBLE" + bubble.player;
+                    GameObject bubbleObject2 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
+                    bubble2 = bubbleObject2.GetComponent("floatingBubbleController") as floatingBubbleController;
                     bubble2.cam = gameManager.instance.playerTwo.usingCamera;
                     bubble2.player = ((!(gameManager.instance.playerOne.gameObject == base.gameObject)) ? 1 : 0);
                     bubble2.playerRender = 1;
                     bubble2.setText(text);
                     bubble2.setRenderCam2P();
                     bubble2.setActive(true);
-                    gameObject2.name = "BUBBLE" + bubble2.player;
-                    UnityEngine.Object.Destroy(gameObject2, dyingTime);
+                    bubbleObject2.name = "BUBBLE" + bubble2.player;
+                    UnityEngine.Object.Destroy(bubbleObject2, dyingTime);
                 }
             }
             else
@@ -1898,11 +1896,11 @@ public class basePlayerController : interfaceLife
     {
         if (bubble == null)
         {
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
-            bubble = gameObject.GetComponent("floatingBubbleController") as floatingBubbleController;
+            GameObject bubbleObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
+            bubble = bubbleObject.GetComponent("floatingBubbleController") as floatingBubbleController;
             // The refusal bubble lasts 3 s and reuses the bubble slot, so it is not shown if a
             // bubble is already present.
-            UnityEngine.Object.Destroy(gameObject, 3f);
+            UnityEngine.Object.Destroy(bubbleObject, 3f);
             if (!gameManager.instance.isOnePlayerMode)
             {
                 if (!gameManager.is2D)
@@ -1912,7 +1910,7 @@ public class basePlayerController : interfaceLife
                     bubble.cam = ((player != 0) ? gameManager.instance.playerTwo.usingCamera : gameManager.instance.playerOne.usingCamera);
                     bubble.setText("txtcantdothat");
                     bubble.setRenderCam2P();
-                    gameObject.name = "CAGONDIOS" + bubble.player;
+                    bubbleObject.name = "CAGONDIOS" + bubble.player;
                 }
             }
             else
