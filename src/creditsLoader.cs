@@ -13,7 +13,7 @@ public class creditsLoader : externalActivationInterface {
 
 		
 		lvlManagerController.isInCinematic = true;
-		base.gameObject.SetActive (true);
+		gameObject.SetActive (true);
 		PlayerPrefs.SetInt ("credits", 1);
 		Application.LoadLevel ("credits");
 		gameManager.instance.playerTwo.gameObject.SetActive (false);
