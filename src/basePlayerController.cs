@@ -244,7 +244,7 @@ public class basePlayerController : interfaceLife
         {
             isInDamage = value;
             // Leaving damage state drops any pending push so the hero does not keep sliding.
-            if (!(isInDamage))
+            if (!isInDamage)
                 pushDirection = Vector3.zero;
         }
     }
@@ -336,7 +336,7 @@ public class basePlayerController : interfaceLife
         {
             // pjLevel is kept so that resetting animator parameters does not lose the character
             // level.
-            if (!(animatorControllerParameter.name == "pjLevel"))
+            if (animatorControllerParameter.name != "pjLevel")
             {
                 switch (animatorControllerParameter.type)
                 {
@@ -1295,7 +1295,7 @@ public class basePlayerController : interfaceLife
         // switch without that guard.
         if (!lvlManagerController.isInCinematic)
         {
-            mode = ((!isIA) ? controllingMode.controlled : controllingMode.IA);
+            mode = isIA ? controllingMode.IA : controllingMode.controlled;
             speed = 0f;
             // Agent and controller are exclusive. IA mode is driven by the navmesh agent and moves
             // without root motion.
@@ -1327,13 +1327,13 @@ public class basePlayerController : interfaceLife
             }
             if (isIA)
             {
-                state = ((!jumping) ? playerStates.IDLE : playerStates.JUMPINGTOATTACK);
+                state = jumping ? playerStates.JUMPINGTOATTACK : playerStates.IDLE;
                 // A kinematic Rigidbody without gravity keeps trigger contacts working while the
                 // agent moves the IA hero. Player mode removes it.
-                Rigidbody rigidbody = base.gameObject.GetComponent<Rigidbody>();
+                Rigidbody rigidbody = gameObject.GetComponent<Rigidbody>();
                 if (rigidbody == null)
                 {
-                    rigidbody = base.gameObject.AddComponent<Rigidbody>();
+                    rigidbody = gameObject.AddComponent<Rigidbody>();
                 }
                 rigidbody.useGravity = false;
                 rigidbody.isKinematic = true;
@@ -1349,7 +1349,7 @@ public class basePlayerController : interfaceLife
     }
     public void changePlayerGameManager(bool isIA)
     {
-        mode = ((!isIA) ? controllingMode.controlled : controllingMode.IA);
+        mode = isIA ? controllingMode.IA : controllingMode.controlled;
         speed = 0f;
         agent.enabled = isIA;
         obstacle.enabled = !isIA;
@@ -1364,11 +1364,11 @@ public class basePlayerController : interfaceLife
         }
         if (isIA)
         {
-            state = ((!jumping) ? playerStates.IDLE : playerStates.JUMPINGTOATTACK);
-            Rigidbody rigidbody = base.gameObject.GetComponent<Rigidbody>();
+            state = jumping ? playerStates.JUMPINGTOATTACK : playerStates.IDLE;
+            Rigidbody rigidbody = gameObject.GetComponent<Rigidbody>();
             if (rigidbody == null)
             {
-                rigidbody = base.gameObject.AddComponent<Rigidbody>();
+                rigidbody = gameObject.AddComponent<Rigidbody>();
             }
             rigidbody.useGravity = false;
             rigidbody.isKinematic = true;
@@ -1392,8 +1392,8 @@ public class basePlayerController : interfaceLife
         if (gameManager.instance.playerTwo.gameObject == gameObject && gameManager.instance.isOnePlayerMode)
         {
             mode = (is2D ? controllingMode.controlled : controllingMode.IA);
-            base.GetComponent<CharacterController>().enabled = is2D;
-            base.GetComponent<NavMeshAgent>().enabled = !is2D;
+            GetComponent<CharacterController>().enabled = is2D;
+            GetComponent<NavMeshAgent>().enabled = !is2D;
             GetComponent<Animator>().applyRootMotion = !is2D;
         }
         // Finishes any link in progress before the mode change, so the agent is not left stuck on
@@ -1410,21 +1410,21 @@ public class basePlayerController : interfaceLife
         {
             if (gameManager.instance.playerOne.gameObject == gameObject)
             {
-                base.GetComponent<onionController>().gravity = -5f;
-                base.GetComponent<onionController>().jumpSpeed = 9f;
-                base.GetComponent<onionController>().speedInJump = 3f;
-                base.GetComponent<onionController>().vSpeed = vspeedBase2D;
-                base.gameObject.layer = 10;
+                GetComponent<onionController>().gravity = -5f;
+                GetComponent<onionController>().jumpSpeed = 9f;
+                GetComponent<onionController>().speedInJump = 3f;
+                GetComponent<onionController>().vSpeed = vspeedBase2D;
+                gameObject.layer = 10;
             }
             else
             {
                 if (gameManager.instance.playerTwo.gameObject == gameObject)
                 {
-                    base.GetComponent<broccoliController>().gravity = -5f;
-                    base.GetComponent<broccoliController>().jumpSpeed = 9f;
-                    base.GetComponent<broccoliController>().speedInJump = 3f;
-                    base.GetComponent<broccoliController>().vSpeed = vspeedBase2D;
-                    base.gameObject.layer = 10;
+                    GetComponent<broccoliController>().gravity = -5f;
+                    GetComponent<broccoliController>().jumpSpeed = 9f;
+                    GetComponent<broccoliController>().speedInJump = 3f;
+                    GetComponent<broccoliController>().vSpeed = vspeedBase2D;
+                    gameObject.layer = 10;
                 }
             }
         }
@@ -1432,25 +1432,25 @@ public class basePlayerController : interfaceLife
         {
             if (gameManager.instance.playerOne.gameObject == gameObject)
             {
-                base.GetComponent<onionController>().gravity = -9.8f;
-                base.GetComponent<onionController>().jumpSpeed = 4f;
-                base.GetComponent<onionController>().speedInJump = 2.5f;
-                base.GetComponent<onionController>().vSpeed = 0f;
-                base.GetComponent<onionController>().speed = 0f;
-                base.GetComponent<onionController>().isTurbo = false;
-                base.gameObject.layer = 11;
+                GetComponent<onionController>().gravity = -9.8f;
+                GetComponent<onionController>().jumpSpeed = 4f;
+                GetComponent<onionController>().speedInJump = 2.5f;
+                GetComponent<onionController>().vSpeed = 0f;
+                GetComponent<onionController>().speed = 0f;
+                GetComponent<onionController>().isTurbo = false;
+                gameObject.layer = 11;
             }
             else
             {
                 if (gameManager.instance.playerTwo.gameObject == gameObject)
                 {
-                    base.GetComponent<broccoliController>().gravity = -9.8f;
-                    base.GetComponent<broccoliController>().jumpSpeed = 4f;
-                    base.GetComponent<broccoliController>().speedInJump = 2.5f;
-                    base.GetComponent<broccoliController>().vSpeed = 0f;
-                    base.GetComponent<broccoliController>().speed = 0f;
-                    base.GetComponent<broccoliController>().isTurbo = false;
-                    base.gameObject.layer = 11;
+                    GetComponent<broccoliController>().gravity = -9.8f;
+                    GetComponent<broccoliController>().jumpSpeed = 4f;
+                    GetComponent<broccoliController>().speedInJump = 2.5f;
+                    GetComponent<broccoliController>().vSpeed = 0f;
+                    GetComponent<broccoliController>().speed = 0f;
+                    GetComponent<broccoliController>().isTurbo = false;
+                    gameObject.layer = 11;
                 }
             }
         }
@@ -1496,7 +1496,7 @@ public class basePlayerController : interfaceLife
             isParticulasInstanciadas = false;
             vSpeed = vspeedBase2D;
             // Detaches from any moving platform so the hero does not ride it after death.
-            base.transform.parent = null;
+            transform.parent = null;
         }
     }
     internal float calculaSaltoAereo(float _contrarrestarSalto)
@@ -1624,7 +1624,7 @@ public class basePlayerController : interfaceLife
     {
         // Animation event: 1 lets the partner start helping; any value restarts the revive
         // countdown.
-        otherPlayer.allowHelpAnim = ((value != 1) ? false : true);
+        otherPlayer.allowHelpAnim = value == 1;
         ResetDyingTime();
     }
     public void dyingToIdle()
@@ -1681,7 +1681,7 @@ public class basePlayerController : interfaceLife
         if (kunaiEnabled)
         {
             realKunai = UnityEngine.Object.Instantiate(kunai).GetComponent("kunaiController") as kunaiController;
-            realKunai.parent = base.gameObject;
+            realKunai.parent = gameObject;
             realKunai.transform.parent = dummyKunai.transform;
             realKunai.transform.localPosition = Vector3.zero;
             realKunai.transform.localRotation = Quaternion.identity;
@@ -1807,10 +1807,10 @@ public class basePlayerController : interfaceLife
         // direction counts as movement.
         bool usesSecondMap = transform.name != "ONION";
         float axisTotal = 0f;
-        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.UP] : Mapper.InputArray2p[jKeys.UP]));
-        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.DOWN] : Mapper.InputArray2p[jKeys.DOWN]));
-        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.LEFT] : Mapper.InputArray2p[jKeys.LEFT]));
-        axisTotal += Mathf.Abs(jInput.GetAxis((!usesSecondMap) ? Mapper.InputArray[jKeys.RIGHT] : Mapper.InputArray2p[jKeys.RIGHT]));
+        axisTotal += Mathf.Abs(jInput.GetAxis(usesSecondMap ? Mapper.InputArray2p[jKeys.UP] : Mapper.InputArray[jKeys.UP]));
+        axisTotal += Mathf.Abs(jInput.GetAxis(usesSecondMap ? Mapper.InputArray2p[jKeys.DOWN] : Mapper.InputArray[jKeys.DOWN]));
+        axisTotal += Mathf.Abs(jInput.GetAxis(usesSecondMap ? Mapper.InputArray2p[jKeys.LEFT] : Mapper.InputArray[jKeys.LEFT]));
+        axisTotal += Mathf.Abs(jInput.GetAxis(usesSecondMap ? Mapper.InputArray2p[jKeys.RIGHT] : Mapper.InputArray[jKeys.RIGHT]));
         if (axisTotal > 0f)
         {
             return true;
@@ -1854,8 +1854,7 @@ public class basePlayerController : interfaceLife
         }
         if (bubble == null)
         {
-            string text = string.Empty;
-            text += "txtDieText";
+            string text = "txtDieText";
             GameObject bubbleObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
             bubble = bubbleObject.GetComponent("floatingBubbleController") as floatingBubbleController;
             // The bubble removes itself after dyingTime. In split screen a second copy is drawn
@@ -1865,7 +1864,7 @@ public class basePlayerController : interfaceLife
             {
                 if (!gameManager.is2D)
                 {
-                    bubble.player = ((!(gameManager.instance.playerOne.gameObject == base.gameObject)) ? 1 : 0);
+                    bubble.player = ((gameManager.instance.playerOne.gameObject != gameObject) ? 1 : 0);
                     bubble.playerRender = 0;
                     bubble.cam = gameManager.instance.playerOne.usingCamera;
                     bubble.setText(text);
@@ -1874,7 +1873,7 @@ public class basePlayerController : interfaceLife
                     GameObject bubbleObject2 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/bubbles/dialogue"));
                     bubble2 = bubbleObject2.GetComponent("floatingBubbleController") as floatingBubbleController;
                     bubble2.cam = gameManager.instance.playerTwo.usingCamera;
-                    bubble2.player = ((!(gameManager.instance.playerOne.gameObject == base.gameObject)) ? 1 : 0);
+                    bubble2.player = ((gameManager.instance.playerOne.gameObject != gameObject) ? 1 : 0);
                     bubble2.playerRender = 1;
                     bubble2.setText(text);
                     bubble2.setRenderCam2P();
@@ -1886,7 +1885,7 @@ public class basePlayerController : interfaceLife
             else
             {
                 bubble.cam = gameManager.instance.usingCamera.GetComponent<Camera>();
-                bubble.player = ((!(gameManager.instance.playerOne.gameObject == base.gameObject)) ? 1 : 0);
+                bubble.player = ((gameManager.instance.playerOne.gameObject != gameObject) ? 1 : 0);
                 bubble.setText(text);
             }
             bubble.setActive(true);
@@ -1916,7 +1915,7 @@ public class basePlayerController : interfaceLife
             else
             {
                 bubble.cam = gameManager.instance.usingCamera.GetComponent<Camera>();
-                bubble.player = ((!(gameManager.instance.playerOne.gameObject == base.gameObject)) ? 1 : 0);
+                bubble.player = ((gameManager.instance.playerOne.gameObject != gameObject) ? 1 : 0);
                 bubble.setText("txtcantdothat");
             }
             bubble.setActive(true);

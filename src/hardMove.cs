@@ -32,10 +32,10 @@ public class hardMoveOnion : MonoBehaviour
     {
         if (other.tag == "enemie" || other.tag == "boss")
         {
-            Vector3 fromOther = base.transform.position - other.transform.position;
+            Vector3 fromOther = transform.position - other.transform.position;
             // AngleDir returns 1, -1 or 0, so an enemy exactly in line (0) falls to the else
             // branch and is pushed left.
-            if (AngleDir(base.transform.forward, fromOther, base.transform.up) == 1)
+            if (AngleDir(transform.forward, fromOther, transform.up) == 1)
             {
                 other.gameObject.SendMessage("damage",
                     new damageStruct(parent, force + (gameManager.ProMode ? 2 : 0), (parent.transform.right.normalized) * 0.4f, true), SendMessageOptions.DontRequireReceiver);
